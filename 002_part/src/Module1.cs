@@ -1,0 +1,1005 @@
+using System.Runtime.InteropServices;
+
+internal partial class Module1
+{
+    internal static unsafe void delete(void* pointer, void* place) {
+        return;
+    }
+
+    internal static void ehv(int hr) {
+        // This one HRESULT is raised as an MFC memory exception. Every other code, success values
+        // included, goes to AfxThrowOleException.
+        if (hr == -2147024882) {
+            AfxThrowMemoryException();
+        }
+
+        AfxThrowOleException(hr);
+    }
+
+    /// <summary>
+    /// Bounds-checked element access. The size is read at offset 8 and the data pointer at offset
+    /// 4. Any index outside [0, size) throws, so the trailing return null is never reached
+    /// normally.
+    /// </summary>
+    internal static unsafe CObject** ejb(CObArray* d, int nIndex) {
+        if (nIndex >= 0 && nIndex < *(int*)((nint)d + 8)) {
+            return (CObject**)(nIndex * 4 + *(int*)((nint)d + 4));
+        }
+        AfxThrowInvalidArgException();
+        return null;
+    }
+
+    internal static unsafe void ejc(CObject* d) {
+        return;
+    }
+
+    internal static unsafe void ejd(void* p) {
+        delete(p);
+        return;
+    }
+
+    internal static unsafe void* eje(uint nSize) {
+        return @new(nSize);
+    }
+
+    internal static unsafe void ejh() {
+        _atexit_m(&eji);
+        return;
+    }
+
+    internal static unsafe void ejt(_bstr_t* d) {
+        // The Data_t pointer is zeroed after release so that releasing the same _bstr_t twice does
+        // not drop the reference count a second time.
+        uint num = (uint)(*(int*)d);
+        if (num != 0u) {
+            ejv((_bstr_t.Data_t*)num);
+            *(int*)d = 0;
+        }
+        return;
+    }
+
+    internal static unsafe void eju(_bstr_t* d) {
+        uint num = (uint)(*(int*)d);
+        if (num != 0u) {
+            ejv((_bstr_t.Data_t*)num);
+            *(int*)d = 0;
+        }
+        return;
+    }
+
+    internal static unsafe uint ejv(_bstr_t.Data_t* d) {
+        // The shared reference count sits at offset 8. Only the release that brings it to zero
+        // frees the string buffers and the Data_t block.
+        uint num = (uint)InterlockedDecrement((int*)((nint)d + 8));
+        if (num == 0u) {
+            if (d != null) {
+                ejw(d);
+                delete((void*)d);
+            }
+        }
+        return num;
+    }
+
+    internal static unsafe void ejw(_bstr_t.Data_t* d) {
+        // Each buffer pointer is zeroed after it is freed, so a repeated call does not free it
+        // again.
+        uint num = (uint)(*(int*)d);
+        if (num != 0u) {
+            SysFreeString(num);
+            *(int*)d = 0;
+        }
+        uint num2 = (uint)(*(int*)((nint)d + 4));
+        if (num2 != 0u) {
+            hir(num2);
+            *(int*)((nint)d + 4) = 0;
+        }
+    }
+
+    internal static unsafe void ejx(_variant_t* d) {
+        VariantClear((tagVARIANT*)d);
+    }
+
+    internal static unsafe void ekb(CVektorArray* d) {
+        eve((dr*)d);
+        return;
+    }
+
+    internal static unsafe void ekh(bl* d) {
+        hhw((CObArray*)d);
+        return;
+    }
+
+    internal static unsafe CStoerkonturVariable* ekk(CStoerkonturVariable* d, CStoerkonturVariable* StoerkonturVariable) {
+        // The string is copied first. If VariantCopy then fails, the error is raised through
+        // _com_issue_error and d is left with the new string but its old variant.
+        hff((ATL.am*)((nint)d + 4), (ATL.am*)((nint)StoerkonturVariable + 4));
+        int num = VariantCopy((tagVARIANT*)((nint)d + 8), (tagVARIANT*)((nint)StoerkonturVariable + 8));
+        if (num < 0) {
+            _com_issue_error(num);
+        }
+        return d;
+    }
+
+    internal static unsafe void ekp(CToolPlaceArray* d) {
+        evj((dw*)d);
+        return;
+    }
+
+    internal static unsafe void ekr(CToolPlace* d) {
+        return;
+    }
+
+    internal static unsafe void ekt(CTringleArray* d) {
+        evk((dy*)d);
+        return;
+    }
+
+    internal static unsafe void ekv(CVectorArrayWithType* d) {
+        eve((dr*)d);
+        return;
+    }
+
+    internal static unsafe void elk(CMagazinePlaceMainDataArray* d) {
+        evq((ed*)d);
+        return;
+    }
+
+    internal static unsafe void elo(br* d) {
+        hhw((CObArray*)d);
+        return;
+    }
+
+    internal static unsafe void elr(bs* d) {
+        hhw((CObArray*)d);
+        return;
+    }
+
+    internal static unsafe void ely(CProfileDataPbx* d) {
+        hki((CProfilDaten*)d);
+        return;
+    }
+
+    internal static unsafe void ema(CProfileDataPbs* d) {
+        hki((CProfilDaten*)d);
+        return;
+    }
+
+    internal static unsafe void emc(CProfileDataPbz* d) {
+        hki((CProfilDaten*)d);
+        return;
+    }
+
+    internal static unsafe CCamArticle* emx(CCamArticle* d, CCamArticle* CamArticle) {
+        hff((ATL.am*)((nint)d + 4), (ATL.am*)((nint)CamArticle + 4));
+        hff((ATL.am*)((nint)d + 8), (ATL.am*)((nint)CamArticle + 8));
+        hff((ATL.am*)((nint)d + 12), (ATL.am*)((nint)CamArticle + 12));
+        *(double*)((nint)d + 16) = *(double*)((nint)CamArticle + 16);
+        *(double*)((nint)d + 24) = *(double*)((nint)CamArticle + 24);
+        *(double*)((nint)d + 32) = *(double*)((nint)CamArticle + 32);
+        return d;
+    }
+
+    internal static unsafe void end(CCamElementPointer* d) {
+        return;
+    }
+
+    internal static unsafe void eng(CCoordinateSystemIdentifer* d) {
+        hfe((ATL.am*)((nint)d + 8));
+        return;
+    }
+
+    internal static unsafe void enj(bt* d) {
+        hhw((CObArray*)d);
+        return;
+    }
+
+    internal static unsafe CPresetting* enx(CPresetting* d, CPresetting* Presetting) {
+        // The clamp array at offset 4 and the machining array at offset 24 are copied separately.
+        // Each is resized to the source count before its elements are copied. The pointer
+        // comparison skips self-assignment.
+        eo* ptr = (eo*)((nint)Presetting + 4);
+        eo* ptr2 = (eo*)((nint)d + 4);
+        if ((nint)ptr2 != (nint)ptr) {
+            eyd(ptr2, *(int*)((nint)ptr + 8), -1);
+            eye((CClampPresetting*)(*(int*)((nint)ptr2 + 4)), (CClampPresetting*)(*(int*)((nint)ptr + 4)), *(int*)((nint)ptr + 8));
+        }
+        ep* ptr3 = (ep*)((nint)Presetting + 24);
+        ep* ptr4 = (ep*)((nint)d + 24);
+        if ((nint)ptr4 != (nint)ptr3) {
+            eyf(ptr4, *(int*)((nint)ptr3 + 8), -1);
+            eyg((CMachiningSetting*)(*(int*)((nint)ptr4 + 4)), (CMachiningSetting*)(*(int*)((nint)ptr3 + 4)), *(int*)((nint)ptr3 + 8));
+        }
+        return d;
+    }
+
+    internal static unsafe void enz(CClampPresetting_Array* d) {
+        evz((eo*)d);
+        return;
+    }
+
+    internal static unsafe void eoa(CMachining_Array* d) {
+        ewb((ep*)d);
+        return;
+    }
+
+    internal static unsafe void eok(CCurve* d) {
+        ewg((et*)d);
+        return;
+    }
+
+    internal static unsafe CGeoArcElement* eov(CGeoArcElement* d, CGeoArcElement* GeoArcElement) {
+        hjv((CCamVector*)d, (CCamVector*)GeoArcElement);
+        hjv((CCamVector*)((nint)d + 104), (CCamVector*)((nint)GeoArcElement + 104));
+        hjv((CCamVector*)((nint)d + 208), (CCamVector*)((nint)GeoArcElement + 208));
+        return d;
+    }
+
+    internal static unsafe CGeoLineElement* eoy(CGeoLineElement* d, CGeoLineElement* GeoLineElement) {
+        hjv((CCamVector*)d, (CCamVector*)GeoLineElement);
+        hjv((CCamVector*)((nint)d + 104), (CCamVector*)((nint)GeoLineElement + 104));
+        return d;
+    }
+
+    internal static unsafe CGeoCurveElement* epb(CGeoCurveElement* d, CGeoCurveElement* GeoCurveElement) {
+        // The type tag is copied first. Tag 1 copies the arc block at offset 16 and tag 2 the line
+        // block at offset 328. Any other tag copies nothing but the tag.
+        int num = *(int*)((nint)GeoCurveElement + 8);
+        *(int*)((nint)d + 8) = num;
+        switch (num) {
+            case 1: {
+                eov((CGeoArcElement*)((nint)d + 16), (CGeoArcElement*)((nint)GeoCurveElement + 16));
+                break;
+            }
+            case 2: {
+                CGeoLineElement* ptr = (CGeoLineElement*)((nint)GeoCurveElement + 328);
+                CGeoLineElement* ptr2 = (CGeoLineElement*)((nint)d + 328);
+                hjv((CCamVector*)ptr2, (CCamVector*)ptr);
+                hjv((CCamVector*)((nint)ptr2 + 104), (CCamVector*)((nint)ptr + 104));
+                break;
+            }
+        }
+        return d;
+    }
+
+    internal static unsafe void epf(CGeoCurve* d) {
+        ewj((ex*)d);
+        return;
+    }
+
+    internal static unsafe void epm(bu* d) {
+        hhw((CObArray*)d);
+        return;
+    }
+
+    internal static unsafe void epo(CCamParameterArray* d) {
+        evw((el*)d);
+        return;
+    }
+
+    internal static unsafe void eqb(bv* d) {
+        hhw((CObArray*)d);
+        return;
+    }
+
+    internal static unsafe COldMacroData* eqd(COldMacroData* d, COldMacroData* OldMacroData) {
+        hff((ATL.am*)d, (ATL.am*)OldMacroData);
+        hff((ATL.am*)((nint)d + 4), (ATL.am*)((nint)OldMacroData + 4));
+        *(int*)((nint)d + 8) = *(int*)((nint)OldMacroData + 8);
+        *(bool*)((nint)d + 12) = *(bool*)((nint)OldMacroData + 12);
+        return d;
+    }
+
+    internal static unsafe void eqh(CShiftCut* d) {
+        return;
+    }
+
+    internal static unsafe void eql(CPresetting_Array* d) {
+        ewd((eq*)d);
+        return;
+    }
+
+    internal static unsafe void eqp(CStabPtrArray* d) {
+        hhw((CObArray*)d);
+        return;
+    }
+
+    internal static unsafe void eqz(ARRAY_SPANNBOCKLISTE* d) {
+        ewl((fc*)d);
+        return;
+    }
+
+    internal static unsafe void erc(CProfilePresetting_Array* d) {
+        ewe((er*)d);
+        return;
+    }
+
+    internal static unsafe CXml_Exception* erg(CXml_Exception* d, CXml_Exception* Xml_Exception) {
+        hff((ATL.am*)d, (ATL.am*)Xml_Exception);
+        hff((ATL.am*)((nint)d + 4), (ATL.am*)((nint)Xml_Exception + 4));
+        *(int*)((nint)d + 8) = *(int*)((nint)Xml_Exception + 8);
+        return d;
+    }
+
+    internal static unsafe void ery(CXmlVector* d) {
+        return;
+    }
+
+    internal static unsafe void esz(CAdsOcxDialog_Hs100* d) {
+        CAdsOcx* ptr = (CAdsOcx*)hfu((CWnd*)d, 1822);
+        if (ptr != null) {
+            int num = *(int*)((nint)d + 156);
+            if (num != 0) {
+                hgc(ptr, num);
+            }
+            *(int*)((nint)d + 156) = 0;
+            *(bool*)((nint)d + 152) = false;
+        }
+    }
+
+    internal static unsafe std.bx* etd(std.bx* d) {
+        *(int*)d = 0;
+        *(int*)((nint)d + 4) = 0;
+        *(int*)d = euu((std.cu*)d);
+        return d;
+    }
+
+    internal static unsafe void eth(std.cj* d) {
+        delete((void*)(*(int*)d));
+        return;
+    }
+
+    internal static unsafe void eti(std.ck* d) {
+        delete((void*)(*(int*)d));
+        return;
+    }
+
+    internal static unsafe void etj(std.cl* d) {
+        delete((void*)(*(int*)d));
+        return;
+    }
+
+    internal static unsafe std.ch* etp(std.ch* d, std.cp* _Parg, std.cr* _Al) {
+        *(int*)d = 0;
+        *(int*)((nint)d + 4) = 0;
+        *(int*)d = euu((std.cu*)d);
+        return d;
+    }
+
+    internal static unsafe std.cs* etq(std.ch* d, std.cs* e) {
+        *(int*)e = *(int*)d;
+        return e;
+    }
+
+    internal static unsafe std.cw* ets(std.ci* d, std.cw* e) {
+        *(int*)e = *(int*)d;
+        return e;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool etu(std.be* d, std.be* _Right) {
+        return *(int*)d == *(int*)_Right;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool etv(std.bf* d, std.bf* _Right) {
+        return *(int*)d == *(int*)_Right;
+    }
+
+    internal static unsafe std.dd* etw(std.cg* d, std.dd* e) {
+        *(int*)e = *(int*)d;
+        return e;
+    }
+
+    internal static unsafe void ety(std.cq* d, std.de* _Pnode) {
+        delete(_Pnode);
+    }
+
+    internal static unsafe std.cl* eud(std.cl* d, std.cp* argument, std.cv* _Al) {
+        *(int*)d = 0;
+        *(int*)((nint)d + 4) = 0;
+        *(int*)d = euv((std.cy*)d);
+        return d;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool euh(std.bg* d, std.bg* _Right) {
+        return *(int*)d == *(int*)_Right;
+    }
+
+    /// <summary>
+    /// Recursively frees a tree. It recurses into the subtree at offset 8 and walks the one at
+    /// offset 0 iteratively, so stack depth follows only one side. A node whose flag at offset 13
+    /// is set ends the walk and is never freed here. Each node's string at offset 16 is released
+    /// before its memory.
+    /// </summary>
+    internal static unsafe void eul(std.ch* d, std.ct* _Rootnode) {
+        std.ct* ptr = _Rootnode;
+        if (!*(bool*)((nint)_Rootnode + 13)) {
+            do {
+                eul(d, (std.ct*)(*(int*)((nint)ptr + 8)));
+                ptr = (std.ct*)(*(int*)ptr);
+                std.cz* ptr2 = (std.cz*)((nint)_Rootnode + 16);
+                hfe((ATL.am*)ptr2);
+                delete((void*)_Rootnode);
+                _Rootnode = ptr;
+            }
+            while (!*(bool*)((nint)ptr + 13));
+        }
+    }
+
+    internal static unsafe std.da* eur(std.da* d, std.ct* _Pnode, std.df* _Plist) {
+        *(int*)d = (int)_Pnode;
+        return d;
+    }
+
+    internal static unsafe std.dc* eus(std.dc* d, std.cx* _Pnode, std.dg* _Plist) {
+        *(int*)d = (int)_Pnode;
+        return d;
+    }
+
+    internal static unsafe std.dq* euy(std.dq* d, std.de* _Pnode, std.di* _Plist) {
+        *(int*)d = (int)_Pnode;
+        return d;
+    }
+
+    internal static unsafe void evo(eb* d) {
+        eb.CNode* ptr = (eb.CNode*)(*(int*)((nint)d + 4));
+        if (ptr != null) {
+            do {
+                ptr = (eb.CNode*)(*(int*)ptr);
+            }
+            while (ptr != null);
+        }
+        *(int*)((nint)d + 12) = 0;
+        *(int*)((nint)d + 16) = 0;
+        *(int*)((nint)d + 8) = 0;
+        *(int*)((nint)d + 4) = 0;
+        hij(*(int*)((nint)d + 20));
+        *(int*)((nint)d + 20) = 0;
+    }
+
+    internal static unsafe void evy(eo* d, eo* src) {
+        if ((nint)d != (nint)src) {
+            // Source and destination must differ. The destination is first resized to the source
+            // count so the element copy stays within its buffer.
+            eyd(d, *(int*)((nint)src + 8), -1);
+            eye((CClampPresetting*)(*(int*)((nint)d + 4)), (CClampPresetting*)(*(int*)((nint)src + 4)), *(int*)((nint)src + 8));
+        }
+    }
+
+    internal static unsafe void ewa(ep* d, ep* src) {
+        if ((nint)d != (nint)src) {
+            eyf(d, *(int*)((nint)src + 8), -1);
+            eyg((CMachiningSetting*)(*(int*)((nint)d + 4)), (CMachiningSetting*)(*(int*)((nint)src + 4)), *(int*)((nint)src + 8));
+        }
+    }
+
+    internal static unsafe std.de* ewn(uint _Count, std.de* hint) {
+        void* result = null;
+        if (_Count != 0) {
+            // The limit keeps _Count * 40 within 32 bits: 107374182 * 40 = 4294967280. Anything
+            // larger, or a failed allocation, goes to hkc. A zero count returns null without
+            // allocating.
+            if (_Count > 107374182u || (result = @new(_Count * 40)) == null) {
+                hkc();
+                return null;
+            }
+        }
+
+        return (std.de*)result;
+    }
+
+    internal static unsafe std.ct* ewo(uint _Count, std.ct* hint) {
+        void* result = null;
+        if (_Count != 0) {
+            // The same overflow guard for 28-byte nodes: 153391689 * 28 = 4294967292.
+            if (_Count > 153391689u || (result = @new(_Count * 28)) == null) {
+                hkc();
+                return null;
+            }
+        }
+
+        return (std.ct*)result;
+    }
+
+    internal static unsafe std.cx* ewp(uint _Count, std.cx* hint) {
+        void* result = null;
+        if (_Count != 0) {
+            // The same overflow guard for 24-byte nodes: 178956970 * 24 = 4294967280.
+            if (_Count > 178956970u || (result = @new(_Count * 24)) == null) {
+                hkc();
+                return null;
+            }
+        }
+
+        return (std.cx*)result;
+    }
+
+    internal static unsafe void exv(CVektor* pDest, CVektor* pSrc, int nCount) {
+        // A zero count returns before the null checks, so null pointers are accepted when nothing
+        // is copied.
+        if (nCount == 0) {
+            return;
+        }
+        if (pDest == null || pSrc == null) {
+            AfxThrowInvalidArgException();
+        }
+        // The distance between the two arrays is computed once. Each destination element is then
+        // found from the advancing source pointer, element by element in forward order with a
+        // 32-byte stride.
+        int num = (int)((nint)pDest - (nint)pSrc);
+        do {
+            nCount--;
+            hjc((CVektor*)(num + (nint)pSrc), pSrc);
+            pSrc = (CVektor*)((nint)pSrc + 32);
+        }
+        while (nCount != 0);
+    }
+
+    internal static unsafe void eyb(ej* d, int nIndex, CProdTableItem* newElement) {
+        if (nIndex < 0) {
+            AfxThrowInvalidArgException();
+        }
+        // Writing past the end grows the array to nIndex + 1. For example, size 2 and index 5
+        // gives size 6. Negative indices throw.
+        if (nIndex >= *(int*)((nint)d + 8)) {
+            eya(d, nIndex + 1, -1);
+        }
+        // Elements are 12 bytes apart. Only the string at offset 4 and the int at offset 8 are
+        // copied.
+        CProdTableItem* ptr = (CProdTableItem*)(nIndex * 12 + *(int*)((nint)d + 4));
+        hff((ATL.am*)((nint)ptr + 4), (ATL.am*)((nint)newElement + 4));
+        *(int*)((nint)ptr + 8) = *(int*)((nint)newElement + 8);
+    }
+
+    internal static unsafe void eye(CClampPresetting* pDest, CClampPresetting* pSrc, int nCount) {
+        if (nCount == 0) {
+            return;
+        }
+        if (pDest == null || pSrc == null) {
+            AfxThrowInvalidArgException();
+        }
+        // Only the double at offset 8 of each 16-byte element is copied. The first 8 bytes of each
+        // destination element are left as they were.
+        CClampPresetting* ptr = (CClampPresetting*)((nint)pSrc + 8);
+        for (CClampPresetting* ptr2 = (CClampPresetting*)((nint)pDest + 8); nCount != 0; nCount--, ptr2 = (CClampPresetting*)((nint)ptr2 + 16), ptr = (CClampPresetting*)((nint)ptr + 16)) {
+            *(double*)ptr2 = *(double*)ptr;
+        }
+    }
+
+    internal static unsafe void eyg(CMachiningSetting* pDest, CMachiningSetting* pSrc, int nCount) {
+        if (nCount == 0) {
+            return;
+        }
+        if (pDest == null || pSrc == null) {
+            AfxThrowInvalidArgException();
+        }
+        int num = (int)((nint)pDest - (nint)pSrc);
+        do {
+            nCount--;
+            // This is the same forward copy as exv, using hgi per element with an 88-byte stride.
+            hgi((CMachiningSetting*)(num + (nint)pSrc), pSrc);
+            pSrc = (CMachiningSetting*)((nint)pSrc + 88);
+        }
+        while (nCount != 0);
+    }
+
+    internal static unsafe void eyo(std.ch* d, std.ct* _Newnode) {
+        // The node's string at offset 16 is released before the node itself is freed.
+        std.cz* ptr = (std.cz*)((nint)_Newnode + 16);
+        hfe((ATL.am*)ptr);
+        delete((void*)_Newnode);
+    }
+
+    internal static unsafe void ezz(CCalcProfileCylindreMotion_Hs100* d) {
+        hkm((CCalcProfileCylindreMotion*)d);
+        return;
+    }
+
+    internal static unsafe void fab(CCalcCircleMotion_Hs100* d) {
+        hkt((CCalcCircleMotion*)d);
+        return;
+    }
+
+    internal static unsafe void fad(CCalcRectangleMotion_Hs100* d) {
+        hkv((CCalcRectangleMotion*)d);
+        return;
+    }
+
+    internal static unsafe _variant_t* fah(_variant_t* d, double dblSrc) {
+        ushort num = *(ushort*)d;
+        switch (num) {
+            case 5: {
+                *(double*)((nint)d + 8) = dblSrc;
+                break;
+            }
+            case 7: {
+                *(double*)((nint)d + 8) = dblSrc;
+                break;
+            }
+            default: {
+                // Any other type is cleared first so resources it owns are released, then retyped
+                // to 5. A failing clear is raised through _com_issue_error before the type
+                // changes.
+                int num2 = VariantClear((tagVARIANT*)d);
+                if (num2 < 0) {
+                    _com_issue_error(num2);
+                }
+                *(short*)d = 5;
+                *(double*)((nint)d + 8) = dblSrc;
+                break;
+            }
+        }
+        return d;
+    }
+
+    internal static unsafe CMagazinplatz_Hs100* fat(CMagazinplatz_Hs100* d, CMagazinePlaceMainData* MagazinePlaceMainData) {
+        hlj((CMagazinePlaceMainData*)d, MagazinePlaceMainData);
+        return d;
+    }
+
+    internal static unsafe void fav(CMagazinplatz_Hs100* d) {
+        hlb((CMagazinplatz*)d);
+        return;
+    }
+
+    internal static unsafe CRuntimeClass* fax() {
+        return hkx();
+    }
+
+    internal static unsafe void fbd(CStoerkonturVariableArray* d) {
+        fbh((dt*)d);
+        return;
+    }
+
+    internal static unsafe CKollQuader* fbf(bk* d, int nIndex) {
+        if (nIndex >= 0 && nIndex < *(int*)((nint)d + 8)) {
+            // Collision boxes are 688 bytes apart. For example, index 3 lies 2064 bytes after the
+            // data pointer.
+            return (CKollQuader*)(nIndex * 688 + *(int*)((nint)d + 4));
+        }
+        AfxThrowInvalidArgException();
+        return null;
+    }
+
+    internal static unsafe void fbk(dt* d, int nIndex, CStoerkonturVariable* newElement) {
+        if (nIndex < 0) {
+            AfxThrowInvalidArgException();
+        }
+        if (nIndex >= *(int*)((nint)d + 8)) {
+            fbj(d, nIndex + 1, -1);
+        }
+        // The array grows to nIndex + 1 when needed. The element is then assigned through ekk at a
+        // 24-byte stride.
+        ekk((CStoerkonturVariable*)(nIndex * 24 + *(int*)((nint)d + 4)), newElement);
+    }
+
+    internal static unsafe void fbl(CStoerkonturVariable* pDest, CStoerkonturVariable* pSrc, int nCount) {
+        if (nCount == 0) {
+            return;
+        }
+        if (pDest == null || pSrc == null) {
+            AfxThrowInvalidArgException();
+        }
+        int num = (int)((nint)pDest - (nint)pSrc);
+        do {
+            nCount--;
+            // This is a forward element copy through ekk, 24 bytes per element.
+            ekk((CStoerkonturVariable*)(num + (nint)pSrc), pSrc);
+            pSrc = (CStoerkonturVariable*)((nint)pSrc + 24);
+        }
+        while (nCount != 0);
+    }
+
+    internal static unsafe CRuntimeClass* fbx() {
+        return hlq();
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool fcc(CContourSpindel_Hs100* d, CMachine* pMachine, CBasisEintrag* pBasisEintrag, [MarshalAs(UnmanagedType.U1)] bool bKeineNeutralenQuader) {
+        return hlt((CContourSpindel*)d, pMachine, pBasisEintrag, bKeineNeutralenQuader);
+    }
+
+    internal static unsafe void fce(CToolDataArray* d) {
+        fch((dx*)d);
+        return;
+    }
+
+    internal static unsafe int* fcg(du* d, int nIndex) {
+        if (nIndex >= 0 && nIndex < *(int*)((nint)d + 8)) {
+            return (int*)(nIndex * 4 + *(int*)((nint)d + 4));
+        }
+        AfxThrowInvalidArgException();
+        return null;
+    }
+
+    internal static unsafe void fcj(bk* d, int nIndex, CKollQuader* newElement) {
+        if (nIndex < 0) {
+            AfxThrowInvalidArgException();
+        }
+        if (nIndex >= *(int*)((nint)d + 8)) {
+            exy(d, nIndex + 1, -1);
+        }
+        // The array grows to nIndex + 1 when needed. The element is then assigned through hhh at a
+        // 688-byte stride.
+        hhh((CKollQuader*)(nIndex * 688 + *(int*)((nint)d + 4)), newElement);
+    }
+
+    internal static unsafe ATL.am* fck(CStringArray* d, int nIndex) {
+        if (nIndex >= 0 && nIndex < *(int*)((nint)d + 8)) {
+            return (ATL.am*)(nIndex * 4 + *(int*)((nint)d + 4));
+        }
+        AfxThrowInvalidArgException();
+        return null;
+    }
+
+    internal static unsafe void fco(PROFIL_KENNDATEN_MACHINING_CENTER* d) {
+        return;
+    }
+
+    internal static unsafe void fcs(PROFIL_KENNDATEN_HS100* d) {
+        return;
+    }
+
+    internal static unsafe void fdj(CTwinCoordinateSystem* d) {
+        // The flag at offset 36 is inverted on both coordinate systems, the one at offset 8 and
+        // the one at offset 480. Each is passed to hoc right after its flag changes.
+        CCoordinateSystem* ptr = (CCoordinateSystem*)((nint)d + 8);
+        *(bool*)((nint)ptr + 36) = !*(bool*)((nint)ptr + 36);
+        hoc(ptr);
+        CCoordinateSystem* ptr2 = (CCoordinateSystem*)((nint)d + 480);
+        *(bool*)((nint)ptr2 + 36) = !*(bool*)((nint)ptr2 + 36);
+        hoc(ptr2);
+    }
+
+    internal static unsafe CProfilDaten* fdp(CProfilVergleichDlg_Hs100* d) {
+        // Returns an embedded profile object, not a heap copy. It lives as long as the dialog
+        // does.
+        return (CProfilDaten*)((nint)d + 1336);
+    }
+
+    internal static unsafe CProfilDaten* fdq(CProfilVergleichDlg_Hs100* d) {
+        // This is the second embedded profile, at offset 4696, with the same lifetime as the
+        // dialog.
+        return (CProfilDaten*)((nint)d + 4696);
+    }
+
+    internal static unsafe CRuntimeClass* fdu(CGlobalMachineAccess_Hs100* d) {
+        return hno();
+    }
+
+    internal static unsafe CRuntimeClass* fdv(CGlobalMachineAccess_Hs100* d) {
+        return hno();
+    }
+
+    internal static unsafe CProfilVergleichDlg* fdw(CGlobalMachineAccess_Hs100* d) {
+        // The flag stays false only if the constructor throws. In that case the finally block
+        // frees the raw allocation through ejd so it does not leak. A failed allocation yields
+        // null.
+        CProfilVergleichDlg_Hs100* ptr = (CProfilVergleichDlg_Hs100*)@new(8056);
+        bool flag = false;
+        CProfilVergleichDlg_Hs100* result;
+        try {
+            if (ptr != null) {
+                result = fed(ptr);
+                flag = true;
+            } else {
+                result = null;
+                flag = true;
+            }
+        }
+        finally {
+            if (!flag) {
+                ___CxxCallUnwindDelDtor(&ejd, ptr);
+            }
+        }
+        return (CProfilVergleichDlg*)result;
+    }
+
+    internal static unsafe CRuntimeClass* fdx(CGlobalMachineAccess_Hs100* d) {
+        return fge();
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool fdy(CGlobalMachineAccess_Hs100* d) {
+        // This is a fixed answer for this machine; the argument is not read.
+        return true;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool fdz(CGlobalMachineAccess_Hs100* d) {
+        return true;
+    }
+
+    internal static unsafe double fea(CGlobalMachineAccess_Hs100* d) {
+        // These are fixed machine values; d is not read.
+        return 12000.0;
+    }
+
+    internal static unsafe double feb(CGlobalMachineAccess_Hs100* d) {
+        return 1.0;
+    }
+
+    internal static unsafe double fec(CGlobalMachineAccess_Hs100* d) {
+        return 3.0;
+    }
+
+    internal static unsafe CRuntimeClass* fei() {
+        return hna();
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool fem(CGlobalMachineAccess_Hs100* d, CProfilDaten** pProfilDaten) {
+        // This uses the same construct-or-free pattern as fdw. The method returns true even when
+        // the stored pointer is null, so callers must check the pointer.
+        CProfileDataHs100* ptr = (CProfileDataHs100*)@new(3360);
+        bool flag = false;
+        CProfileDataHs100* result;
+        try {
+            if (ptr != null) {
+                result = fcq(ptr);
+                flag = true;
+            } else {
+                result = null;
+                flag = true;
+            }
+        }
+        finally {
+            if (!flag) {
+                ___CxxCallUnwindDelDtor(&ejd, ptr);
+            }
+        }
+        *(int*)pProfilDaten = (int)result;
+        return true;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool fen(CGlobalMachineAccess_Hs100* d, int* nMachineTyp) {
+        *nMachineTyp = 4;
+        return true;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool fep(CGlobalMachineAccess_Hs100* d, CNcProgram** pNcProgram) {
+        // Same construct-or-free pattern. The result can be null while the return value is still
+        // true.
+        CNcProgram_Hs100* ptr = (CNcProgram_Hs100*)@new(356);
+        bool flag = false;
+        CNcProgram_Hs100* result;
+        try {
+            if (ptr != null) {
+                result = fmo(ptr);
+                flag = true;
+            } else {
+                result = null;
+                flag = true;
+            }
+        }
+        finally {
+            if (!flag) {
+                ___CxxCallUnwindDelDtor(&ejd, ptr);
+            }
+        }
+        *(int*)pNcProgram = (int)result;
+        return true;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool feq(CGlobalMachineAccess_Hs100* d, CWorkflow** pWorkflow) {
+        // Same construct-or-free pattern. The workflow is a 12-byte object.
+        CWorkflow_Hs100* ptr = (CWorkflow_Hs100*)@new(12);
+        bool flag = false;
+        CWorkflow_Hs100* result;
+        try {
+            if (ptr != null) {
+                result = gak(ptr);
+                flag = true;
+            } else {
+                result = null;
+                flag = true;
+            }
+        }
+        finally {
+            if (!flag) {
+                ___CxxCallUnwindDelDtor(&ejd, ptr);
+            }
+        }
+        *(int*)pWorkflow = (int)result;
+        return true;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool fer(CGlobalMachineAccess_Hs100* d, CToolDataDlg** a_pdlgToolData) {
+        // Same construct-or-free pattern. The dialog is constructed with argument 0.
+        CToolDataDlg_Hs100* ptr = (CToolDataDlg_Hs100*)@new(1240);
+        bool flag = false;
+        CToolDataDlg_Hs100* result;
+        try {
+            if (ptr != null) {
+                result = fta(ptr, 0);
+                flag = true;
+            } else {
+                result = null;
+                flag = true;
+            }
+        }
+        finally {
+            if (!flag) {
+                ___CxxCallUnwindDelDtor(&ejd, ptr);
+            }
+        }
+        *(int*)a_pdlgToolData = (int)result;
+        return true;
+    }
+
+    internal static unsafe CRuntimeClass* fes(CGlobalMachineAccess_Hs100* d) {
+        return fqm();
+    }
+
+    internal static unsafe void feu(uint wParam, int lParam, CFrameWnd* pFrame) {
+        CSaveMachine* ptr = hgm(pGlobalMachineManager, 7);
+        // The saved setting is inverted and written back. Message 1084 is then posted to the
+        // frame's window handle (offset 32) so the frame reacts after this handler returns.
+        bool data = !hms(ptr);
+        hmt(ptr, data);
+        PostMessageA(*(int*)((nint)pFrame + 32), 1084u, 0u, 0);
+    }
+
+    internal static unsafe void fev(uint wParam, int lParam, CFrameWnd* pFrame) {
+        // This toggles the manager-level flag and then posts the same message 1084 to the frame.
+        bool data = !hmn(pGlobalMachineManager);
+        hmo(pGlobalMachineManager, data);
+        PostMessageA(*(int*)((nint)pFrame + 32), 1084u, 0u, 0);
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool fex(CGlobalMachineAccess_Hs100* d, NOTCH_POLYGON_TYPE nPolygonType, CNewMacro* pNewMacro, CCoordinateSystem_pArray* pProgrammingPlanes_pArray, int nMirrowAxis, int nIndexWorkSide, CNotchCurve* NotchCurve, CBarElement* pParentBarElement) {
+        // The machine-specific handler runs first. The base implementation is used only when it
+        // returns false.
+        if (fez(d, nPolygonType, pNewMacro, pProgrammingPlanes_pArray, nMirrowAxis, nIndexWorkSide, NotchCurve, pParentBarElement)) {
+            return true;
+        }
+        return hnd((CGlobalMachineAccess*)d, nPolygonType, pNewMacro, pProgrammingPlanes_pArray, nMirrowAxis, nIndexWorkSide, NotchCurve, pParentBarElement);
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool fey(CGlobalMachineAccess_Hs100* d, CBar_pArray* rBar_pArray) {
+        // Always reports success without reading the bar array.
+        return true;
+    }
+
+    internal static unsafe int ffk(ey* d, CNewMenuItem* newElement) {
+        // Appends one item. The array grows to size + 1 and the new item is copied into the last
+        // 28-byte slot. The returned value is the new item's index.
+        int num = *(int*)((nint)d + 8);
+        if (num < 0) {
+            AfxThrowInvalidArgException();
+        }
+        ffp(d, num + 1, -1);
+        hmw((CNewMenuItem*)(num * 28 + *(int*)((nint)d + 4)), newElement);
+        return num;
+    }
+
+    internal static unsafe void ffn(jl* d, CArchive* archive) {
+        // Bit 0 of the archive flags at offset 24 selects direction. When clear, the element count
+        // is written. When set, the count is read and the array is resized before the element data
+        // is transferred, so the buffer is large enough.
+        if ((*(int*)((nint)archive + 24) & 1u) == 0) {
+            hfr(archive, (uint)(*(int*)((nint)d + 8)));
+        }
+        else {
+            uint num = hfq(archive);
+            ffl(d, (int)num, -1);
+        }
+        ffr(archive, *(int*)((nint)d + 4), *(int*)((nint)d + 8));
+    }
+
+    internal static unsafe bool* ffq(jl* d, int nIndex) {
+        if (nIndex >= 0 && nIndex < *(int*)((nint)d + 8)) {
+            // Elements are single bytes, so the index is added directly to the data pointer.
+            return (bool*)(*(int*)((nint)d + 4) + nIndex);
+        }
+        AfxThrowInvalidArgException();
+        return null;
+    }
+}
