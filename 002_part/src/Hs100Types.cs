@@ -1,0 +1,159 @@
+// The module's own types: the Hs100 classes, the short-named template instances and the std
+// containers. The module only points at them; their layouts are the offsets its code uses.
+internal struct CAdsOcxDialog_Hs100 { }
+internal struct CBasicElementCalcMotionTime_Hs100 { }
+internal struct CBearbeitungseinheit_Hs100 { }
+internal struct CCalcCircleMotion_Hs100 { }
+internal struct CCalcProfileCylindreMotion_Hs100 { }
+internal struct CCalcRectangleMotion_Hs100 { }
+internal struct CContourSpindel_Hs100 { }
+internal struct CElementAnfahrweg_Hs100 { }
+internal struct CElementBasisEintrag_Hs100 { }
+internal struct CElementSpanneinheit_Hs100 { }
+internal struct CElementSpindeldrehzahl_Hs100 { }
+internal struct CElementTransportzange_Hs100 { }
+internal struct CElementWerkzeugwechsel_Hs100 { }
+internal struct CGLViewDxfHs100 { }
+internal struct CGlobalMachineAccess_Hs100 { }
+internal struct CMachineData_Hs100 { }
+internal struct CMachine_Hs100 { }
+internal struct CMagazinplatz_Hs100 { }
+internal struct CPLC_Daten_Hs100 { }
+internal struct CPageCalcWorkTime_Hs100 { }
+internal struct CProfilVergleichDlg_Hs100 { }
+internal struct CTaskCoordination_Hs100 { }
+internal struct CToolDataDlg_Hs100 { }
+internal struct CToolDataPageDiscMillingCutter_Hs100 { }
+internal struct CToolDataPageDoubleCrossHead_Hs100 { }
+internal struct CToolDataPageMillingCutter_Hs100 { }
+internal struct CToolStockManager_Hs100 { }
+internal struct CWorkflow_Hs100 { }
+internal struct CXmlOutput_Hs100 { }
+internal struct CXml_Hs100_ProfilBearb { }
+internal struct bk { }
+internal struct bl { }
+internal struct bn { }
+internal struct bo { }
+internal struct bp { }
+internal struct br { }
+internal struct bs { }
+internal struct bt { }
+internal struct bu { }
+internal struct bv { }
+internal struct eb
+{
+    internal struct CNode { }
+}
+internal struct dr { }
+internal struct dt { }
+internal struct du { }
+internal struct dx { }
+internal struct ei { }
+internal struct ej { }
+internal struct el { }
+internal struct em { }
+internal struct eo { }
+internal struct ep { }
+internal struct eq { }
+internal struct es { }
+internal struct ew { }
+internal struct ex { }
+internal struct ey { }
+internal struct ez { }
+internal struct jl { }
+internal struct lk { }
+internal struct oa { }
+internal struct ob { }
+internal struct oc { }
+internal struct CNcProgram_Hs100 { }
+internal struct CProfileDataHs100 { }
+internal struct dw { }
+internal struct dy { }
+internal struct ec { }
+internal struct ed { }
+internal struct eg { }
+internal struct er { }
+internal struct et { }
+internal struct fc { }
+
+namespace std {
+    internal struct be { }
+    internal struct bf { }
+    internal struct bg { }
+    internal struct bx { }
+    internal struct bz { }
+    internal struct cg { }
+    internal struct ch { }
+    internal struct ci { }
+    internal struct cj { }
+    internal struct ck { }
+    internal struct cl { }
+    internal struct cp { }
+    internal struct cq { }
+    internal struct cr { }
+    internal struct cs { }
+    internal struct ct { }
+    internal struct cu { }
+    internal struct cv { }
+    internal struct cw { }
+    internal struct cx { }
+    internal struct cy { }
+    internal struct cz { }
+    internal struct da { }
+    internal struct dc { }
+    internal struct dd { }
+    internal struct de { }
+    internal struct df { }
+    internal struct dg { }
+    internal struct di { }
+    internal struct dq { }
+    internal struct jy { }
+    internal struct ka { }
+    internal struct kb { }
+    internal struct kc { }
+    internal struct kd { }
+    internal struct kf { }
+    internal struct kh { }
+    internal struct kw { }
+    internal struct kx { }
+    internal struct ky { }
+    internal struct kz { }
+    internal struct lb { }
+    internal struct lc { }
+    internal struct ld { }
+    internal struct le { }
+    internal struct lf { }
+    internal struct lg { }
+    internal struct lh { }
+    internal struct lq { }
+    internal struct ls { }
+    internal struct lt { }
+    internal struct lu { }
+    internal struct lw { }
+    internal struct lx { }
+    internal struct mj { }
+    internal struct mk { }
+    internal struct mn { }
+    internal struct mo { }
+    internal struct mp { }
+    internal struct mq { }
+    internal struct mr { }
+    internal struct ms { }
+    internal struct mt { }
+    internal struct mw { }
+    internal struct mx { }
+    internal struct my { }
+    internal struct mz { }
+    internal struct na { }
+    internal struct nb { }
+    internal struct nc { }
+    internal struct nd { }
+    internal struct ne { }
+    internal struct ng { }
+    internal struct nq { }
+    internal struct ns { }
+    internal struct nt { }
+    internal struct nu { }
+    internal struct nv { }
+    internal struct nx { }
+}
