@@ -604,7 +604,7 @@ namespace NCXNet
                     work.setNo(Convert.ToInt32(valueAsString));
                 }
                 // generic user param
-                else if (varString.Equals(NCXVariablen.WORK_USERPARAM, StringComparison.OrdinalIgnoreCase))
+                else if (varString.StartsWith(NCXVariablen.WORK_USERPARAM, StringComparison.OrdinalIgnoreCase))
                 {
                     // The number is whatever follows the first ten characters of the key.
                     int digit = Convert.ToInt32(varString.Remove(0, 10));
@@ -687,7 +687,7 @@ namespace NCXNet
                 else if (key.Equals(NCXVariablen.BAR_HEIGHT, StringComparison.OrdinalIgnoreCase))
                     bar.setHeight(Math.Round(Convert.ToDouble(value, provider), 3));
                 // bftN
-                else if (key.Equals(NCXVariablen.BAR_BFT, StringComparison.OrdinalIgnoreCase))
+                else if (key.Length > 3 && key.StartsWith(NCXVariablen.BAR_BFT, StringComparison.OrdinalIgnoreCase))
                 {
                     // The character at position 3 is the support index, and the rest is the
                     // parameter name. For example, "bft1offsetx" gives index 1 and "offsetx". Only
