@@ -1,9 +1,11 @@
-// Stand-in for the C runtime that the module is linked against: operator new and delete, and the
-// other CRT functions it calls. The module keeps pointers in 32-bit ints, so every block comes from
-// one heap mapped below 2 GiB; a freed block goes back to the free list of its size.
+// Stand-in for the C runtime that the module is linked against: operator new and delete, the
+// other CRT functions it calls and the C++/CLI start-up support (namespace b). The module keeps
+// pointers in 32-bit ints, so every block comes from one heap mapped below 2 GiB; a freed block
+// goes back to the free list of its size.
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
+using System.Threading;
 
 internal partial class Module1
 {
@@ -88,13 +90,220 @@ internal partial class Module1
             list.Push((nint)pointer);
         }
     }
+
+    internal static unsafe int memmove_s(void* dest, uint destSize, void* source, uint count)
+    {
+        if (count == 0)
+        {
+            return 0;
+        }
+        if (dest == null || source == null)
+        {
+            return 22; // EINVAL
+        }
+        if (count > destSize)
+        {
+            return 34; // ERANGE
+        }
+        Buffer.MemoryCopy(source, dest, destSize, count);
+        return 0;
+    }
+
+    internal static unsafe int memcpy_s(void* dest, uint destSize, void* source, uint count)
+    {
+        return memmove_s(dest, destSize, source, count);
+    }
+
+    internal static int isspace(int c)
+    {
+        return c == ' ' || (c >= '\t' && c <= '\r') ? 1 : 0;
+    }
+
+    internal static int isdigit(int c)
+    {
+        return c >= '0' && c <= '9' ? 1 : 0;
+    }
+
+    internal static unsafe int InterlockedDecrement(int* addend)
+    {
+        return Interlocked.Decrement(ref *addend);
+    }
+
+    internal static unsafe void ___CxxCallUnwindDelDtor(delegate*<void*, void> destructor, void* pointer)
+    {
+        destructor(pointer);
+    }
+
+    // The functions _atexit_m registers, run last first by _exit_callback.
+    private static readonly Stack<nint> exitFunctions = new Stack<nint>();
+
+    internal static unsafe int _atexit_m(delegate*<void> function)
+    {
+        lock (exitFunctions)
+        {
+            exitFunctions.Push((nint)function);
+        }
+        return 0;
+    }
+
+    internal static unsafe void _exit_callback()
+    {
+        lock (exitFunctions)
+        {
+            while (exitFunctions.Count > 0)
+            {
+                ((delegate*<void>)exitFunctions.Pop())();
+            }
+        }
+    }
+
+    /// <summary>
+    /// The runtime has a single app domain, so its exit list is the one _exit_callback runs.
+    /// </summary>
+    internal static void _app_exit_callback()
+    {
+        _exit_callback();
+    }
+
+    internal static void _cexit()
+    {
+        _exit_callback();
+        Console.Out.Flush();
+    }
+
+    /// <summary>
+    /// HasPerProcess: the module's per-process initializer table holds ejh.
+    /// </summary>
+    internal static bool hcm()
+    {
+        return true;
+    }
+
+    /// <summary>
+    /// HasNative: all of the module's initializers are managed ones.
+    /// </summary>
+    internal static bool hcn()
+    {
+        return false;
+    }
+
+    /// <summary>
+    /// DefaultDomain::Initialize: runs the per-process initializers once in this, the default domain.
+    /// </summary>
+    internal static void hcq()
+    {
+        if (hcm() && !efi)
+        {
+            ejh();
+            efi = true;
+        }
+        efj = true;
+    }
+
+    /// <summary>
+    /// DefaultDomain::Uninitialize, once hcq has entered the default domain.
+    /// </summary>
+    internal static unsafe void hdh()
+    {
+        if (hcp())
+        {
+            hdg(null);
+        }
+    }
+
+    // hdn, hdo and hdp construct, free and assign the gcroot<String> error message, like hbj..hbl.
+    internal static unsafe oc* hdn(oc* d)
+    {
+        *(nint*)d = (nint)GCHandle.Alloc(null);
+        return d;
+    }
+
+    internal static unsafe void hdo(oc* d)
+    {
+        GCHandle.FromIntPtr(*(nint*)d).Free();
+        *(nint*)d = 0;
+    }
+
+    internal static unsafe oc* hdp(oc* d, string message)
+    {
+        GCHandle handle = GCHandle.FromIntPtr(*(nint*)d);
+        handle.Target = message;
+        return d;
+    }
 }
 
 internal enum __enative_startup_state { __uninitialized, __initializing, __initialized }
-namespace b {
-  internal struct LanguageSupport { }
-  internal class ModuleLoadException : System.Exception { public ModuleLoadException(string m):base(m){} public ModuleLoadException(string m, System.Exception i):base(m,i){} }
-  internal class ModuleLoadExceptionHandlerException : ModuleLoadException { public ModuleLoadExceptionHandlerException(string m, System.Exception i, System.Exception n):base(m,i){} }
-  internal class ModuleUninitializer { internal static ModuleUninitializer _ModuleUninitializer = new ModuleUninitializer(); internal void AddHandler(System.EventHandler h){} }
-  internal class Progress { internal enum State { Uninitialized, Started, Completed } }
+
+// The C++/CLI runtime's support classes (CrtImplementationDetails).
+namespace b
+{
+    /// <summary>
+    /// Holds the message reported when the module fails to load: a gcroot&lt;String&gt; (see hdn).
+    /// </summary>
+    internal struct LanguageSupport
+    {
+        private oc _errorMessage;
+    }
+
+    internal class ModuleLoadException : Exception
+    {
+        internal ModuleLoadException(string message) : base(message)
+        {
+        }
+
+        internal ModuleLoadException(string message, Exception innerException) : base(message, innerException)
+        {
+        }
+    }
+
+    internal class ModuleLoadExceptionHandlerException : ModuleLoadException
+    {
+        internal ModuleLoadExceptionHandlerException(string message, Exception innerException, Exception nestedException)
+            : base(message, innerException)
+        {
+            NestedException = nestedException;
+        }
+
+        internal Exception NestedException { get; }
+    }
+
+    /// <summary>
+    /// Runs the registered handlers, last first and once, when the domain unloads or the process exits.
+    /// </summary>
+    internal class ModuleUninitializer
+    {
+        internal static readonly ModuleUninitializer _ModuleUninitializer = new ModuleUninitializer();
+
+        private readonly Stack<EventHandler> handlers = new Stack<EventHandler>();
+
+        private ModuleUninitializer()
+        {
+            AppDomain.CurrentDomain.DomainUnload += SingletonDomainUnload;
+            AppDomain.CurrentDomain.ProcessExit += SingletonDomainUnload;
+        }
+
+        internal void AddHandler(EventHandler handler)
+        {
+            lock (handlers)
+            {
+                handlers.Push(handler);
+            }
+        }
+
+        private void SingletonDomainUnload(object source, EventArgs arguments)
+        {
+            lock (handlers)
+            {
+                while (handlers.Count > 0)
+                {
+                    handlers.Pop()(source, arguments);
+                }
+            }
+        }
+    }
+
+    internal static class Progress
+    {
+        internal enum State { Uninitialized, Started, Completed }
+    }
 }

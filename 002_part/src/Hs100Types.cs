@@ -62,9 +62,9 @@ internal struct ey { }
 internal struct ez { }
 internal struct jl { }
 internal struct lk { }
-internal struct oa { }
-internal struct ob { }
-internal struct oc { }
+internal struct oa { private nint _handle; }
+internal struct ob { private nint _handle; }
+internal struct oc { private nint _handle; }
 internal struct CNcProgram_Hs100 { }
 internal struct CProfileDataHs100 { }
 internal struct dw { }

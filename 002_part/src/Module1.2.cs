@@ -635,7 +635,7 @@ internal partial class Module1 {
             uint count = hfq(ar);
             eya(table, (int)count, -1);
         }
-        fsa(ar, *(int*)((nint)table + 4), *(int*)((nint)table + 8));
+        SerializeProdTableItems(ar, (CProdTableItem*)*(int*)((nint)table + 4), *(int*)((nint)table + 8));
     }
     internal static unsafe void CopyProdTableItems(CProdTableItem* pDest, CProdTableItem* pSrc, int nCount) {
         if (nCount != 0) {

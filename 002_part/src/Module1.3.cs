@@ -284,7 +284,7 @@ internal partial class Module1
     {
         hwc((CWnd*)page);
         if (bShow != 0) {
-          fvd(page);
+          DiscMillingCutterPageUpdateControls(page);
           hwj((CToolDataPage*)page);
         }
     }
@@ -500,7 +500,7 @@ internal partial class Module1
     {
         hwc((CWnd*)page);
         if (bShow != 0) {
-          fwk(page);
+          DoubleCrossHeadPageUpdateControls(page);
           hwj((CToolDataPage*)page);
         }
     }
@@ -603,7 +603,7 @@ internal partial class Module1
     {
         hwc((CWnd*)page);
         if (bShow != 0) {
-          fxg(page);
+          MillingCutterPageUpdateControls(page);
           hwj((CToolDataPage*)page);
         }
     }

@@ -605,7 +605,7 @@ internal partial class Module1
 		{
 			*(int*)((nint)d + 4) = (int)hzp(*(int*)d);
 		}
-		return *(sbyte**)((nint)d + 4);
+		return (sbyte*)(*(int*)((nint)d + 4));
 	}
 
 	/// <summary>
@@ -1000,10 +1000,9 @@ internal partial class Module1
 	[SecuritySafeCritical]
 	internal unsafe static WindowPositioningRoot* hbj(WindowPositioningRoot* d)
 	{
-		// Allocates a handle with no target yet, stored as a 32-bit value. hbl sets the target
-		// later and hbk frees it.
+		// Allocates a handle with no target yet. hbl sets the target later and hbk frees it.
 		IntPtr intPtr = (IntPtr)GCHandle.Alloc(null);
-		*(int*)d = (int)intPtr.ToPointer();
+		*(nint*)d = intPtr;
 		return d;
 	}
 
@@ -1013,10 +1012,10 @@ internal partial class Module1
 	{
 		// The handle is freed and the slot is zeroed, so the slot no longer holds the freed handle
 		// value.
-		IntPtr intPtr = new IntPtr(*(int*)d);
+		IntPtr intPtr = new IntPtr(*(nint*)d);
 		GCHandle gCHandle = (GCHandle)intPtr;
 		gCHandle.Free();
-		*(int*)d = 0;
+		*(nint*)d = 0;
 	}
 
 	[SecurityCritical]
@@ -1024,7 +1023,7 @@ internal partial class Module1
 	internal unsafe static WindowPositioningRoot* hbl(WindowPositioningRoot* d, CWindowPositioning t)
 	{
 		// Retargets the existing handle; no new handle is allocated.
-		IntPtr intPtr = new IntPtr(*(int*)d);
+		IntPtr intPtr = new IntPtr(*(nint*)d);
 		GCHandle gCHandle = (GCHandle)intPtr;
 		gCHandle.Target = t;
 		return d;
@@ -1033,7 +1032,7 @@ internal partial class Module1
 	[SecuritySafeCritical]
 	internal unsafe static CWindowPositioning hbm(WindowPositioningRoot* d)
 	{
-		IntPtr intPtr = new IntPtr(*(int*)d);
+		IntPtr intPtr = new IntPtr(*(nint*)d);
 		GCHandle gCHandle = (GCHandle)intPtr;
 		return (CWindowPositioning)gCHandle.Target;
 	}
@@ -1043,7 +1042,7 @@ internal partial class Module1
 	internal unsafe static WindowResolutionRoot* hbn(WindowResolutionRoot* d)
 	{
 		IntPtr intPtr = (IntPtr)GCHandle.Alloc(null);
-		*(int*)d = (int)intPtr.ToPointer();
+		*(nint*)d = intPtr;
 		return d;
 	}
 
@@ -1051,17 +1050,17 @@ internal partial class Module1
 	[SecurityCritical]
 	internal unsafe static void hbo(WindowResolutionRoot* d)
 	{
-		IntPtr intPtr = new IntPtr(*(int*)d);
+		IntPtr intPtr = new IntPtr(*(nint*)d);
 		GCHandle gCHandle = (GCHandle)intPtr;
 		gCHandle.Free();
-		*(int*)d = 0;
+		*(nint*)d = 0;
 	}
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
 	internal unsafe static WindowResolutionRoot* hbp(WindowResolutionRoot* d, WindowResolution t)
 	{
-		IntPtr intPtr = new IntPtr(*(int*)d);
+		IntPtr intPtr = new IntPtr(*(nint*)d);
 		GCHandle gCHandle = (GCHandle)intPtr;
 		gCHandle.Target = t;
 		return d;

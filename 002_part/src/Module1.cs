@@ -991,7 +991,7 @@ internal partial class Module1
             uint num = hfq(archive);
             ffl(d, (int)num, -1);
         }
-        ffr(archive, *(int*)((nint)d + 4), *(int*)((nint)d + 8));
+        SerializeBoolElements(archive, (bool*)*(int*)((nint)d + 4), *(int*)((nint)d + 8));
     }
 
     internal static unsafe bool* ffq(jl* d, int nIndex) {
