@@ -148,7 +148,7 @@ internal partial class Module1
 
     internal static unsafe void CFile_Write(CFile* f, void* lpBuf, uint nCount) => AfxBufferWrite((int*)f, lpBuf, nCount);
 
-    internal static unsafe string CFile_Text(CFile* f) => Encoding.Latin1.GetString((byte*)*(int*)f, *(int*)((nint)f + 4));
+    internal static unsafe string CFile_Text(CFile* f) => Encoding.Latin1.GetString(new ReadOnlySpan<byte>((void*)*(int*)f, *(int*)((nint)f + 4)));
 
     /// <summary>An archive that loads the given bytes, or stores into an empty buffer.</summary>
     internal static unsafe CArchive* CArchive_Create(bool load, byte[] data)
