@@ -11,8 +11,6 @@ using static Module1;
 /// <summary>The host's side of the helper jobs: blocks on the module heap and what it reads from them.</summary>
 internal static unsafe class HelperHost
 {
-    internal static double Num(string s) => double.Parse(s, CultureInfo.InvariantCulture);
-
     internal static string Str(double x) => x.ToString(CultureInfo.InvariantCulture);
 
     internal static T* New<T>(uint size) where T : unmanaged => (T*)@new(size);

@@ -32,8 +32,6 @@ internal static unsafe class MachineHost
 
     internal static bool Flag(string value) => value is "1" or "true";
 
-    internal static double Number(string value) => double.Parse(value, CultureInfo.InvariantCulture);
-
     internal static string Lines(IEnumerable<FormattableString> lines) => string.Concat(lines.Select(l => FormattableString.Invariant(l) + "\n"));
 
     /// <summary>The name of the object's runtime class, if its vtable gives one.</summary>
@@ -160,8 +158,8 @@ internal static partial class Program
     {
         CToolData* tool = (CToolData*)@new(0xa0);
         *(int*)((nint)tool + 0x98) = int.Parse(a[0]);
-        *(double*)((nint)tool + 0x70) = Number(a[1]);
-        *(double*)((nint)tool + 0x78) = Number(a[2]);
+        *(double*)((nint)tool + 0x70) = Num(a[1]);
+        *(double*)((nint)tool + 0x78) = Num(a[2]);
         double milling, drilling;
         bool found = GetFeedRates(&milling, &drilling, tool);
         return Lines(new FormattableString[] { $"{found}: milling {milling} drilling {drilling}" });
@@ -262,7 +260,7 @@ internal static partial class Program
         CMachineData_Hs100* source = (CMachineData_Hs100*)@new(920);
         for (int i = 0; i < 7 && i < a.Length; i++)
         {
-            *(double*)((nint)source + 864 + i * 8) = Number(a[i]);
+            *(double*)((nint)source + 864 + i * 8) = Num(a[i]);
         }
         CMachineData_Hs100* data = CopyMachineData((CMachineData_Hs100*)@new(920), source);
         CGlobalMachineAccess* access = (CGlobalMachineAccess*)@new(48);

@@ -2,6 +2,7 @@
 // module's entry points with the values given there and prints what comes back.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 internal static partial class Program
 {
@@ -11,6 +12,8 @@ internal static partial class Program
         ["H6"] = H6, ["H7"] = H7, ["H8"] = H8, ["H17"] = H17, ["H22"] = H22,
         ["H12"] = H12, ["H13"] = H13, ["H14"] = H14, ["H15"] = H15, ["H16"] = H16, ["H19"] = H19, ["H20"] = H20, ["H21"] = H21,
     };
+
+    internal static double Num(string s) => double.Parse(s, CultureInfo.InvariantCulture);
 
     private static int Main(string[] args)
     {

@@ -199,8 +199,6 @@ internal static unsafe class WindowHost
         },
     };
 
-    internal static double Num(string s) => double.Parse(s, CultureInfo.InvariantCulture);
-
     internal static string Show(double d) => d.ToString("G15", CultureInfo.InvariantCulture);
 
     /// <summary>Gives the page its window under parent and a control for each ID of its template, then
