@@ -205,36 +205,21 @@ internal partial class Module1
         NativeMemory.Clear((byte*)d + 4, 12);
     }
 
-    /// <summary>CUIntArray::InsertAt(nIndex, newElement), growing the block by MFC's rule.</summary>
+    /// <summary>CUIntArray::InsertAt(nIndex, newElement): SetSize by MFC's rule, then the move up.</summary>
     internal static unsafe void hxh(CUIntArray* d, int nIndex, uint newElement)
     {
         if (nIndex < 0)
         {
             AfxThrowInvalidArgException();
         }
-        int* a = (int*)d;
-        int size = a[2], newSize = Math.Max(size, nIndex) + 1;
-        if (newSize > a[3])
-        {
-            int growBy = a[4] != 0 || a[1] == 0 ? a[4] : Math.Min(1024, Math.Max(4, size / 8));
-            int max = Math.Max(newSize, a[3] + growBy);
-            void* data = @new((uint)max * 4);
-            Buffer.MemoryCopy((void*)a[1], data, max * 4L, size * 4L);
-            delete((void*)a[1]);
-            a[1] = (int)data;
-            a[3] = max;
-        }
-        uint* items = (uint*)a[1];
+        int size = *(int*)((nint)d + 8);
+        ArraySetSize(d, Math.Max(size, nIndex) + 1, -1, 4);
+        uint* items = (uint*)*(int*)((nint)d + 4);
         if (nIndex < size)
         {
             Buffer.MemoryCopy(items + nIndex, items + nIndex + 1, (size - nIndex) * 4L, (size - nIndex) * 4L);
         }
-        else
-        {
-            NativeMemory.Clear(items + size, (nuint)(nIndex - size) * 4);
-        }
         items[nIndex] = newElement;
-        a[2] = newSize;
     }
 
     /// <summary>CPlex::FreeDataChain: frees each block of the chain (next block at +0).</summary>
