@@ -78,15 +78,20 @@ internal unsafe struct AFX_MSGMAP
 internal partial class Module1
 {
     /// <summary>
-    /// Builds a vtable on the module heap; a null function leaves its slot empty.
+    /// Builds a class's vtable on the module heap the first time (kept in vtbl) and returns it; a
+    /// null function leaves its slot empty.
     /// </summary>
-    internal static unsafe int AfxMakeVtable(delegate*<CObject*, CRuntimeClass*> getRuntimeClass, delegate*<CObject*, AFX_MSGMAP*> getMessageMap, delegate*<CObject*, CDataExchange*, void> doDataExchange)
+    internal static unsafe int AfxMakeVtable(ref int cache, delegate*<CObject*, CRuntimeClass*> getRuntimeClass, delegate*<CObject*, AFX_MSGMAP*> getMessageMap, delegate*<CObject*, CDataExchange*, void> doDataExchange)
     {
+        if (cache != 0)
+        {
+            return cache;
+        }
         nint* vtbl = (nint*)@new((uint)((int)AfxVtbl.Count * sizeof(nint)));
         vtbl[(int)AfxVtbl.GetRuntimeClass] = (nint)getRuntimeClass;
         vtbl[(int)AfxVtbl.GetMessageMap] = (nint)getMessageMap;
         vtbl[(int)AfxVtbl.DoDataExchange] = (nint)doDataExchange;
-        return (int)vtbl;
+        return cache = (int)vtbl;
     }
 
     /// <summary>The function in slot of the object's vtable, or 0 when it has none.</summary>

@@ -163,8 +163,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe int ClassVtable(ref int vtbl, string name, int size, delegate*<CObject*> create, delegate*<CRuntimeClass*> baseClass) {
         if (vtbl == 0) {
-            vtbl = AfxMakeVtable(&GetClassOfVtable, null, null);
-            runtimeClassOfVtable[vtbl] = (nint)AfxMakeRuntimeClass(name, size, create, baseClass);
+            runtimeClassOfVtable[AfxMakeVtable(ref vtbl, &GetClassOfVtable, null, null)] = (nint)AfxMakeRuntimeClass(name, size, create, baseClass);
         }
         return vtbl;
     }

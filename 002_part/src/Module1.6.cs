@@ -21,13 +21,9 @@ internal partial class Module1
         {
             CWnd_ctor((CWnd*)((int)page + offset));
         }
-        if (discMillingCutterPageVtable == 0)
-        {
-            discMillingCutterPageVtable = AfxMakeVtable(&ToolDataPageGetRuntimeClass,
+        *(int*)page = AfxMakeVtable(ref discMillingCutterPageVtable, &ToolDataPageGetRuntimeClass,
                 (delegate*<CObject*, AFX_MSGMAP*>)(delegate*<CToolDataPageDiscMillingCutter_Hs100*, AFX_MSGMAP*>)&DiscMillingCutterPageGetMessageMap,
                 (delegate*<CObject*, CDataExchange*, void>)(delegate*<CToolDataPageDiscMillingCutter_Hs100*, CDataExchange*, void>)&DiscMillingCutterPageDoDataExchange);
-        }
-        *(int*)page = discMillingCutterPageVtable;
         return page;
     }
 
@@ -38,13 +34,9 @@ internal partial class Module1
         // The tool data blocks of both heads (0x1030, 0x1268) start empty, as the memory comes.
         CToolDataPage_ctor((CToolDataPage*)page);
         CWnd_ctor((CWnd*)((int)page + 0x14a0));
-        if (doubleCrossHeadPageVtable == 0)
-        {
-            doubleCrossHeadPageVtable = AfxMakeVtable(&ToolDataPageGetRuntimeClass,
+        *(int*)page = AfxMakeVtable(ref doubleCrossHeadPageVtable, &ToolDataPageGetRuntimeClass,
                 (delegate*<CObject*, AFX_MSGMAP*>)(delegate*<CToolDataPageDoubleCrossHead_Hs100*, AFX_MSGMAP*>)&DoubleCrossHeadPageGetMessageMap,
                 (delegate*<CObject*, CDataExchange*, void>)(delegate*<CToolDataPageDoubleCrossHead_Hs100*, CDataExchange*, void>)&DoubleCrossHeadPageDoDataExchange);
-        }
-        *(int*)page = doubleCrossHeadPageVtable;
         return page;
     }
 
@@ -57,13 +49,9 @@ internal partial class Module1
         {
             CWnd_ctor((CWnd*)((int)page + offset));
         }
-        if (millingCutterPageVtable == 0)
-        {
-            millingCutterPageVtable = AfxMakeVtable(&ToolDataPageGetRuntimeClass,
+        *(int*)page = AfxMakeVtable(ref millingCutterPageVtable, &ToolDataPageGetRuntimeClass,
                 (delegate*<CObject*, AFX_MSGMAP*>)(delegate*<CToolDataPageMillingCutter_Hs100*, AFX_MSGMAP*>)&MillingCutterPageGetMessageMap,
                 (delegate*<CObject*, CDataExchange*, void>)(delegate*<CToolDataPageMillingCutter_Hs100*, CDataExchange*, void>)&MillingCutterPageDoDataExchange);
-        }
-        *(int*)page = millingCutterPageVtable;
         return page;
     }
 
@@ -79,13 +67,9 @@ internal partial class Module1
     )
     {
         CCommonConfigPage_ctor((CCommonConfigPage*)page);
-        if (pageCalcWorkTimeVtable == 0)
-        {
-            pageCalcWorkTimeVtable = AfxMakeVtable(&PageCalcWorkTimeGetRuntimeClass,
+        *(int*)page = AfxMakeVtable(ref pageCalcWorkTimeVtable, &PageCalcWorkTimeGetRuntimeClass,
                 (delegate*<CObject*, AFX_MSGMAP*>)(delegate*<CPageCalcWorkTime_Hs100*, AFX_MSGMAP*>)&GetPageCalcWorkTimeMessageMap,
                 (delegate*<CObject*, CDataExchange*, void>)(delegate*<CPageCalcWorkTime_Hs100*, CDataExchange*, void>)&DoDataExchangePageCalcWorkTime);
-        }
-        *(int*)page = pageCalcWorkTimeVtable;
         return page;
     }
 
@@ -143,11 +127,7 @@ internal partial class Module1
     {
         CGLViewDxf_ctor((CGLViewDxf*)view);
         *(int*)((int)view + 6696) = (int)CGlModeProfileManager_ctor((CGlModeProfileManager*)@new(32));
-        if (glViewDxfHs100Vtable == 0)
-        {
-            glViewDxfHs100Vtable = AfxMakeVtable(&GLViewDxfHs100GetRuntimeClass,null,null);
-        }
-        *(int*)view = glViewDxfHs100Vtable;
+        *(int*)view = AfxMakeVtable(ref glViewDxfHs100Vtable, &GLViewDxfHs100GetRuntimeClass,null,null);
         return view;
     }
 
