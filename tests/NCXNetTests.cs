@@ -6,13 +6,18 @@ using Xunit;
 
 public class NCXNetTests
 {
-    // Writes the lines as a job file ending in a blank line, as the parser expects, and loads it.
+    // Writes the lines as a job file ending in a blank line and loads it.
     static CJob Load(params string[] lines)
+    {
+        return LoadText(string.Join("\n", lines) + "\n\n");
+    }
+
+    static CJob LoadText(string text)
     {
         string file = Path.GetTempFileName();
         try
         {
-            File.WriteAllText(file, string.Join("\n", lines) + "\n\n");
+            File.WriteAllText(file, text);
             NCXParser parser = new NCXParser();
             parser.loadNCXFile(file);
             return parser.getJob();
@@ -35,6 +40,11 @@ public class NCXNetTests
         Assert.Equal(42, job.getJobNo());
         Assert.Equal("A-7", job.getIdentNo());
         Assert.Equal("urgent", job.getUserString());
+        // The job block's last line is read, also where it ends the file.
+        job = LoadText(":bar\n:job\ninfo = J\nJon-Nr. = 7");
+        Assert.Equal(new object[] { "J", 7 }, new object[] { job.getInfo(), job.getJobNo() });
+        // Lines before the first header are not read, also where no header follows.
+        Assert.Null(LoadText("info = J\n\n").getInfo());
     }
 
     [Fact]
@@ -65,6 +75,8 @@ public class NCXNetTests
         Assert.Equal(new object[] { "M1", "P2", 10.123, 20.0, 80.0, 1, 2 },
                      new object[] { macro.getMacroIdent(), macro.getParent(), macro.getX1(), macro.getY1(),
                                     macro.getHeight1(), macro.getXMirror(), macro.getSide() });
+        job = LoadText(":bar\n:macro\nSeite = 1\n:cut\n");
+        Assert.Equal(1, ((Macro)job.getBars()[0].getBarElems()[0]).getSide());
     }
 
     [Fact]
@@ -111,6 +123,9 @@ public class NCXNetTests
                                     cut.getDescription(), cut.getGenCuts(), cut.getGenExtr() });
         Assert.Equal(7.25, cut.getUserParams()[2]);
         Assert.Equal(12, cut.getCutStart());
+        // A data line that ends the file is read.
+        cut = (Cut)LoadText(":bar\n:cut\ncLength = 10\ncCount = 3").getBars()[0].getBarElems()[0];
+        Assert.Equal(3, cut.getCount());
     }
 
     [Fact]
@@ -144,6 +159,7 @@ public class NCXNetTests
         Assert.Equal(5, work.getPoint1().getX());
         Assert.Equal("a//b", work.getComment());
         Assert.Equal("plain", LoadWork("workType = line", "comment = plain // dropped").getComment());
+        Assert.Equal("", LoadWork("workType = line", "comment =").getComment());
     }
 
     [Fact]

@@ -80,17 +80,18 @@ namespace NCXNet
                     if (line[0] == ':' || i == collection.Count - 1)
                     {
                         // The first header only opens a block. Lines before it are never parsed.
+                        // A data line that ends the file is the last line of the open block.
                         if (start == -1)
                             start = i;
                         else
                         {
-                            parseBlock(start, i - 1, collection);
+                            parseBlock(start, line[0] == ':' ? i - 1 : i, collection);
                             start = i;
                         }
                     }
                 // When the file ends in an empty line, the open block is closed here, with the
                 // blank line itself left out of the range.
-                if (string.IsNullOrEmpty(line) && i == collection.Count - 1)
+                if (string.IsNullOrEmpty(line) && i == collection.Count - 1 && start != -1)
                 {
                     parseBlock(start, i - 1, collection);
                 }
@@ -116,8 +117,7 @@ namespace NCXNet
         }
 
         /// <summary>
-        /// Reads job-level values. The loop stops before index end, so the block's last line is not
-        /// read here, unlike parseWork and parseBar.
+        /// Reads job-level values, from start + 1 to end inclusive, like parseWork and parseBar.
         /// </summary>
         public void parseJob(int start, int end, StringCollection coll)
         {
@@ -125,7 +125,7 @@ namespace NCXNet
             string line;                        
             string valueAsString = null;
                                    
-            for (i = start + 1; i < end; i++)
+            for (i = start + 1; i <= end; i++)
             {
                 line = coll[i];
                 string varString;
@@ -176,7 +176,7 @@ namespace NCXNet
             // \ Seite           REM "Seite 1 oder 2"
             string[] splitLine;
 
-            for (i = start + 1; i < end; i++)
+            for (i = start + 1; i <= end; i++)
             {
                 line = coll[i];                
                 splitLine = line.Split(new char[] { '=' });
@@ -346,7 +346,7 @@ namespace NCXNet
                     isQuoted = false;
                     // A value wrapped in double quotes keeps any "//" inside it. For example,
                     // "\"a//b\"" stays whole, while 5 // note becomes 5.
-                    if (valueAsString[0] == '"' &&
+                    if (valueAsString.Length > 0 && valueAsString[0] == '"' &&
                         valueAsString[valueAsString.Length - 1] == '"')
                         isQuoted = true;
 
