@@ -7,10 +7,10 @@ using System.Text;
 namespace ATL
 {
     /// <summary>CStringT.</summary>
-    internal struct am { }
+    internal struct CStringA { }
 
-    /// <summary>CSimpleStringT, the base of am.</summary>
-    internal struct bj { }
+    /// <summary>CSimpleStringT, the base of CStringA.</summary>
+    internal struct CSimpleStringA { }
 }
 
 internal partial class Module1
@@ -36,29 +36,29 @@ internal partial class Module1
     /// <summary>
     /// Stores a copy of text (null or "" empty) and frees the old buffer.
     /// </summary>
-    internal static unsafe void CStringSet(ATL.am* s, string text)
+    internal static unsafe void CStringSet(ATL.CStringA* s, string text)
     {
         void* old = (void*)*(int*)s;
         *(int*)s = string.IsNullOrEmpty(text) ? 0 : (int)NarrowAlloc(text);
         delete(old);
     }
 
-    internal static unsafe string CStringGet(ATL.am* s)
+    internal static unsafe string CStringGet(ATL.CStringA* s)
     {
-        return NarrowText(hfc((ATL.bj*)s));
+        return NarrowText(SimpleStringGetString((ATL.CSimpleStringA*)s));
     }
 
-    internal static unsafe void hff(ATL.am* d, ATL.am* source)
+    internal static unsafe void StringAssign(ATL.CStringA* d, ATL.CStringA* source)
     {
         CStringSet(d, CStringGet(source));
     }
 
-    internal static unsafe void hfe(ATL.am* d)
+    internal static unsafe void DestructString(ATL.CStringA* d)
     {
         CStringSet(d, null);
     }
 
-    internal static unsafe sbyte* hfc(ATL.bj* s)
+    internal static unsafe sbyte* SimpleStringGetString(ATL.CSimpleStringA* s)
     {
         if (*(int*)s != 0)
         {
@@ -71,12 +71,12 @@ internal partial class Module1
         return emptyText;
     }
 
-    internal static unsafe bool hfj(ATL.bj* s)
+    internal static unsafe bool SimpleStringIsEmpty(ATL.CSimpleStringA* s)
     {
-        return *hfc(s) == 0;
+        return *SimpleStringGetString(s) == 0;
     }
 
-    internal static unsafe int hfk(ATL.am* s, sbyte* text)
+    internal static unsafe int StringCompare(ATL.CStringA* s, sbyte* text)
     {
         return string.CompareOrdinal(CStringGet(s), NarrowText(text));
     }

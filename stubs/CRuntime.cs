@@ -1,7 +1,7 @@
 // Stand-in for the C runtime that the module is linked against: operator new and delete, the
-// other CRT functions it calls and the C++/CLI start-up support (namespace b). The module keeps
-// pointers in 32-bit ints, so every block comes from one heap mapped below 2 GiB; a freed block
-// goes back to the free list of its size.
+// other CRT functions it calls and the C++/CLI start-up support (namespace
+// CrtImplementationDetails). The module keeps pointers in 32-bit ints, so every block comes from
+// one heap mapped below 2 GiB; a freed block goes back to the free list of its size.
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
@@ -172,9 +172,9 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// HasPerProcess: the module's per-process initializer table holds ejh.
+    /// HasPerProcess: the module's per-process initializer table holds DynamicInitializer.
     /// </summary>
-    internal static bool hcm()
+    internal static bool DefaultDomainHasPerProcess()
     {
         return true;
     }
@@ -182,7 +182,7 @@ internal partial class Module1
     /// <summary>
     /// HasNative: all of the module's initializers are managed ones.
     /// </summary>
-    internal static bool hcn()
+    internal static bool DefaultDomainHasNative()
     {
         return false;
     }
@@ -190,41 +190,41 @@ internal partial class Module1
     /// <summary>
     /// DefaultDomain::Initialize: runs the per-process initializers once in this, the default domain.
     /// </summary>
-    internal static void hcq()
+    internal static void DefaultDomainInitialize()
     {
-        if (hcm() && !efi)
+        if (DefaultDomainHasPerProcess() && !DefaultDomainInitializedPerProcess)
         {
-            ejh();
-            efi = true;
+            DynamicInitializer();
+            DefaultDomainInitializedPerProcess = true;
         }
-        efj = true;
+        DefaultDomainEntered = true;
     }
 
     /// <summary>
-    /// DefaultDomain::Uninitialize, once hcq has entered the default domain.
+    /// DefaultDomain::Uninitialize, once DefaultDomainInitialize has entered the default domain.
     /// </summary>
-    internal static unsafe void hdh()
+    internal static unsafe void DefaultDomainUninitialize()
     {
-        if (hcp())
+        if (DefaultDomainNeedsUninitialization())
         {
-            hdg(null);
+            _UninitializeDefaultDomain(null);
         }
     }
 
-    // hdn, hdo and hdp construct, free and assign the gcroot<String> error message, like hbj..hbl.
-    internal static unsafe oc* hdn(oc* d)
+    // ConstructErrorMessageRoot, DestructErrorMessageRoot and AssignErrorMessageRoot construct, free and assign the gcroot<String> error message, like ConstructWindowPositioningRoot..AssignWindowPositioningRoot.
+    internal static unsafe ErrorMessageRoot* ConstructErrorMessageRoot(ErrorMessageRoot* d)
     {
         *(nint*)d = (nint)GCHandle.Alloc(null);
         return d;
     }
 
-    internal static unsafe void hdo(oc* d)
+    internal static unsafe void DestructErrorMessageRoot(ErrorMessageRoot* d)
     {
         GCHandle.FromIntPtr(*(nint*)d).Free();
         *(nint*)d = 0;
     }
 
-    internal static unsafe oc* hdp(oc* d, string message)
+    internal static unsafe ErrorMessageRoot* AssignErrorMessageRoot(ErrorMessageRoot* d, string message)
     {
         GCHandle handle = GCHandle.FromIntPtr(*(nint*)d);
         handle.Target = message;
@@ -235,14 +235,14 @@ internal partial class Module1
 internal enum __enative_startup_state { __uninitialized, __initializing, __initialized }
 
 // The C++/CLI runtime's support classes (CrtImplementationDetails).
-namespace b
+namespace CrtImplementationDetails
 {
     /// <summary>
-    /// Holds the message reported when the module fails to load: a gcroot&lt;String&gt; (see hdn).
+    /// Holds the message reported when the module fails to load: a gcroot&lt;String&gt; (see ConstructErrorMessageRoot).
     /// </summary>
     internal struct LanguageSupport
     {
-        private oc _errorMessage;
+        private ErrorMessageRoot _errorMessage;
     }
 
     internal class ModuleLoadException : Exception

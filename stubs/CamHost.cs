@@ -161,17 +161,17 @@ internal partial class Module1
         return m;
     }
 
-    internal static unsafe CSaveMachine* hgm(CGlobalMachineManager* m, int nSetting) => (CSaveMachine*)(m->m_abSettings + nSetting);
+    internal static unsafe CSaveMachine* GlobalMachineManagerGetSaveMachine(CGlobalMachineManager* m, int nSetting) => (CSaveMachine*)(m->m_abSettings + nSetting);
 
-    internal static unsafe bool hms(CSaveMachine* d) => *(bool*)d;
+    internal static unsafe bool SaveMachineGetFlag(CSaveMachine* d) => *(bool*)d;
 
-    internal static unsafe void hmt(CSaveMachine* d, bool value) => *(bool*)d = value;
+    internal static unsafe void SaveMachineSetFlag(CSaveMachine* d, bool value) => *(bool*)d = value;
 
-    internal static unsafe bool hmn(CGlobalMachineManager* m) => m->m_bFlag;
+    internal static unsafe bool GlobalMachineManagerGetFlag(CGlobalMachineManager* m) => m->m_bFlag;
 
-    internal static unsafe void hmo(CGlobalMachineManager* m, bool value) => m->m_bFlag = value;
+    internal static unsafe void GlobalMachineManagerSetFlag(CGlobalMachineManager* m, bool value) => m->m_bFlag = value;
 
-    internal static unsafe void hgo(CGlobalMachineManager* m) => m->m_nPlcUpdates++;
+    internal static unsafe void GlobalMachineManagerUpdatePlc(CGlobalMachineManager* m) => m->m_nPlcUpdates++;
 
     // CMachine: +4 its number, +64 its work units (CObArray: +68 data, +72 count, +76 max size);
     // a work unit (8 bytes) keeps its type at +4.
@@ -193,7 +193,7 @@ internal partial class Module1
     }
 
     /// <summary>The index of the work unit of the type in the manager's machine, or -1.</summary>
-    internal static unsafe int hpj(int nType)
+    internal static unsafe int GetWorkUnitIndex(int nType)
     {
         CMachine* machine = pGlobalMachineManager->m_pMachine;
         int* units = (int*)*(int*)((nint)machine + 68);
@@ -222,34 +222,34 @@ internal partial class Module1
         return d;
     }
 
-    internal static unsafe CMachineData* hpt(CMachineData* d, CMachineData* s) => HostCopy(d, s, 864);
+    internal static unsafe CMachineData* CopyMachineDataBase(CMachineData* d, CMachineData* s) => HostCopy(d, s, 864);
 
-    internal static unsafe CMachiningSetting* hgi(CMachiningSetting* d, CMachiningSetting* s) => HostCopy(d, s, 88);
+    internal static unsafe CMachiningSetting* CopyMachiningSetting(CMachiningSetting* d, CMachiningSetting* s) => HostCopy(d, s, 88);
 
-    internal static unsafe CKollQuader* hhh(CKollQuader* d, CKollQuader* s) => HostCopy(d, s, 688);
+    internal static unsafe CKollQuader* CopyKollQuader(CKollQuader* d, CKollQuader* s) => HostCopy(d, s, 688);
 
-    internal static unsafe CNewMenuItem* hmw(CNewMenuItem* d, CNewMenuItem* s) => HostCopy(d, s, 28);
+    internal static unsafe CNewMenuItem* CopyNewMenuItem(CNewMenuItem* d, CNewMenuItem* s) => HostCopy(d, s, 28);
 
-    internal static unsafe CCamParameter* hjj(CCamParameter* d, CCamParameter* s) => HostCopy(d, s, 32);
+    internal static unsafe CCamParameter* CopyCamParameter(CCamParameter* d, CCamParameter* s) => HostCopy(d, s, 32);
 
-    internal static unsafe CVektor* hjc(CVektor* d, CVektor* s) => HostCopy(d, s, 32);
+    internal static unsafe CVektor* CopyVektor(CVektor* d, CVektor* s) => HostCopy(d, s, 32);
 
-    internal static unsafe CCamVector* hjv(CCamVector* d, CCamVector* s) => HostCopy(d, s, 104);
+    internal static unsafe CCamVector* CopyCamVector(CCamVector* d, CCamVector* s) => HostCopy(d, s, 104);
 
-    internal static unsafe CCoordinateSystem* hjz(CCoordinateSystem* d, CCoordinateSystem* s) => HostCopy(d, s, 472);
+    internal static unsafe CCoordinateSystem* CopyCoordinateSystem(CCoordinateSystem* d, CCoordinateSystem* s) => HostCopy(d, s, 472);
 
     /// <summary>CVektor: x, y, z at +8, +16, +24.</summary>
-    internal static unsafe void hqt(CVektor* d) => NativeMemory.Clear((byte*)d + 8, 24);
+    internal static unsafe void VektorSetZero(CVektor* d) => NativeMemory.Clear((byte*)d + 8, 24);
 
     /// <summary>CMagazinePlaceIdent copy: the three ints at +4, +8, +12.</summary>
-    internal static unsafe CMagazinePlaceIdent* hrf(CMagazinePlaceIdent* d, CMagazinePlaceIdent* s)
+    internal static unsafe CMagazinePlaceIdent* CopyMagazinePlaceIdent(CMagazinePlaceIdent* d, CMagazinePlaceIdent* s)
     {
         NativeMemory.Copy((byte*)s + 4, (byte*)d + 4, 12);
         return d;
     }
 
     /// <summary>CMagazinePlaceIdent's operator &lt; (a map's key order): the ints at +4, +8, +12 in turn.</summary>
-    internal static unsafe bool hrg(CMagazinePlaceIdent* left, CMagazinePlaceIdent* right)
+    internal static unsafe bool MagazinePlaceIdentLessThan(CMagazinePlaceIdent* left, CMagazinePlaceIdent* right)
     {
         for (int offset = 4; offset <= 12; offset += 4)
         {
@@ -263,30 +263,30 @@ internal partial class Module1
     }
 
     /// <summary>A magazine place built from its main data takes the place ident it carries.</summary>
-    internal static unsafe CMagazinePlaceMainData* hlj(CMagazinePlaceMainData* d, CMagazinePlaceMainData* s) => (CMagazinePlaceMainData*)hrf((CMagazinePlaceIdent*)d, (CMagazinePlaceIdent*)s);
+    internal static unsafe CMagazinePlaceMainData* CopyMagazinePlaceMainData(CMagazinePlaceMainData* d, CMagazinePlaceMainData* s) => (CMagazinePlaceMainData*)CopyMagazinePlaceIdent((CMagazinePlaceIdent*)d, (CMagazinePlaceIdent*)s);
 
-    internal static unsafe bool hlt(CContourSpindel* d, CMachine* pMachine, CBasisEintrag* pBasisEintrag, bool bKeineNeutralenQuader) => pMachine != null && pBasisEintrag != null;
+    internal static unsafe bool ContourSpindelCheckBase(CContourSpindel* d, CMachine* pMachine, CBasisEintrag* pBasisEintrag, bool bKeineNeutralenQuader) => pMachine != null && pBasisEintrag != null;
 
-    internal static unsafe bool hnd(CGlobalMachineAccess* d, NOTCH_POLYGON_TYPE nPolygonType, CNewMacro* pNewMacro, CCoordinateSystem_pArray* pProgrammingPlanes_pArray, int nMirrowAxis, int nIndexWorkSide, CNotchCurve* NotchCurve, CBarElement* pParentBarElement) => pNewMacro != null && NotchCurve != null;
+    internal static unsafe bool GlobalMachineAccessHandleNotchBase(CGlobalMachineAccess* d, NOTCH_POLYGON_TYPE nPolygonType, CNewMacro* pNewMacro, CCoordinateSystem_pArray* pProgrammingPlanes_pArray, int nMirrowAxis, int nIndexWorkSide, CNotchCurve* NotchCurve, CBarElement* pParentBarElement) => pNewMacro != null && NotchCurve != null;
 
-    internal static unsafe void hoc(CCoordinateSystem* d) { }
-    internal static unsafe void hjb(CVektor* d) { }
-    internal static unsafe void hki(CProfilDaten* d) { }
-    internal static unsafe void hlb(CMagazinplatz* d) { }
-    internal static unsafe void hkm(CCalcProfileCylindreMotion* d) { }
-    internal static unsafe void hkt(CCalcCircleMotion* d) { }
-    internal static unsafe void hkv(CCalcRectangleMotion* d) { }
-    internal static unsafe void hrb(CBearbeitungseinheit* d) { }
-    internal static unsafe void hsb(CElementBasisEintrag* d) { }
-    internal static unsafe void hua(CElementTransportzange* d) { }
-    internal static unsafe void hue(CElementSpanneinheit* d) { }
-    internal static unsafe void hui(CElementAnfahrweg* d) { }
-    internal static unsafe void huk(CElementBase* d) { }
-    internal static unsafe void hxr(CBasicElementCalcMotionTime* d) { }
-    internal static unsafe void hxw(CElementWerkzeugwechsel* d) { }
+    internal static unsafe void CoordinateSystemUpdate(CCoordinateSystem* d) { }
+    internal static unsafe void DestructVektor(CVektor* d) { }
+    internal static unsafe void DestructProfilDaten(CProfilDaten* d) { }
+    internal static unsafe void DestructMagazinplatzBase(CMagazinplatz* d) { }
+    internal static unsafe void DestructCalcProfileCylindreMotionBase(CCalcProfileCylindreMotion* d) { }
+    internal static unsafe void DestructCalcCircleMotionBase(CCalcCircleMotion* d) { }
+    internal static unsafe void DestructCalcRectangleMotionBase(CCalcRectangleMotion* d) { }
+    internal static unsafe void DestructBearbeitungseinheitBase(CBearbeitungseinheit* d) { }
+    internal static unsafe void DestructElementBasisEintragBase(CElementBasisEintrag* d) { }
+    internal static unsafe void DestructElementTransportzangeBase(CElementTransportzange* d) { }
+    internal static unsafe void DestructElementSpanneinheitBase(CElementSpanneinheit* d) { }
+    internal static unsafe void DestructElementAnfahrwegBase(CElementAnfahrweg* d) { }
+    internal static unsafe void DestructElementBase(CElementBase* d) { }
+    internal static unsafe void DestructBasicElementCalcMotionTimeBase(CBasicElementCalcMotionTime* d) { }
+    internal static unsafe void DestructElementWerkzeugwechselBase(CElementWerkzeugwechsel* d) { }
 
     /// <summary>A failed allocation of the module's node allocators.</summary>
-    internal static void hkc() => throw new OutOfMemoryException("bad allocation");
+    internal static void _Xbad_alloc() => throw new OutOfMemoryException("bad allocation");
 
     private static readonly Dictionary<string, nint> hostClasses = new Dictionary<string, nint>();
 
@@ -300,28 +300,28 @@ internal partial class Module1
         return (CRuntimeClass*)c;
     }
 
-    internal static unsafe CRuntimeClass* hkx() => HostClass("CMagazinplatz");
-    internal static unsafe CRuntimeClass* hlq() => HostClass("CContourSpindel");
-    internal static unsafe CRuntimeClass* hna() => HostClass("CGlobalMachineAccess");
-    internal static unsafe CRuntimeClass* hno() => HostClass("CCamView");
-    internal static unsafe CRuntimeClass* hom() => HostClass("CGLViewDxf");
-    internal static unsafe CRuntimeClass* hpo() => HostClass("CMachineData");
-    internal static unsafe CRuntimeClass* hqa() => HostClass("CBearbeitungseinheit");
-    internal static unsafe CRuntimeClass* hqu() => HostClass("CMachine");
-    internal static unsafe CRuntimeClass* hqz() => HostClass("CBearbeitungseinheit_Hs100");
-    internal static unsafe CRuntimeClass* hsr() => HostClass("CNcProgram");
-    internal static unsafe CRuntimeClass* huw() => HostClass("CPageCalcWorkTime");
-    internal static unsafe CRuntimeClass* hvb() => HostClass("CPLC_Daten");
-    internal static unsafe CRuntimeClass* hvn() => HostClass("CTaskCoordination");
-    internal static unsafe CRuntimeClass* hwe() => HostClass("CToolDataPage");
-    internal static unsafe CRuntimeClass* hxi() => HostClass("CToolStockManager");
-    internal static unsafe CRuntimeClass* hxo() => HostClass("CElementBasisEintrag");
-    internal static unsafe CRuntimeClass* hxt() => HostClass("CElementWerkzeugwechsel");
-    internal static unsafe CRuntimeClass* hxu() => HostClass("CElementBase");
-    internal static unsafe CRuntimeClass* hxx() => HostClass("CElementTransportzange");
-    internal static unsafe CRuntimeClass* hxy() => HostClass("CElementSpanneinheit");
-    internal static unsafe CRuntimeClass* hxz() => HostClass("CBasicElementCalcMotionTime");
-    internal static unsafe CRuntimeClass* hyi() => HostClass("CWorkflow");
+    internal static unsafe CRuntimeClass* MagazinplatzGetThisClass() => HostClass("CMagazinplatz");
+    internal static unsafe CRuntimeClass* ContourSpindelGetThisClass() => HostClass("CContourSpindel");
+    internal static unsafe CRuntimeClass* GlobalMachineAccessGetThisClass() => HostClass("CGlobalMachineAccess");
+    internal static unsafe CRuntimeClass* CamViewGetThisClass() => HostClass("CCamView");
+    internal static unsafe CRuntimeClass* GLViewDxfGetThisClass() => HostClass("CGLViewDxf");
+    internal static unsafe CRuntimeClass* MachineDataGetThisClass() => HostClass("CMachineData");
+    internal static unsafe CRuntimeClass* BearbeitungseinheitGetThisClass() => HostClass("CBearbeitungseinheit");
+    internal static unsafe CRuntimeClass* MachineGetThisClass() => HostClass("CMachine");
+    internal static unsafe CRuntimeClass* BearbeitungseinheitHs100GetThisClass() => HostClass("CBearbeitungseinheit_Hs100");
+    internal static unsafe CRuntimeClass* NcProgramGetThisClass() => HostClass("CNcProgram");
+    internal static unsafe CRuntimeClass* PageCalcWorkTimeGetThisClass() => HostClass("CPageCalcWorkTime");
+    internal static unsafe CRuntimeClass* PlcDatenGetThisClass() => HostClass("CPLC_Daten");
+    internal static unsafe CRuntimeClass* TaskCoordinationGetThisClass() => HostClass("CTaskCoordination");
+    internal static unsafe CRuntimeClass* ToolDataPageGetThisClass() => HostClass("CToolDataPage");
+    internal static unsafe CRuntimeClass* ToolStockManagerGetThisClass() => HostClass("CToolStockManager");
+    internal static unsafe CRuntimeClass* ElementBasisEintragGetThisClass() => HostClass("CElementBasisEintrag");
+    internal static unsafe CRuntimeClass* ElementWerkzeugwechselGetThisClass() => HostClass("CElementWerkzeugwechsel");
+    internal static unsafe CRuntimeClass* ElementBaseGetThisClass() => HostClass("CElementBase");
+    internal static unsafe CRuntimeClass* ElementTransportzangeGetThisClass() => HostClass("CElementTransportzange");
+    internal static unsafe CRuntimeClass* ElementSpanneinheitGetThisClass() => HostClass("CElementSpanneinheit");
+    internal static unsafe CRuntimeClass* BasicElementCalcMotionTimeGetThisClass() => HostClass("CBasicElementCalcMotionTime");
+    internal static unsafe CRuntimeClass* WorkflowGetThisClass() => HostClass("CWorkflow");
 }
 
 internal struct CGLViewDxf { }
@@ -365,9 +365,9 @@ internal partial class Module1
             return;
         }
         int text = 0;
-        CStringSet((ATL.am*)&text, value->ToString("F" + decimals, System.Globalization.CultureInfo.InvariantCulture));
-        DDX_Text(pDX, nIDC, (ATL.am*)&text);
-        hfe((ATL.am*)&text);
+        CStringSet((ATL.CStringA*)&text, value->ToString("F" + decimals, System.Globalization.CultureInfo.InvariantCulture));
+        DDX_Text(pDX, nIDC, (ATL.CStringA*)&text);
+        DestructString((ATL.CStringA*)&text);
     }
 
     internal static unsafe void DDX_DoubleTextNachkomma1(CDataExchange* pDX, int nIDC, double* value) => DDX_DoubleText(pDX, nIDC, value, 1);
@@ -377,18 +377,18 @@ internal partial class Module1
     internal static unsafe void DDX_DoubleTextNachkomma3(CDataExchange* pDX, int nIDC, double* value) => DDX_DoubleText(pDX, nIDC, value, 3);
 
     /// <summary>CToolDataPage's refresh: UpdateData(FALSE) shows the fields in the controls.</summary>
-    internal static unsafe void hwj(CToolDataPage* d) => huv((CWnd*)d, 0);
+    internal static unsafe void ToolDataPageRefresh(CToolDataPage* d) => WndUpdateData((CWnd*)d, 0);
 
     /// <summary>CToolDataPage::DoDataExchange: each page exchanges its fields itself.</summary>
-    internal static unsafe void hwg(CToolDataPage* d, CDataExchange* pDX)
+    internal static unsafe void ToolDataPageDoDataExchange(CToolDataPage* d, CDataExchange* pDX)
     {
     }
 
     /// <summary>A tool place keeps its flag in the byte at +0x1d (0xd9 of a page).</summary>
-    internal static unsafe void hwy(CToolPlace* d, bool flag) => *(bool*)((nint)d + 0x1d) = flag;
+    internal static unsafe void ToolPlaceSetFlag(CToolPlace* d, bool flag) => *(bool*)((nint)d + 0x1d) = flag;
 
     /// <summary>The stock keeps the tool data of its last update (+0) and counts the updates (+4).</summary>
-    internal static unsafe void hxc(CToolStock* d, CToolData* toolData)
+    internal static unsafe void ToolStockUpdate(CToolStock* d, CToolData* toolData)
     {
         *(int*)d = (int)toolData;
         *(int*)((nint)d + 4) += 1;
@@ -397,7 +397,7 @@ internal partial class Module1
     /// <summary>The notifications the host registered with its ADS controls: control and handle.</summary>
     internal static readonly System.Collections.Generic.HashSet<(nint, int)> AdsNotifications = new System.Collections.Generic.HashSet<(nint, int)>();
 
-    internal static unsafe void hgc(CAdsOcx* d, int hNotification) => AdsNotifications.Remove(((nint)d, hNotification));
+    internal static unsafe void AdsOcxDelDeviceNotification(CAdsOcx* d, int hNotification) => AdsNotifications.Remove(((nint)d, hNotification));
 
     // The GL profile manager (32 bytes): +0 polygon type (2147483647 = none), +4 profile count,
     // +8 profiles (CPolygon* and type each), +16 and +24 the position.
@@ -407,15 +407,15 @@ internal partial class Module1
         return d;
     }
 
-    internal static unsafe void hot(int d, uint nPolygonType) => *(uint*)d = nPolygonType;
+    internal static unsafe void GlModeProfileManagerSetPolygonType(int d, uint nPolygonType) => *(uint*)d = nPolygonType;
 
-    internal static unsafe void hou(int d)
+    internal static unsafe void GlModeProfileManagerClear(int d)
     {
         delete((void*)*(int*)(d + 8));
         *(long*)(d + 4) = 0;
     }
 
-    internal static unsafe void hos(int d, CPolygon* profile, uint nPolygonType)
+    internal static unsafe void GlModeProfileManagerAddProfile(int d, CPolygon* profile, uint nPolygonType)
     {
         int count = *(int*)(d + 4);
         int* profiles = (int*)@new((uint)(count + 1) * 8);
@@ -427,7 +427,7 @@ internal partial class Module1
         *(int*)(d + 8) = (int)profiles;
     }
 
-    internal static unsafe void hov(int d, double x, double y)
+    internal static unsafe void GlModeProfileManagerSetPosition(int d, double x, double y)
     {
         *(double*)(d + 16) = x;
         *(double*)(d + 24) = y;

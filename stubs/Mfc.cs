@@ -170,7 +170,7 @@ internal partial class Module1
     internal static unsafe byte[] CArchive_Data(CArchive* ar) => new ReadOnlySpan<byte>((void*)*(int*)ar, *(int*)((nint)ar + 4)).ToArray();
 
     /// <summary>CArchive::Read: up to nMax bytes, fewer at the end of the data.</summary>
-    internal static unsafe uint hfo(CArchive* ar, void* lpBuf, uint nMax)
+    internal static unsafe uint ArchiveRead(CArchive* ar, void* lpBuf, uint nMax)
     {
         int* b = (int*)ar;
         uint n = Math.Min(nMax, (uint)(b[1] - b[3]));
@@ -179,39 +179,39 @@ internal partial class Module1
         return n;
     }
 
-    internal static unsafe void hfp(CArchive* ar, void* lpBuf, uint nMax) => AfxBufferWrite((int*)ar, lpBuf, nMax);
+    internal static unsafe void ArchiveWrite(CArchive* ar, void* lpBuf, uint nMax) => AfxBufferWrite((int*)ar, lpBuf, nMax);
 
     /// <summary>CArchive::ReadCount: a WORD, or 0xFFFF and then a DWORD.</summary>
-    internal static unsafe uint hfq(CArchive* ar)
+    internal static unsafe uint ArchiveReadCount(CArchive* ar)
     {
         ushort w = 0;
         uint n = 0;
-        if (hfo(ar, &w, 2) != 2 || w == 0xFFFF && hfo(ar, &n, 4) != 4)
+        if (ArchiveRead(ar, &w, 2) != 2 || w == 0xFFFF && ArchiveRead(ar, &n, 4) != 4)
         {
             AfxThrowArchiveException(3, 0);
         }
         return w == 0xFFFF ? n : w;
     }
 
-    internal static unsafe void hfr(CArchive* ar, uint dwCount)
+    internal static unsafe void ArchiveWriteCount(CArchive* ar, uint dwCount)
     {
         ushort w = (ushort)Math.Min(dwCount, 0xFFFF);
-        hfp(ar, &w, 2);
+        ArchiveWrite(ar, &w, 2);
         if (w == 0xFFFF)
         {
-            hfp(ar, &dwCount, 4);
+            ArchiveWrite(ar, &dwCount, 4);
         }
     }
 
     /// <summary>CObArray's destructor: frees the pointer block (the objects stay).</summary>
-    internal static unsafe void hhw(CObArray* d)
+    internal static unsafe void DestructObArray(CObArray* d)
     {
         delete((void*)*(int*)((nint)d + 4));
         NativeMemory.Clear((byte*)d + 4, 12);
     }
 
     /// <summary>CUIntArray::InsertAt(nIndex, newElement): SetSize by MFC's rule, then the move up.</summary>
-    internal static unsafe void hxh(CUIntArray* d, int nIndex, uint newElement)
+    internal static unsafe void UIntArrayInsertAt(CUIntArray* d, int nIndex, uint newElement)
     {
         if (nIndex < 0)
         {
@@ -228,7 +228,7 @@ internal partial class Module1
     }
 
     /// <summary>CPlex::FreeDataChain: frees each block of the chain (next block at +0).</summary>
-    internal static unsafe void hij(int p)
+    internal static unsafe void PlexFreeDataChain(int p)
     {
         while (p != 0)
         {
@@ -238,10 +238,10 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void hir(uint p) => delete((void*)p);
+    internal static unsafe void OperatorDeleteArray(uint p) => delete((void*)p);
 
     /// <summary>CSingleLock's destructor: Unlock clears m_bAcquired (+8).</summary>
-    internal static unsafe void hvm(CSingleLock* d) => *(int*)((nint)d + 8) = 0;
+    internal static unsafe void DestructSingleLock(CSingleLock* d) => *(int*)((nint)d + 8) = 0;
 
     /// <summary>CWnd::Attach: joins the window handle (+0x20) and the object.</summary>
     internal static unsafe CWnd* Attach(CWnd* wnd, int hWnd)
@@ -252,7 +252,7 @@ internal partial class Module1
     }
 
     /// <summary>CWnd::FromHandle: the attached object, else a new CWnd attached to the window.</summary>
-    internal static unsafe CWnd* hvz(int hWnd)
+    internal static unsafe CWnd* WndFromHandle(int hWnd)
     {
         if (hWnd == 0)
         {
@@ -262,32 +262,32 @@ internal partial class Module1
         return wnd != 0 ? (CWnd*)wnd : Attach(CWnd_ctor((CWnd*)@new(0x54)), hWnd);
     }
 
-    internal static unsafe CWnd* hfu(CWnd* d, int nID) => hvz(GetDlgItem(*(int*)((nint)d + 0x20), nID));
+    internal static unsafe CWnd* WndGetDlgItem(CWnd* d, int nID) => WndFromHandle(GetDlgItem(*(int*)((nint)d + 0x20), nID));
 
-    internal static unsafe int hwb(CWnd* d, int bEnable) => EnableWindow(*(int*)((nint)d + 0x20), bEnable);
+    internal static unsafe int WndEnableWindow(CWnd* d, int bEnable) => EnableWindow(*(int*)((nint)d + 0x20), bEnable);
 
-    internal static unsafe int hwa(CWnd* d, int bEnable) => hwb(d, bEnable);
+    internal static unsafe int ControlEnableWindow(CWnd* d, int bEnable) => WndEnableWindow(d, bEnable);
 
     /// <summary>CWnd::OnShowWindow runs DefWindowProc, which has no owned pop-up windows to show here.</summary>
-    internal static unsafe void hwc(CWnd* d)
+    internal static unsafe void WndOnShowWindow(CWnd* d)
     {
     }
 
     /// <summary>CWnd::ScreenToClient(LPRECT).</summary>
-    internal static unsafe void hvs(CWnd* d, tagRECT* lpRect)
+    internal static unsafe void WndScreenToClient(CWnd* d, tagRECT* lpRect)
     {
         WindowOrigin(*(int*)((nint)d + 0x20), out int x, out int y);
         OffsetRect(lpRect, -x, -y);
     }
 
     /// <summary>CDialog::OnInitDialog: UpdateData(FALSE) fills the controls from the members.</summary>
-    internal static unsafe int hva(CDialog* d) => huv((CWnd*)d, 0);
+    internal static unsafe int DialogOnInitDialog(CDialog* d) => WndUpdateData((CWnd*)d, 0);
 
     /// <summary>
     /// CWnd::UpdateData: runs the object's DoDataExchange; 0 when a check fails (the fields before
     /// it are exchanged, the rest not).
     /// </summary>
-    internal static unsafe int huv(CWnd* d, int bSaveAndValidate)
+    internal static unsafe int WndUpdateData(CWnd* d, int bSaveAndValidate)
     {
         int* dx = (int*)@new(12);
         dx[0] = bSaveAndValidate;
@@ -312,10 +312,10 @@ internal partial class Module1
     }
 
     /// <summary>CPropertyPage::OnKillActive: the page may be left only when UpdateData succeeds.</summary>
-    internal static unsafe int huy(CPropertyPage* d) => huv((CWnd*)d, 1);
+    internal static unsafe int PropertyPageOnKillActive(CPropertyPage* d) => WndUpdateData((CWnd*)d, 1);
 
     /// <summary>CPropertyPage's destructor: the window no longer reaches the object.</summary>
-    internal static unsafe void huz(CPropertyPage* d)
+    internal static unsafe void DestructPropertyPage(CPropertyPage* d)
     {
         int* hWnd = (int*)((nint)d + 0x20);
         if (*hWnd != 0)
@@ -378,7 +378,7 @@ internal partial class Module1
         return null;
     }
 
-    internal static unsafe void DDX_Text(CDataExchange* pDX, int nIDC, ATL.am* value)
+    internal static unsafe void DDX_Text(CDataExchange* pDX, int nIDC, ATL.CStringA* value)
     {
         string text = AfxExchangeText(pDX, nIDC, CStringGet(value));
         if (text != null)
@@ -417,7 +417,7 @@ internal partial class Module1
     }
 
     /// <summary>The text of the combo box's edit field.</summary>
-    internal static unsafe void DDX_CBString(CDataExchange* pDX, int nIDC, ATL.am* value) => DDX_Text(pDX, nIDC, value);
+    internal static unsafe void DDX_CBString(CDataExchange* pDX, int nIDC, ATL.CStringA* value) => DDX_Text(pDX, nIDC, value);
 
     /// <summary>BM_GETCHECK when saving, BM_SETCHECK when loading.</summary>
     internal static unsafe void DDX_Check(CDataExchange* pDX, int nIDC, int* value)
@@ -459,7 +459,7 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void DDV_MaxChars(CDataExchange* pDX, ATL.am* value, int nChars)
+    internal static unsafe void DDV_MaxChars(CDataExchange* pDX, ATL.CStringA* value, int nChars)
     {
         if (*(int*)pDX != 0 && CStringGet(value).Length > nChars)
         {

@@ -136,7 +136,7 @@ internal partial class Module1
     /// <summary>
     /// _com_util::ConvertStringToBSTR: null stays null.
     /// </summary>
-    internal static unsafe ushort* hza(sbyte* text)
+    internal static unsafe ushort* ConvertStringToBSTR(sbyte* text)
     {
         if (text == null)
         {
@@ -153,7 +153,7 @@ internal partial class Module1
     /// <summary>
     /// _com_util::ConvertBSTRToString: a new narrow copy on the module heap; null stays null.
     /// </summary>
-    internal static unsafe sbyte* hzp(int bstr)
+    internal static unsafe sbyte* ConvertBSTRToString(int bstr)
     {
         return bstr == 0 ? null : NarrowAlloc(new string((char*)bstr, 0, (int)SysStringByteLen((ushort*)bstr) / 2));
     }
@@ -161,7 +161,7 @@ internal partial class Module1
     /// <summary>
     /// COleVariant = CString: the old value is cleared, then a VT_BSTR copy of the text.
     /// </summary>
-    internal static unsafe COleVariant* hzb(COleVariant* d, ATL.am* text)
+    internal static unsafe COleVariant* OleVariantAssignString(COleVariant* d, ATL.CStringA* text)
     {
         VariantClear((tagVARIANT*)d);
         ((tagVARIANT*)d)->vt = VT_BSTR;

@@ -21,7 +21,7 @@ internal partial class Module1
 {
     private sealed class Win32Window
     {
-        internal int parent, id, x, y, cx, cy, check, wnd;
+        internal int parent, id, x, y, StringIntMapNode, StringIntMapNodeAllocator, check, wnd;
         internal string text;
         internal bool enabled = true, readOnly;
     }
@@ -33,9 +33,9 @@ internal partial class Module1
     private static Win32Window Window(int hWnd) => windows[hWnd - 1];
 
     /// <summary>Creates a window; x and y are relative to the parent's client area (screen for none).</summary>
-    internal static int CreateWindowExA(string className, string text, int x, int y, int cx, int cy, int parent, int id)
+    internal static int CreateWindowExA(string className, string text, int x, int y, int StringIntMapNode, int StringIntMapNodeAllocator, int parent, int id)
     {
-        windows.Add(new Win32Window { parent = parent, id = id, text = text ?? "", x = x, y = y, cx = cx, cy = cy });
+        windows.Add(new Win32Window { parent = parent, id = id, text = text ?? "", x = x, y = y, StringIntMapNode = StringIntMapNode, StringIntMapNodeAllocator = StringIntMapNodeAllocator });
         return windows.Count;
     }
 
@@ -59,7 +59,7 @@ internal partial class Module1
     internal static int MoveWindow(int hWnd, int X, int Y, int nWidth, int nHeight, int bRepaint)
     {
         Win32Window w = Window(hWnd);
-        (w.x, w.y, w.cx, w.cy) = (X, Y, nWidth, nHeight);
+        (w.x, w.y, w.StringIntMapNode, w.StringIntMapNodeAllocator) = (X, Y, nWidth, nHeight);
         return 1;
     }
 
@@ -87,7 +87,7 @@ internal partial class Module1
     internal static unsafe int GetWindowRect(int hWnd, tagRECT* lpRect)
     {
         WindowOrigin(hWnd, out int x, out int y);
-        *lpRect = new tagRECT { left = x, top = y, right = x + Window(hWnd).cx, bottom = y + Window(hWnd).cy };
+        *lpRect = new tagRECT { left = x, top = y, right = x + Window(hWnd).StringIntMapNode, bottom = y + Window(hWnd).StringIntMapNodeAllocator };
         return 1;
     }
 

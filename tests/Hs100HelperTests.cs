@@ -29,15 +29,15 @@ public unsafe class Hs100HelperTests
         {
             if (array == 0)
             {
-                ffn((jl*)d, ar);
+                SerializeBoolArray((BoolArray*)d, ar);
             }
             else if (array == 1)
             {
-                SerializePointerArray((lk*)d, ar);
+                SerializePointerArray((ElementBasisEintragPtrArray*)d, ar);
             }
             else
             {
-                SerializeProdTable((ej*)d, ar);
+                SerializeProdTable((ProdTableItemArray*)d, ar);
             }
         });
         Assert.Equal(("Archive", 3), (e.Kind, e.Cause));
@@ -63,10 +63,10 @@ public unsafe class Hs100HelperTests
         array[2] = 2;
         var getters = new Action[]
         {
-            () => GetVektorAt((dr*)array, index), () => gxw((eq*)array, index), () => gxx((em*)array, index), () => gyg((ex*)array, index),
-            () => fbf((bk*)array, index), () => ffq((jl*)array, index), () => fcg((du*)array, index), () => ejb((CObArray*)array, index),
-            () => fck((CStringArray*)array, index), () => gpb((dx*)array, index), () => GetParameterEintragAt((es*)array, index),
-            () => GetTeilabschnittAt((ez*)array, index), () => GetGraphikElementAt((ew*)array, index),
+            () => GetVektorAt((VektorArray*)array, index), () => GetPresettingAt((PresettingArray*)array, index), () => GetWandungAt((WandungArray*)array, index), () => GetGeoCurveElementAt((GeoCurveElementArray*)array, index),
+            () => GetKollQuaderAt((KollQuaderArray*)array, index), () => GetBoolAt((BoolArray*)array, index), () => GetIntAt((IntArray*)array, index), () => ObArrayElementAt((CObArray*)array, index),
+            () => StringArrayGetAt((CStringArray*)array, index), () => GetToolDataAt((ToolDataArray*)array, index), () => GetParameterEintragAt((ParameterEintragArray*)array, index),
+            () => GetTeilabschnittAt((TeilabschnittArray*)array, index), () => GetGraphikElementAt((GraphikElementArray*)array, index),
         };
         Assert.All(getters, g => Assert.Equal(raises ? "InvalidArg exception, cause 0" : "", Raises(g)));
     }
@@ -79,8 +79,8 @@ public unsafe class Hs100HelperTests
     [InlineData(2, int.MaxValue, "InvalidArg exception, cause 0", "1 2 3")]
     public void RemoveAtMovesLaterEntriesDownWithinTheSize(int index, int count, string error, string left)
     {
-        lk* p = (lk*)@new(20);
-        fpn(p, 3, -1);
+        ElementBasisEintragPtrArray* p = (ElementBasisEintragPtrArray*)@new(20);
+        SetElementBasisEintragPtrArraySize(p, 3, -1);
         for (int i = 0; i < 3; i++)
         {
             ((int*)*(int*)((nint)p + 4))[i] = i + 1;
@@ -95,10 +95,10 @@ public unsafe class Hs100HelperTests
         void* d = @new(20), element = @new(688);
         var calls = new Action[]
         {
-            () => SetVektorAtGrow((dr*)d, -1, (CVektor*)element), () => gyb((ep*)d, -1, (CMachiningSetting*)element),
-            () => gyc((eq*)d, -1, (CPresetting*)element), () => gyd((el*)d, -1, (CCamParameter*)element), () => gyf((em*)d, -1, (CWandung*)element),
-            () => gyh((ex*)d, -1, (CGeoCurveElement*)element), () => fbk((dt*)d, -1, (CStoerkonturVariable*)element),
-            () => fcj((bk*)d, -1, (CKollQuader*)element), () => eyb((ej*)d, -1, (CProdTableItem*)element), () => AppendVektoren((dr*)d, (dr*)d),
+            () => SetVektorAtGrow((VektorArray*)d, -1, (CVektor*)element), () => SetMachiningSettingAtGrow((MachiningSettingArray*)d, -1, (CMachiningSetting*)element),
+            () => SetPresettingAtGrow((PresettingArray*)d, -1, (CPresetting*)element), () => SetCamParameterAtGrow((CamParameterArray*)d, -1, (CCamParameter*)element), () => SetWandungAtGrow((WandungArray*)d, -1, (CWandung*)element),
+            () => SetGeoCurveElementAtGrow((GeoCurveElementArray*)d, -1, (CGeoCurveElement*)element), () => SetStoerkonturVariableAtGrow((StoerkonturVariableArray*)d, -1, (CStoerkonturVariable*)element),
+            () => SetKollQuaderAtGrow((KollQuaderArray*)d, -1, (CKollQuader*)element), () => SetProdTableItemAtGrow((ProdTableItemArray*)d, -1, (CProdTableItem*)element), () => AppendVektoren((VektorArray*)d, (VektorArray*)d),
         };
         Assert.All(calls, c => Assert.Equal("InvalidArg exception, cause 0", Raises(c)));
         Assert.Equal(0, *(int*)((nint)d + 8));
@@ -109,7 +109,7 @@ public unsafe class Hs100HelperTests
     {
         Assert.Equal("_bstr_t \"Hallo\": narrow \"Hallo\", made once True, refs 2, after a release 1\nwide _bstr_t: \"Hallo\", 10 bytes\n"
             + "variant 2.5: vt 5 2.5\nvariant 7: vt 3 7\nvariant True: vt 11 -1\nvariant \"Hallo\": vt 8 \"Hallo\"\ncopy: vt 8 \"Hallo\", own string True\n"
-            + "move: vt 8 \"Hallo\", source vt 0\nCOleVariant: vt 8 \"Hallo\"\ngqn(4294967280, 15): 4294967295\n",
+            + "move: vt 8 \"Hallo\", source vt 0\nCOleVariant: vt 8 \"Hallo\"\nAtlAddThrow(4294967280, 15): 4294967295\n",
             Program.H14(new[] { "Hallo", "2.5", "7", "1", "4294967280", "15" }));
     }
 
@@ -118,14 +118,14 @@ public unsafe class Hs100HelperTests
     public void BstrDataIsFreedByTheReleaseThatTakesItsCountToZero()
     {
         _bstr_t* first = (_bstr_t*)@new(4), second = (_bstr_t*)@new(4);
-        gas(first, NarrowAlloc("Hallo"));
+        ConstructBstrFromNarrow(first, NarrowAlloc("Hallo"));
         nint data = *(int*)first;
         *(int*)second = (int)data;
         *(int*)(data + 8) = 2;
-        nint[] blocks = { data, *(int*)data - 4, (nint)gph((_bstr_t.Data_t*)data) };
-        eju(first);
+        nint[] blocks = { data, *(int*)data - 4, (nint)BstrDataGetString((_bstr_t.Data_t*)data) };
+        BstrFree(first);
         Assert.Equal((0, 1), (*(int*)first, *(int*)(data + 8)));
-        ejt(second);
+        DestructBstr(second);
         Assert.Equal(blocks.Order(), new[] { (nint)@new(12), (nint)@new(12), (nint)@new(12) }.Order());
     }
 
@@ -135,7 +135,7 @@ public unsafe class Hs100HelperTests
     public void GqnRaisesArithmeticOverflowThroughEhv(uint left, uint right, string kind, int cause)
     {
         uint sum = 0;
-        CMfcException e = Record.Exception(() => sum = gqn(left, right)) as CMfcException;
+        CMfcException e = Record.Exception(() => sum = AtlAddThrow(left, right)) as CMfcException;
         Assert.Equal((kind, cause, kind == "" ? left + right : 0), (e?.Kind ?? "", e?.Cause ?? 0, sum));
     }
 
@@ -145,7 +145,7 @@ public unsafe class Hs100HelperTests
     [InlineData(-2147467259, "Ole", -2147467259)]
     public void EhvRaisesOutOfMemoryAsMemoryAndEveryOtherCodeAsOle(int hr, string kind, int cause)
     {
-        CMfcException e = Assert.Throws<CMfcException>(() => ehv(hr));
+        CMfcException e = Assert.Throws<CMfcException>(() => AtlThrowImpl(hr));
         Assert.Equal((kind, cause), (e.Kind, e.Cause));
     }
 
@@ -170,14 +170,14 @@ public unsafe class Hs100HelperTests
     {
         CXmlParameter* parameter = (CXmlParameter*)@new(44);
         CString((nint)parameter + 40, text);
-        Assert.Equal(accepted, gwk(parameter));
+        Assert.Equal(accepted, XmlParameterIsNumeric(parameter));
     }
 
     [Fact]
     public void NullDomPointersRaiseEPointer()
     {
         void* pointer = @new(4);
-        var checks = new Action[] { () => gbw((bo*)pointer), () => geb((bn*)pointer), () => gee((bp*)pointer), () => gef((bp*)pointer) };
+        var checks = new Action[] { () => IXMLDOMDocumentPtrArrow((IXMLDOMDocumentPtr*)pointer), () => IXMLDOMNodePtrArrow((IXMLDOMNodePtr*)pointer), () => IXMLDOMElementPtrArrow((IXMLDOMElementPtr*)pointer), () => IXMLDOMElementPtrDeref((IXMLDOMElementPtr*)pointer) };
         Assert.All(checks, c => Assert.Equal(unchecked((int)0x80004003), Assert.Throws<ComIssueException>(c).HResult));
     }
 
@@ -200,13 +200,13 @@ public unsafe class Hs100HelperTests
     [Fact]
     public void H20RunsTheExitCallbacksOnceAndUninitializesWithTheLastDomain()
     {
-        Assert.Equal("start-up: hce False, hco True, hcl 0\ndefault domain entered: hco False, hcp True\n"
+        Assert.Equal("start-up: NativeDllIsSafeForManagedCode False, DefaultDomainNeedsInitialization True, DoNothing 0\ndefault domain entered: DefaultDomainNeedsInitialization False, DefaultDomainNeedsUninitialization True\n"
             + "error message: The C++ module failed to load during registration for the unload events.\n"
             + "domain 1 unloads: exit callbacks second first, default domain uninitialized False\n"
             + "domain 2 unloads: exit callbacks none, default domain uninitialized False\n"
             + "domain 3 unloads: exit callbacks none, default domain uninitialized True\n"
             + "reset: 0 0 False Uninitialized Uninitialized Uninitialized Uninitialized\n", Program.H20(new[] { "1", "3" }));
-        Assert.Equal((0, false), (efl, efi));
+        Assert.Equal((0, false), (AllDomainsCount, DefaultDomainInitializedPerProcess));
     }
 
     [Fact]
@@ -229,8 +229,8 @@ public unsafe class Hs100HelperTests
     {
         var allocators = new Func<uint, nint>[]
         {
-            c => (nint)ewn(c, null), c => (nint)ewo(c, null), c => (nint)ewp(c, null), c => (nint)AllocateNodes(c, null),
-            c => (nint)gft(c, null), c => (nint)gfu(c, null), c => (nint)gpa(c, null),
+            c => (nint)ewn(c, null), c => (nint)AllocateStringMapNodes(c, null), c => (nint)AllocateStringIntMapNodes(c, null), c => (nint)AllocateNodes(c, null),
+            c => (nint)AllocateCurveTreeNodes(c, null), c => (nint)AllocateStringTreeNodes(c, null), c => (nint)AllocateToolNodes(c, null),
         };
         Assert.Throws<OutOfMemoryException>(() => allocators[allocator](count));
     }
@@ -244,11 +244,11 @@ public unsafe class Hs100HelperTests
     public void TeardownFreesEveryNodeAndReleasesItsString(int kind, uint size, int offset)
     {
         nint tree = (nint)@new(8);
-        new Action[] { () => etp((std.ch*)tree, null, null), () => ConstructMap((std.kx*)tree, null, null), () => gew((std.mp*)tree, null, null),
-            () => gop((std.nq*)tree, null, null) }[kind]();
-        Func<nint> node = new Func<nint>[] { () => (nint)ewo(1, null), () => (nint)AllocateNodes(1, null), () => (nint)gfu(1, null), () => (nint)gpa(1, null) }[kind];
-        Action<int> erase = new Action<int>[] { r => eul((std.ch*)tree, (std.ct*)r), r => EraseSubtree((std.kx*)tree, (std.ld*)r),
-            r => gfn((std.mp*)tree, (std.na*)r), r => gou((std.nq*)tree, (std.nv*)r) }[kind];
+        new Action[] { () => ConstructStringMapTree((std.StringMapTree*)tree, null, null), () => ConstructMap((std.IntStringMap*)tree, null, null), () => ConstructStringTree((std.StringTree*)tree, null, null),
+            () => ConstructToolTree((std.ToolTree*)tree, null, null) }[kind]();
+        Func<nint> node = new Func<nint>[] { () => (nint)AllocateStringMapNodes(1, null), () => (nint)AllocateNodes(1, null), () => (nint)AllocateStringTreeNodes(1, null), () => (nint)AllocateToolNodes(1, null) }[kind];
+        Action<int> erase = new Action<int>[] { r => EraseStringMapSubtree((std.StringMapTree*)tree, (std.StringMapNode*)r), r => EraseSubtree((std.IntStringMap*)tree, (std.IntStringMapNode*)r),
+            r => StringTreeEraseSubtree((std.StringTree*)tree, (std.StringTreeNode*)r), r => EraseToolSubtree((std.ToolTree*)tree, (std.ToolTreeNode*)r) }[kind];
         var nodes = new List<nint>();
         var strings = new List<nint>();
         Tree("", tree, () =>

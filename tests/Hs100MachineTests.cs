@@ -48,7 +48,7 @@ public unsafe class Hs100MachineTests
     [Fact]
     public void H3TogglesSettingSevenThenTheManagerFlagPostingToTheFrame()
     {
-        Assert.Equal("before: setting False flag True\nafter feu: setting True flag True\nafter fev: setting True flag False\n"
+        Assert.Equal("before: setting False flag True\nafter ToggleSaveMachineSetting: setting True flag True\nafter ToggleMachineManagerFlag: setting True flag False\n"
             + "posted: 1084 to the frame\nposted: 1084 to the frame\n", Program.H3(new[] { "0", "1" }));
     }
 

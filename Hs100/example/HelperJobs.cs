@@ -15,13 +15,13 @@ internal static unsafe class HelperHost
 
     internal static T* New<T>(uint size) where T : unmanaged => (T*)@new(size);
 
-    internal static ATL.am* CString(nint at, string text)
+    internal static ATL.CStringA* CString(nint at, string text)
     {
-        CStringSet((ATL.am*)at, text);
-        return (ATL.am*)at;
+        CStringSet((ATL.CStringA*)at, text);
+        return (ATL.CStringA*)at;
     }
 
-    internal static string Text(nint at) => CStringGet((ATL.am*)at);
+    internal static string Text(nint at) => CStringGet((ATL.CStringA*)at);
 
     /// <summary>The elements of a CArray (data +4, size +8) of the stride, each shown by show.</summary>
     internal static string List(void* array, int stride, Func<nint, string> show) =>
@@ -41,7 +41,7 @@ internal static unsafe class HelperHost
         }
     }
 
-    internal static string Arrays(jl* b, lk* p, ej* t) => $"bools {List(b, 1, e => *(byte*)e + "")}, elements {List(p, 4, e => *(int*)(*(int*)e + 4) + "")}, products {List(t, 12, e => Text(e + 4) + "=" + *(int*)(e + 8))}";
+    internal static string Arrays(BoolArray* b, ElementBasisEintragPtrArray* p, ProdTableItemArray* t) => $"bools {List(b, 1, e => *(byte*)e + "")}, elements {List(p, 4, e => *(int*)(*(int*)e + 4) + "")}, products {List(t, 12, e => Text(e + 4) + "=" + *(int*)(e + 8))}";
 
     /// <summary>The doubles at +8 of a CArray's elements.</summary>
     internal static string Values(void* array, int stride) => List(array, stride, e => Str(*(double*)(e + 8)));
@@ -138,15 +138,15 @@ internal static unsafe partial class Program
     internal static string H12(string[] a)
     {
         string[] bools = a[0].Split(','), units = a[1].Split(','), items = a[2].Split(',');
-        jl* b = New<jl>(20);
-        lk* p = New<lk>(20);
-        ej* t = New<ej>(20);
-        ffl(b, bools.Length, -1);
-        fpn(p, units.Length, -1);
-        eya(t, items.Length, -1);
+        BoolArray* b = New<BoolArray>(20);
+        ElementBasisEintragPtrArray* p = New<ElementBasisEintragPtrArray>(20);
+        ProdTableItemArray* t = New<ProdTableItemArray>(20);
+        SetBoolArraySize(b, bools.Length, -1);
+        SetElementBasisEintragPtrArraySize(p, units.Length, -1);
+        SetProdTableItemArraySize(t, items.Length, -1);
         for (int i = 0; i < bools.Length; i++)
         {
-            *ffq(b, i) = bools[i] == "1";
+            *GetBoolAt(b, i) = bools[i] == "1";
         }
         for (int i = 0; i < units.Length; i++)
         {
@@ -161,19 +161,19 @@ internal static unsafe partial class Program
             *(int*)(item + 8) = int.Parse(items[i].Split(':')[1]);
         }
         CArchive* ar = CArchive_Create(false, null);
-        ffn(b, ar);
+        SerializeBoolArray(b, ar);
         SerializePointerArray(p, ar);
         SerializeProdTable(t, ar);
         byte[] data = CArchive_Data(ar);
         string s = $"stored {data.Length} bytes: {Arrays(b, p, t)}\n";
         data = data[..^(a.Length > 3 ? int.Parse(a[3]) : 0)];
-        b = New<jl>(20);
-        p = New<lk>(20);
-        t = New<ej>(20);
+        b = New<BoolArray>(20);
+        p = New<ElementBasisEintragPtrArray>(20);
+        t = New<ProdTableItemArray>(20);
         ar = CArchive_Create(true, data);
         string error = Raises(() =>
         {
-            ffn(b, ar);
+            SerializeBoolArray(b, ar);
             SerializePointerArray(p, ar);
             SerializeProdTable(t, ar);
         });
@@ -185,8 +185,8 @@ internal static unsafe partial class Program
     {
         double[] x = a.Select(Num).ToArray();
         int n = x.Length;
-        dr* v = New<dr>(20), w = New<dr>(20);
-        lk* p = New<lk>(20);
+        VektorArray* v = New<VektorArray>(20), w = New<VektorArray>(20);
+        ElementBasisEintragPtrArray* p = New<ElementBasisEintragPtrArray>(20);
         foreach (double e in x)
         {
             AddVektor(v, Vektor(e));
@@ -194,7 +194,7 @@ internal static unsafe partial class Program
         SetVektorAtGrow(v, n + 1, Vektor(x[0]));
         AddVektor(w, Vektor(x[n - 1]));
         int first = AppendVektoren(w, v);
-        fpn(p, n + 2, -1);
+        SetElementBasisEintragPtrArraySize(p, n + 2, -1);
         for (int i = 0; i < n + 2; i++)
         {
             ((int*)*(int*)((nint)p + 4))[i] = (int)GetVektorAt(v, i);
@@ -202,31 +202,31 @@ internal static unsafe partial class Program
         RemovePointersAt(p, 1, 1);
         var s = new StringBuilder($"Add, SetAtGrow({n + 1}): {Values(v, 32)}\nAppend at {first}: {Values(w, 32)}\n");
         s.Append($"RemoveAt(1): {List(p, 4, e => Str(*(double*)(*(int*)e + 8)))}\nGetAt({n + 2}): {Raises(() => GetVektorAt(v, n + 2))}\nmenu items Add at");
-        ey* menu = New<ey>(20);
+        NewMenuItemArray* menu = New<NewMenuItemArray>(20);
         foreach (double e in x)
         {
             double* item = New<double>(28);
             item[1] = e;
-            s.Append(' ').Append(ffk(menu, (CNewMenuItem*)item));
+            s.Append(' ').Append(AddNewMenuItem(menu, (CNewMenuItem*)item));
         }
         // Each clamp presetting (16 bytes) starts with 1 and has the value at +8, so have the machining settings (88 bytes).
         nint preset = (nint)New<byte>(44);
-        eyd((eo*)(preset + 4), n, -1);
-        eyf((ep*)(preset + 24), n, -1);
+        SetPresettingParaArraySize((PresettingParaArray*)(preset + 4), n, -1);
+        SetMachiningSettingArraySize((MachiningSettingArray*)(preset + 24), n, -1);
         for (int i = 0; i < n; i++)
         {
             *(long*)(*(int*)(preset + 8) + i * 16) = 1;
             *(double*)(*(int*)(preset + 8) + i * 16 + 8) = *(double*)(*(int*)(preset + 28) + i * 88 + 8) = x[i];
         }
-        eq* presets = New<eq>(20);
-        gyc(presets, 1, (CPresetting*)preset);
-        nint copy = (nint)gxw(presets, 1);
+        PresettingArray* presets = New<PresettingArray>(20);
+        SetPresettingAtGrow(presets, 1, (CPresetting*)preset);
+        nint copy = (nint)GetPresettingAt(presets, 1);
         s.Append($": {Values(menu, 28)}\npresetting SetAtGrow(1): clamps {Values((void*)(copy + 4), 16)}, their first bytes {List((void*)(copy + 4), 16, e => *(long*)e + "")}");
         nint variable = (nint)New<byte>(24);
         CString(variable + 4, a[0]);
-        fah((_variant_t*)(variable + 8), x[0]);
-        dt* variables = New<dt>(20);
-        fbk(variables, 1, (CStoerkonturVariable*)variable);
+        VariantAssign((_variant_t*)(variable + 8), x[0]);
+        StoerkonturVariableArray* variables = New<StoerkonturVariableArray>(20);
+        SetStoerkonturVariableAtGrow(variables, 1, (CStoerkonturVariable*)variable);
         s.Append($", machining {Values((void*)(copy + 24), 88)}\ncontour variables SetAtGrow(1): {List(variables, 24, e => $"\"{Text(e + 4)}\" {Variant(e + 8)}")}\n");
         return s.ToString();
     }
@@ -235,34 +235,34 @@ internal static unsafe partial class Program
     internal static string H14(string[] a)
     {
         _bstr_t* first = New<_bstr_t>(4), second = New<_bstr_t>(4), wide = New<_bstr_t>(4);
-        gas(first, NarrowAlloc(a[0]));
+        ConstructBstrFromNarrow(first, NarrowAlloc(a[0]));
         nint data = *(int*)first;
         // The host's _bstr_t copy shares the data and counts one more reference.
         *(int*)second = (int)data;
         *(int*)(data + 8) += 1;
-        sbyte* narrow = gph((_bstr_t.Data_t*)data);
-        var s = new StringBuilder($"_bstr_t \"{a[0]}\": narrow \"{NarrowText(narrow)}\", made once {gph((_bstr_t.Data_t*)data) == narrow}, refs {*(int*)(data + 8)}");
-        eju(first);
+        sbyte* narrow = BstrDataGetString((_bstr_t.Data_t*)data);
+        var s = new StringBuilder($"_bstr_t \"{a[0]}\": narrow \"{NarrowText(narrow)}\", made once {BstrDataGetString((_bstr_t.Data_t*)data) == narrow}, refs {*(int*)(data + 8)}");
+        BstrFree(first);
         s.Append($", after a release {*(int*)(data + 8)}\n");
-        ejt(second);
+        DestructBstr(second);
         fixed (char* chars = a[0])
         {
             ConstructBstr(wide, (ushort*)chars);
         }
         int bstr = *(int*)*(int*)wide;
         s.Append($"wide _bstr_t: \"{Marshal.PtrToStringUni(bstr)}\", {SysStringByteLen((ushort*)bstr)} bytes\n");
-        ejt(wide);
+        DestructBstr(wide);
         _variant_t* v = New<_variant_t>(16), c = New<_variant_t>(16), m = New<_variant_t>(16);
-        s.Append($"variant {a[1]}: {Variant((nint)fah(v, Num(a[1])))}\nvariant {a[2]}: {Variant((nint)fah(v, int.Parse(a[2])))}\n");
-        s.Append($"variant {a[3] == "1"}: {Variant((nint)fah(v, a[3] == "1"))}\nvariant \"{a[0]}\": {Variant((nint)fah(v, NarrowAlloc(a[0])))}\n");
-        gca(c, (tagVARIANT*)v);
+        s.Append($"variant {a[1]}: {Variant((nint)VariantAssign(v, Num(a[1])))}\nvariant {a[2]}: {Variant((nint)VariantAssign(v, int.Parse(a[2])))}\n");
+        s.Append($"variant {a[3] == "1"}: {Variant((nint)VariantAssign(v, a[3] == "1"))}\nvariant \"{a[0]}\": {Variant((nint)VariantAssign(v, NarrowAlloc(a[0])))}\n");
+        ConstructVariant(c, (tagVARIANT*)v);
         s.Append($"copy: {Variant((nint)c)}, own string {*(int*)((nint)c + 8) != *(int*)((nint)v + 8)}\n");
-        gca(m, (tagVARIANT*)v, false);
+        ConstructVariant(m, (tagVARIANT*)v, false);
         s.Append($"move: {Variant((nint)m)}, source {Variant((nint)v)}\n");
-        s.Append($"COleVariant: {Variant((nint)gbz(New<COleVariant>(16), CString((nint)New<int>(4), a[0])))}\n");
+        s.Append($"COleVariant: {Variant((nint)ConstructOleVariant(New<COleVariant>(16), CString((nint)New<int>(4), a[0])))}\n");
         uint left = uint.Parse(a[4]), right = uint.Parse(a[5]), sum = 0;
-        string error = Raises(() => sum = gqn(left, right));
-        return s.Append($"gqn({left}, {right}): {(error != "" ? error : sum)}\n").ToString();
+        string error = Raises(() => sum = AtlAddThrow(left, right));
+        return s.Append($"AtlAddThrow({left}, {right}): {(error != "" ? error : sum)}\n").ToString();
     }
 
     /// <summary>H15 TEXT...</summary>
@@ -273,43 +273,43 @@ internal static unsafe partial class Program
         foreach (string text in a)
         {
             CString((nint)parameter + 40, text);
-            s.Append($"\"{text}\": {(gwk(parameter) ? "accepted" : "refused")}\n");
+            s.Append($"\"{text}\": {(XmlParameterIsNumeric(parameter) ? "accepted" : "refused")}\n");
         }
-        bo* document = New<bo>(4);
-        bn* node = New<bn>(4);
-        s.Append($"null DOM pointers: {Raises(() => gbw(document))}, {Raises(() => geb(node))}\n");
+        IXMLDOMDocumentPtr* document = New<IXMLDOMDocumentPtr>(4);
+        IXMLDOMNodePtr* node = New<IXMLDOMNodePtr>(4);
+        s.Append($"null DOM pointers: {Raises(() => IXMLDOMDocumentPtrArrow(document))}, {Raises(() => IXMLDOMNodePtrArrow(node))}\n");
         *(int*)document = (int)New<int>(4);
-        s.Append($"DOM pointer returned: {(int)gbw(document) == *(int*)document}\n");
+        s.Append($"DOM pointer returned: {(int)IXMLDOMDocumentPtrArrow(document) == *(int*)document}\n");
         CCamXmlData* xml = New<CCamXmlData>(16);
-        bool flag = gpr(xml);
-        gps(xml);
-        s.Append($"XML data flag: {flag}, set {gpr(xml)}\nXML output: {gcg(New<CXmlOutput_Hs100>(4), null, null, New<ATL.am>(4))}\n");
+        bool flag = CamXmlDataGetFlag(xml);
+        CamXmlDataSetFlag(xml);
+        s.Append($"XML data flag: {flag}, set {CamXmlDataGetFlag(xml)}\nXML output: {XmlOutputWriteProfiles(New<CXmlOutput_Hs100>(4), null, null, New<ATL.CStringA>(4))}\n");
         nint profile = (nint)@new(64);
-        gkr((CXmlProfildaten_Auflagen_V1*)profile);
-        gmm((CXmlProfildaten_Auflagen_V2*)profile);
+        DestructXmlProfildatenAuflagenV1((CXmlProfildaten_Auflagen_V1*)profile);
+        DestructXmlProfildatenAuflagenV2((CXmlProfildaten_Auflagen_V2*)profile);
         return s.Append("profile data V1 and V2 torn down\n").ToString();
     }
 
     /// <summary>H16 ID ID ORIGIN ZERO TAG...: a system has its value at +8, the zero point also in its int at +456.</summary>
     internal static string H16(string[] a)
     {
-        var s = new StringBuilder($"identifiers {a[0]} and {a[1]}: {(gqs(Identifier(a[0]), Identifier(a[1])) ? "equal" : "different")}\n");
+        var s = new StringBuilder($"identifiers {a[0]} and {a[1]}: {(CoordinateSystemIdentiferEquals(Identifier(a[0]), Identifier(a[1])) ? "equal" : "different")}\n");
         nint twin = (nint)New<byte>(952), origin = (nint)New<byte>(472), zero = (nint)New<byte>(472);
         *(double*)(origin + 8) = Num(a[2]);
         *(double*)(zero + 8) = Num(a[3]);
         *(int*)(zero + 456) = (int)Num(a[3]);
-        gqt((CTwinCoordinateSystem*)twin, (CCoordinateSystem*)origin);
-        gqu((CTwinCoordinateSystem*)twin, (CCoordinateSystem*)zero);
+        TwinCoordinateSystemSetOrigin((CTwinCoordinateSystem*)twin, (CCoordinateSystem*)origin);
+        TwinCoordinateSystemSetZeroPoint((CTwinCoordinateSystem*)twin, (CCoordinateSystem*)zero);
         s.Append($"twin: origin {Str(*(double*)(twin + 16))}, zero point {Str(*(double*)(twin + 488))}, int at 936 {*(int*)(twin + 936)}\n");
-        fdj((CTwinCoordinateSystem*)twin);
+        TwinCoordinateSystemToggleFlags((CTwinCoordinateSystem*)twin);
         nint line = Block(208), lineCopy = (nint)New<byte>(208);
-        eoy((CGeoLineElement*)lineCopy, (CGeoLineElement*)line);
+        CopyGeoLineElement((CGeoLineElement*)lineCopy, (CGeoLineElement*)line);
         s.Append($"flipped: {*(bool*)(twin + 44)} {*(bool*)(twin + 516)}\nline element copied: {Same(lineCopy, line, 0, 208)}\n");
         foreach (string tag in a[4..])
         {
             nint curve = Block(536), copy = (nint)New<byte>(536);
             *(int*)(curve + 8) = int.Parse(tag);
-            epb((CGeoCurveElement*)copy, (CGeoCurveElement*)curve);
+            CopyGeoCurveElement((CGeoCurveElement*)copy, (CGeoCurveElement*)curve);
             s.Append($"curve element tag {*(int*)(copy + 8)}: arc copied {Same(copy, curve, 16, 312)}, line copied {Same(copy, curve, 328, 208)}\n");
         }
         return s.ToString();
@@ -318,50 +318,50 @@ internal static unsafe partial class Program
     /// <summary>H19 GUID.</summary>
     internal static string H19(string[] a)
     {
-        oa* positioning = New<oa>(8);
-        ob* resolution = New<ob>(8);
-        string s = "window positioning: " + Root(() => new CWindowPositioning(), t => hbl(positioning, t), () => hbm(positioning), () => hbk(positioning), (nint*)hbj(positioning));
+        WindowPositioningRoot* positioning = New<WindowPositioningRoot>(8);
+        WindowResolutionRoot* resolution = New<WindowResolutionRoot>(8);
+        string s = "window positioning: " + Root(() => new CWindowPositioning(), t => AssignWindowPositioningRoot(positioning, t), () => GetWindowPositioningRootTarget(positioning), () => DestructWindowPositioningRoot(positioning), (nint*)ConstructWindowPositioningRoot(positioning));
         // The module has no getter for the resolution: the host reads the handle's target.
-        s += "\nresolution: " + Root(() => new WindowResolution(), t => hbp(resolution, t), () => (WindowResolution)GCHandle.FromIntPtr(*(nint*)resolution).Target,
-            () => hbo(resolution), (nint*)hbn(resolution));
+        s += "\nresolution: " + Root(() => new WindowResolution(), t => AssignWindowResolutionRoot(resolution, t), () => (WindowResolution)GCHandle.FromIntPtr(*(nint*)resolution).Target,
+            () => DestructWindowResolutionRoot(resolution), (nint*)ConstructWindowResolutionRoot(resolution));
         _GUID* guid = New<_GUID>(16);
         Marshal.Copy(Guid.Parse(a[0]).ToByteArray(), 0, (nint)guid, 16);
-        return s + $"\nGUID {a[0]}: {hci(guid)}\n";
+        return s + $"\nGUID {a[0]}: {FromGUID(guid)}\n";
     }
 
     /// <summary>H20 REASON DOMAINS: each domain's unload handler is called twice.</summary>
     internal static string H20(string[] a)
     {
         __native_dllmain_reason = uint.Parse(a[0]);
-        var s = new StringBuilder($"start-up: hce {hce()}, hco {hco()}, hcl {hcl(null)}\n");
-        b.LanguageSupport* support = New<b.LanguageSupport>(8);
-        hdk(support);
-        hcz(support);
-        s.Append($"default domain entered: hco {hco()}, hcp {hcp()}\n");
-        hdd(support);
+        var s = new StringBuilder($"start-up: NativeDllIsSafeForManagedCode {NativeDllIsSafeForManagedCode()}, DefaultDomainNeedsInitialization {DefaultDomainNeedsInitialization()}, DoNothing {DoNothing(null)}\n");
+        CrtImplementationDetails.LanguageSupport* support = New<CrtImplementationDetails.LanguageSupport>(8);
+        ConstructLanguageSupport(support);
+        LanguageSupportInitializeDefaultAppDomain(support);
+        s.Append($"default domain entered: DefaultDomainNeedsInitialization {DefaultDomainNeedsInitialization()}, DefaultDomainNeedsUninitialization {DefaultDomainNeedsUninitialization()}\n");
+        LanguageSupportInitializeUninitializer(support);
         s.Append($"error message: {GCHandle.FromIntPtr(*(nint*)support).Target}");
-        hdl(support);
-        efa = 1;
-        efl = int.Parse(a[1]);
+        DestructLanguageSupport(support);
+        CurrentDomainInitialized = 1;
+        AllDomainsCount = int.Parse(a[1]);
         _atexit_m(&FirstAtExit);
         _atexit_m(&SecondAtExit);
         for (int domain = 1; domain <= int.Parse(a[1]); domain++)
         {
             // Each domain has its own unload flag.
-            hcs();
-            hdi(null, EventArgs.Empty);
-            hdi(null, EventArgs.Empty);
-            s.Append($"domain {domain} unloads: exit callbacks{(exits.Length == 0 ? " none" : exits)}, default domain uninitialized {!efi}\n");
+            InitCurrentDomainUninitialized();
+            LanguageSupportDomainUnload(null, EventArgs.Empty);
+            LanguageSupportDomainUnload(null, EventArgs.Empty);
+            s.Append($"domain {domain} unloads: exit callbacks{(exits.Length == 0 ? " none" : exits)}, default domain uninitialized {!DefaultDomainInitializedPerProcess}\n");
             exits.Clear();
         }
-        hcr();
-        hcs();
-        hct();
-        hcu();
-        hcv();
-        hcw();
-        hcx();
-        return s.Append($"reset: {efa} {eeq} {eev} {efd} {eey} {efg} {eet}\n").ToString();
+        InitCurrentDomainInitialized();
+        InitCurrentDomainUninitialized();
+        InitCurrentDomainIsDefaultDomain();
+        InitCurrentDomainInitializedVtables();
+        InitCurrentDomainInitializedNative();
+        InitCurrentDomainInitializedPerProcess();
+        InitCurrentDomainInitializedPerAppDomain();
+        return s.Append($"reset: {CurrentDomainInitialized} {CurrentDomainUninitialized} {CurrentDomainIsDefaultDomain} {CurrentDomainInitializedVtables} {CurrentDomainInitializedNative} {CurrentDomainInitializedPerProcess} {CurrentDomainInitializedPerAppDomain}\n").ToString();
     }
 
     private static readonly StringBuilder exits = new StringBuilder();
@@ -374,15 +374,15 @@ internal static unsafe partial class Program
     internal static string H21(string[] a)
     {
         string[] texts = a[1..].OrderBy(t => t, StringComparer.Ordinal).ToArray();
-        std.ch* tree = etp(New<std.ch>(8), null, null);
-        std.kx* map = ConstructMap(New<std.kx>(8), null, null);
-        std.nq* tools = gop(New<std.nq>(8), null, null);
-        var s = new StringBuilder(Tree("tree", (nint)tree, () => (int)ewo(1, null), 16, texts, root => eul(tree, (std.ct*)root)));
-        s.Append(Tree("map", (nint)map, () => (int)AllocateNodes(1, null), 20, texts, root => EraseSubtree(map, (std.ld*)root)));
-        s.Append(Tree("tool tree", (nint)tools, () => (int)gpa(1, null), 16, texts, root => gou(tools, (std.nv*)root)));
-        eth((std.cj*)tree);
-        FreeNode((std.kz*)map);
-        goo((std.ns*)tools);
+        std.StringMapTree* tree = ConstructStringMapTree(New<std.StringMapTree>(8), null, null);
+        std.IntStringMap* map = ConstructMap(New<std.IntStringMap>(8), null, null);
+        std.ToolTree* tools = ConstructToolTree(New<std.ToolTree>(8), null, null);
+        var s = new StringBuilder(Tree("tree", (nint)tree, () => (int)AllocateStringMapNodes(1, null), 16, texts, root => EraseStringMapSubtree(tree, (std.StringMapNode*)root)));
+        s.Append(Tree("map", (nint)map, () => (int)AllocateNodes(1, null), 20, texts, root => EraseSubtree(map, (std.IntStringMapNode*)root)));
+        s.Append(Tree("tool tree", (nint)tools, () => (int)AllocateToolNodes(1, null), 16, texts, root => EraseToolSubtree(tools, (std.ToolTreeNode*)root)));
+        DestructStringMapBase((std.StringMapBase*)tree);
+        FreeNode((std.IntStringMapNodeHolder*)map);
+        DestructToolTreeBase((std.ToolTreeBase*)tools);
         // A list: its head links to itself; a node has the next +0, the previous +4 and the text's index +8.
         int head = (int)ewn(1, null);
         *(int*)head = *(int*)(head + 4) = head;
@@ -403,7 +403,7 @@ internal static unsafe partial class Program
         }
         ety(null, (std.de*)head);
         uint count = uint.Parse(a[0]);
-        string error = Raises(() => delete(ewo(count, null)));
+        string error = Raises(() => delete(AllocateStringMapNodes(count, null)));
         return s.Append($"\nall torn down\nallocation of {count} tree nodes: {(error == "" ? "made" : error)}\n").ToString();
     }
 }

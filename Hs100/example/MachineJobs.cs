@@ -43,12 +43,12 @@ internal static unsafe class MachineHost
 
     internal static string Name(CRuntimeClass* c) => NarrowText(c->m_lpszClassName);
 
-    /// <summary>A product table (ej) as index:text:number items.</summary>
+    /// <summary>A product table (ProdTableItemArray) as index:text:number items.</summary>
     internal static string Table(CPLC_Daten_Hs100* plc)
     {
         int data = *(int*)((nint)plc + 12);
         return string.Join(" ", Enumerable.Range(0, *(int*)((nint)plc + 16)).Select(i =>
-            i + ":" + CStringGet((ATL.am*)(data + i * 12 + 4)) + ":" + *(int*)(data + i * 12 + 8)));
+            i + ":" + CStringGet((ATL.CStringA*)(data + i * 12 + 4)) + ":" + *(int*)(data + i * 12 + 8)));
     }
 }
 
@@ -71,7 +71,7 @@ internal static partial class Program
         double* vector = (double*)@new(32);
         bool vectorFound = GetOffsetVektor(machine, (CVektor*)vector, side, side, null);
         int message = 0;
-        bool checkedOk = CheckMachine(machine, (ATL.am*)&message);
+        bool checkedOk = CheckMachine(machine, (ATL.CStringA*)&message);
         return Lines(new FormattableString[]
         {
             $"save-plane offset: {offsetFound} {offset}",
@@ -81,7 +81,7 @@ internal static partial class Program
             $"clamp contours: {contoursFound} {contours[2]} start {start}",
             $"offset vector: {vectorFound} {vector[1]} {vector[2]} {vector[3]}",
             $"save plane allowed: {IsSavePlaneAllowed(machine, side)}",
-            $"check: {checkedOk} \"{CStringGet((ATL.am*)&message)}\"",
+            $"check: {checkedOk} \"{CStringGet((ATL.CStringA*)&message)}\"",
             $"enabled: {IsEnabled(machine)}",
             $"available: {IsAvailable(machine)}",
         });
@@ -92,46 +92,46 @@ internal static partial class Program
     {
         CGlobalMachineAccess_Hs100* access = (CGlobalMachineAccess_Hs100*)@new(48);
         int machineType, profile, program, workflow, dialog;
-        bool typeFound = fen(access, &machineType);
-        bool profileMade = fem(access, (CProfilDaten**)&profile);
-        bool programMade = fep(access, (CNcProgram**)&program);
-        bool workflowMade = feq(access, (CWorkflow**)&workflow);
-        bool dialogMade = fer(access, (CToolDataDlg**)&dialog);
+        bool typeFound = GlobalMachineAccessGetMachineTyp(access, &machineType);
+        bool profileMade = GlobalMachineAccessCreateProfilDaten(access, (CProfilDaten**)&profile);
+        bool programMade = GlobalMachineAccessCreateNcProgram(access, (CNcProgram**)&program);
+        bool workflowMade = GlobalMachineAccessCreateWorkflow(access, (CWorkflow**)&workflow);
+        bool dialogMade = GlobalMachineAccessCreateToolDataDlg(access, (CToolDataDlg**)&dialog);
         void* macro = Flag(At(a, 0, "1")) ? @new(16) : null;
         void* curve = Flag(At(a, 1, "1")) ? @new(16) : null;
-        bool notch = fex(access, default, (CNewMacro*)macro, (CCoordinateSystem_pArray*)@new(20), 0, 0, (CNotchCurve*)curve, null);
+        bool notch = GlobalMachineAccessHandleNotch(access, default, (CNewMacro*)macro, (CCoordinateSystem_pArray*)@new(20), 0, 0, (CNotchCurve*)curve, null);
         return Lines(new FormattableString[]
         {
             $"values: {fea(access)} {feb(access)} {fec(access)} type {typeFound} {machineType} {fdy(access)} {fdz(access)}",
-            $"comparison dialog: {ClassName(fdw(access))}",
+            $"comparison dialog: {ClassName(GlobalMachineAccessCreateProfilVergleichDlg(access))}",
             $"profile data: {profileMade} {ClassName((void*)profile)}",
             $"NC program: {programMade} {ClassName((void*)program)}",
             $"workflow: {workflowMade} {ClassName((void*)workflow)}",
             $"tool data dialog: {dialogMade} {ClassName((void*)dialog)}",
             $"notch: {notch}",
             $"bar check: {fey(access, (CBar_pArray*)@new(20))}",
-            $"classes: {Name(fdu(access))} {Name(fdv(access))} {Name(fdx(access))} {Name(fei())} {Name(fes(access))}",
+            $"classes: {Name(GlobalMachineAccessGetFirstViewClass(access))} {Name(GlobalMachineAccessGetSecondViewClass(access))} {Name(GlobalMachineAccessGetGLViewDxfClass(access))} {Name(GetGlobalMachineAccessBaseClass())} {Name(GlobalMachineAccessGetPageCalcWorkTimeClass(access))}",
         });
     }
 
-    /// <summary>H3 [SETTING FLAG]: feu and fev from the given setting 7 and manager flag.</summary>
+    /// <summary>H3 [SETTING FLAG]: ToggleSaveMachineSetting and ToggleMachineManagerFlag from the given setting 7 and manager flag.</summary>
     internal static unsafe string H3(string[] a)
     {
         Machine("-");
         CGlobalMachineManager* manager = pGlobalMachineManager;
-        CSaveMachine* setting = hgm(manager, 7);
-        hmt(setting, Flag(At(a, 0, "0")));
-        hmo(manager, Flag(At(a, 1, "0")));
+        CSaveMachine* setting = GlobalMachineManagerGetSaveMachine(manager, 7);
+        SaveMachineSetFlag(setting, Flag(At(a, 0, "0")));
+        GlobalMachineManagerSetFlag(manager, Flag(At(a, 1, "0")));
         int frameWindow = CreateWindowExA("Frame", "", 0, 0, 800, 600, 0, 0);
         CFrameWnd* frame = (CFrameWnd*)Attach((CWnd*)@new(0x54), frameWindow);
         while (PeekMessageA(out MSG _))
         {
         }
-        var lines = new List<FormattableString> { $"before: setting {hms(setting)} flag {hmn(manager)}" };
-        feu(0, 0, frame);
-        lines.Add($"after feu: setting {hms(setting)} flag {hmn(manager)}");
-        fev(0, 0, frame);
-        lines.Add($"after fev: setting {hms(setting)} flag {hmn(manager)}");
+        var lines = new List<FormattableString> { $"before: setting {SaveMachineGetFlag(setting)} flag {GlobalMachineManagerGetFlag(manager)}" };
+        ToggleSaveMachineSetting(0, 0, frame);
+        lines.Add($"after ToggleSaveMachineSetting: setting {SaveMachineGetFlag(setting)} flag {GlobalMachineManagerGetFlag(manager)}");
+        ToggleMachineManagerFlag(0, 0, frame);
+        lines.Add($"after ToggleMachineManagerFlag: setting {SaveMachineGetFlag(setting)} flag {GlobalMachineManagerGetFlag(manager)}");
         while (PeekMessageA(out MSG m))
         {
             lines.Add($"posted: {m.message} to {(m.hwnd == frameWindow ? "the frame" : "window " + m.hwnd)}");
@@ -145,7 +145,7 @@ internal static partial class Program
         CUIntArray* types = (CUIntArray*)@new(20);
         foreach (string type in a[1..])
         {
-            hxh(types, *(int*)((nint)types + 8), uint.Parse(type));
+            UIntArrayInsertAt(types, *(int*)((nint)types + 8), uint.Parse(type));
         }
         bool found = GetToolTypesForWorkUnit((CToolStockManager_Hs100*)@new(16), int.Parse(a[0]), types);
         uint* data = (uint*)*(int*)((nint)types + 4);
@@ -175,17 +175,17 @@ internal static partial class Program
         foreach (string value in a.Skip(1))
         {
             string[] parts = value.Split(':');
-            CStringSet((ATL.am*)((nint)item + 4), parts[1]);
+            CStringSet((ATL.CStringA*)((nint)item + 4), parts[1]);
             *(int*)((nint)item + 8) = int.Parse(parts[2]);
-            eyb((ej*)((nint)plc + 8), int.Parse(parts[0]), item);
+            SetProdTableItemAtGrow((ProdTableItemArray*)((nint)plc + 8), int.Parse(parts[0]), item);
         }
-        hfe((ATL.am*)((nint)item + 4));
+        DestructString((ATL.CStringA*)((nint)item + 4));
         delete(item);
         CPLC_Daten_Hs100* copy = CopyPlcDaten((CPLC_Daten_Hs100*)CreatePlcDaten(), plc);
         CArchive* store = CArchive_Create(false, null);
-        SerializeProdTable((ej*)((nint)copy + 8), store);
+        SerializeProdTable((ProdTableItemArray*)((nint)copy + 8), store);
         CPLC_Daten_Hs100* loaded = (CPLC_Daten_Hs100*)CreatePlcDaten();
-        SerializeProdTable((ej*)((nint)loaded + 8), CArchive_Create(true, CArchive_Data(store)));
+        SerializeProdTable((ProdTableItemArray*)((nint)loaded + 8), CArchive_Create(true, CArchive_Data(store)));
         string text = Lines(new FormattableString[]
         {
             $"copy: {Table(copy)}",

@@ -90,7 +90,7 @@ internal static unsafe partial class Program
         int* frame = (int*)(dialog + 0x98);
         tagRECT r;
         Module1.GetWindowRect(hPage, &r);
-        Module1.hvs((CWnd*)dialog, &r);
+        Module1.WndScreenToClient((CWnd*)dialog, &r);
         return $"OnInitDialog = {result}\nframe rectangle +0x98 = {frame[0]} {frame[1]} {frame[2]} {frame[3]}\n"
             + $"page window = {r.left} {r.top} {r.right} {r.bottom}\n";
     }
@@ -135,7 +135,7 @@ internal static unsafe partial class Program
         *(int*)(d + 156) = handle;
         *(bool*)(d + 152) = true;
         string before = Module1.AdsNotifications.Contains((ads, handle)) ? "yes" : "no";
-        Module1.esz((CAdsOcxDialog_Hs100*)d);
+        Module1.AdsOcxDialogRemoveNotification((CAdsOcxDialog_Hs100*)d);
         return $"ADS control holds notification {handle}: before {before}, after {(Module1.AdsNotifications.Contains((ads, handle)) ? "yes" : "no")}\n"
             + $"handle +156 = {*(int*)(d + 156)}\nflag +152 = {*(byte*)(d + 152)}\n";
     }
@@ -211,7 +211,7 @@ internal static unsafe class WindowHost
         {
             Module1.CreateWindowExA("Edit", "", 0, 0, 80, 20, hPage, id);
         }
-        Module1.hva((CDialog*)page);
+        Module1.DialogOnInitDialog((CDialog*)page);
         return hPage;
     }
 
@@ -222,7 +222,7 @@ internal static unsafe class WindowHost
     internal static CToolDataDlg_Hs100* ToolDataDialog(int[] frame, int x, int y, nint page, int[] ids, out int hPage, out int result)
     {
         CToolDataDlg* dialog;
-        Module1.fer(null, &dialog);
+        Module1.GlobalMachineAccessCreateToolDataDlg(null, &dialog);
         nint d = (nint)dialog;
         int hDlg = Module1.CreateWindowExA("#32770", "", x, y, 640, 480, 0, 0);
         Module1.Attach((CWnd*)d, hDlg);
@@ -255,7 +255,7 @@ internal static unsafe class WindowHost
     private static string Member(nint p, int offset, char kind) => kind switch
     {
         'd' => Show(*(double*)(p + offset)),
-        's' => "\"" + Module1.CStringGet((ATL.am*)(p + offset)) + "\"",
+        's' => "\"" + Module1.CStringGet((ATL.CStringA*)(p + offset)) + "\"",
         'b' => (*(byte*)(p + offset)).ToString(),
         _ => (*(int*)(p + offset)).ToString(),
     };

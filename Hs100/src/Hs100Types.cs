@@ -30,11 +30,11 @@ internal struct CToolStockManager_Hs100 { }
 internal struct CWorkflow_Hs100 { }
 internal struct CXmlOutput_Hs100 { }
 internal struct CXml_Hs100_ProfilBearb { }
-internal struct bk { }
+internal struct KollQuaderArray { }
 internal struct bl { }
-internal struct bn { }
-internal struct bo { }
-internal struct bp { }
+internal struct IXMLDOMNodePtr { }
+internal struct IXMLDOMDocumentPtr { }
+internal struct IXMLDOMElementPtr { }
 internal struct br { }
 internal struct bs { }
 internal struct bt { }
@@ -44,116 +44,116 @@ internal struct eb
 {
     internal struct CNode { }
 }
-internal struct dr { }
-internal struct dt { }
-internal struct du { }
-internal struct dx { }
-internal struct ei { }
-internal struct ej { }
-internal struct el { }
-internal struct em { }
-internal struct eo { }
-internal struct ep { }
-internal struct eq { }
-internal struct es { }
-internal struct ew { }
-internal struct ex { }
-internal struct ey { }
-internal struct ez { }
-internal struct jl { }
-internal struct lk { }
-internal struct oa { private nint _handle; }
-internal struct ob { private nint _handle; }
-internal struct oc { private nint _handle; }
+internal struct VektorArray { }
+internal struct StoerkonturVariableArray { }
+internal struct IntArray { }
+internal struct ToolDataArray { }
+internal struct MagazinePlaceIdentArray { }
+internal struct ProdTableItemArray { }
+internal struct CamParameterArray { }
+internal struct WandungArray { }
+internal struct PresettingParaArray { }
+internal struct MachiningSettingArray { }
+internal struct PresettingArray { }
+internal struct ParameterEintragArray { }
+internal struct GraphikElementArray { }
+internal struct GeoCurveElementArray { }
+internal struct NewMenuItemArray { }
+internal struct TeilabschnittArray { }
+internal struct BoolArray { }
+internal struct ElementBasisEintragPtrArray { }
+internal struct WindowPositioningRoot { private nint _handle; }
+internal struct WindowResolutionRoot { private nint _handle; }
+internal struct ErrorMessageRoot { private nint _handle; }
 internal struct CNcProgram_Hs100 { }
 internal struct CProfileDataHs100 { }
-internal struct dw { }
-internal struct dy { }
-internal struct ec { }
-internal struct ed { }
+internal struct ToolPlaceArray { }
+internal struct TringleArray { }
+internal struct ContourClampArray { }
+internal struct MagazinePlaceMainDataArray { }
 internal struct eg { }
-internal struct er { }
-internal struct et { }
-internal struct fc { }
+internal struct ProfilePresettingArray { }
+internal struct CurveArrayBase { }
+internal struct SpannbockListeArray { }
 
 namespace std {
     internal struct be { }
     internal struct bf { }
     internal struct bg { }
-    internal struct bx { }
-    internal struct bz { }
+    internal struct StringMap { }
+    internal struct ContourMap { }
     internal struct cg { }
-    internal struct ch { }
+    internal struct StringMapTree { }
     internal struct ci { }
-    internal struct cj { }
+    internal struct StringMapBase { }
     internal struct ck { }
-    internal struct cl { }
-    internal struct cp { }
+    internal struct StringIntMapBase { }
+    internal struct StringKeyCompare { }
     internal struct cq { }
-    internal struct cr { }
-    internal struct cs { }
-    internal struct ct { }
-    internal struct cu { }
-    internal struct cv { }
+    internal struct StringMapAllocator { }
+    internal struct StringMapIterator { }
+    internal struct StringMapNode { }
+    internal struct StringMapNodeAllocator { }
+    internal struct StringIntMapAllocator { }
     internal struct cw { }
-    internal struct cx { }
-    internal struct cy { }
-    internal struct cz { }
-    internal struct da { }
-    internal struct dc { }
+    internal struct StringIntMapNode { }
+    internal struct StringIntMapNodeAllocator { }
+    internal struct StringMapValue { }
+    internal struct StringMapNodeIterator { }
+    internal struct StringIntMapNodeIterator { }
     internal struct dd { }
     internal struct de { }
-    internal struct df { }
-    internal struct dg { }
+    internal struct StringMapContainer { }
+    internal struct StringIntMapContainer { }
     internal struct di { }
     internal struct dq { }
     internal struct jy { }
     internal struct ka { }
     internal struct kb { }
     internal struct kc { }
-    internal struct kd { }
+    internal struct MagazinePlaceIdentLess { }
     internal struct kf { }
     internal struct kh { }
-    internal struct kw { }
-    internal struct kx { }
-    internal struct ky { }
-    internal struct kz { }
-    internal struct lb { }
-    internal struct lc { }
-    internal struct ld { }
-    internal struct le { }
-    internal struct lf { }
-    internal struct lg { }
-    internal struct lh { }
+    internal struct IntStringMapConstIterator { }
+    internal struct IntStringMap { }
+    internal struct IntStringMapIterator { }
+    internal struct IntStringMapNodeHolder { }
+    internal struct CurveKeyCompare { }
+    internal struct IntStringMapAllocator { }
+    internal struct IntStringMapNode { }
+    internal struct IntStringMapNodeAllocator { }
+    internal struct IntStringMapContainer { }
+    internal struct IntStringMapValue { }
+    internal struct IntStringMapNodeIterator { }
     internal struct lq { }
     internal struct ls { }
     internal struct lt { }
     internal struct lu { }
     internal struct lw { }
     internal struct lx { }
-    internal struct mj { }
-    internal struct mk { }
-    internal struct mn { }
-    internal struct mo { }
-    internal struct mp { }
-    internal struct mq { }
-    internal struct mr { }
-    internal struct ms { }
-    internal struct mt { }
-    internal struct mw { }
-    internal struct mx { }
-    internal struct my { }
-    internal struct mz { }
-    internal struct na { }
-    internal struct nb { }
-    internal struct nc { }
-    internal struct nd { }
-    internal struct ne { }
-    internal struct ng { }
-    internal struct nq { }
-    internal struct ns { }
-    internal struct nt { }
-    internal struct nu { }
-    internal struct nv { }
-    internal struct nx { }
+    internal struct TreeIterator { }
+    internal struct CurveTreeConstIterator { }
+    internal struct CurveTree { }
+    internal struct CurveTreeIterator { }
+    internal struct StringTree { }
+    internal struct StringTreeIterator { }
+    internal struct StringTreeValue { }
+    internal struct CurveTreeBase { }
+    internal struct NodeHolder { }
+    internal struct CurveAllocator { }
+    internal struct CurveTreeNode { }
+    internal struct CurveNodeAllocator { }
+    internal struct StringAllocator { }
+    internal struct StringTreeNode { }
+    internal struct StringNodeAllocator { }
+    internal struct StringTreeContainer { }
+    internal struct StringNodeIterator { }
+    internal struct CurveTreeContainer { }
+    internal struct CurveNodeIterator { }
+    internal struct ToolTree { }
+    internal struct ToolTreeBase { }
+    internal struct ToolAllocator { }
+    internal struct ToolNodeAllocator { }
+    internal struct ToolTreeNode { }
+    internal struct ToolTreeValue { }
 }

@@ -12,7 +12,7 @@ internal partial class Module1 {
                 // Each archive call moves at most int.MaxValue bytes, so large counts are sent in
                 // chunks of that size.
                 uint chunk = remaining >= 2147483647u ? 2147483647u : remaining;
-                hfp(ar, (void*)current, chunk);
+                ArchiveWrite(ar, (void*)current, chunk);
                 remaining = remaining - chunk;
                 current = (bool*)((int)chunk + (nint)current);
             }
@@ -21,7 +21,7 @@ internal partial class Module1 {
                 uint chunk = remaining >= 2147483647u ? 2147483647u : remaining;
                 // A short read raises MFC's end-of-file archive exception (code 3), so a truncated
                 // archive never leaves part of the buffer silently unfilled.
-                if (hfo(ar, (void*)current, chunk) != chunk) {
+                if (ArchiveRead(ar, (void*)current, chunk) != chunk) {
                     AfxThrowArchiveException(3, 0);
                     return;
                 }
@@ -39,18 +39,18 @@ internal partial class Module1 {
         // used by every Create function here.
         try {
             if (memory != null) {
-                view = fgh(memory);
+                view = ConstructGLViewDxfHs100(memory);
             }
             constructed = true;
         } finally {
             if (!constructed) {
-                ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&ejd), (void*)memory);
+                ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&OperatorDelete), (void*)memory);
             }
         }
         return (CObject*)view;
     }
     internal static unsafe CRuntimeClass* GetGLViewDxfHs100RuntimeClass() {
-        return hom();
+        return GLViewDxfGetThisClass();
     }
     internal static unsafe void DestructGlModeProfileManager(CGlModeProfileManager* manager) {
     }
@@ -58,21 +58,21 @@ internal partial class Module1 {
         // The polygon type is set only for the duration of this call and reset to 2147483647 at
         // the end. bEnable decides whether the profile itself is added; the position is applied in
         // both cases.
-        hot(*(int*)((nint)view + 6696), (uint)dPolygonType);
-        hou(*(int*)((nint)view + 6696));
+        GlModeProfileManagerSetPolygonType(*(int*)((nint)view + 6696), (uint)dPolygonType);
+        GlModeProfileManagerClear(*(int*)((nint)view + 6696));
         if (bEnable) {
-            hos(*(int*)((nint)view + 6696), (CPolygon*)rProfile, (uint)dPolygonType);
+            GlModeProfileManagerAddProfile(*(int*)((nint)view + 6696), (CPolygon*)rProfile, (uint)dPolygonType);
         }
-        hov(*(int*)((nint)view + 6696), dPosX, dPosY);
-        hot(*(int*)((nint)view + 6696), 2147483647u);
+        GlModeProfileManagerSetPosition(*(int*)((nint)view + 6696), dPosX, dPosY);
+        GlModeProfileManagerSetPolygonType(*(int*)((nint)view + 6696), 2147483647u);
     }
     internal static unsafe CRuntimeClass* GetMachineDataRuntimeClass() {
-        return hpo();
+        return MachineDataGetThisClass();
     }
     internal static unsafe CMachineData_Hs100* CopyMachineData(CMachineData_Hs100* target, CMachineData_Hs100* rMachineData_Hs100) {
         // The base part is copied first. After it, the seven doubles at offsets 864 to 912 are the
         // only derived fields copied, so any new derived field must be added here.
-        hpt((CMachineData*)target, (CMachineData*)rMachineData_Hs100);
+        CopyMachineDataBase((CMachineData*)target, (CMachineData*)rMachineData_Hs100);
         *(double*)((nint)target + 864) = *(double*)((nint)rMachineData_Hs100 + 864);
         *(double*)((nint)target + 872) = *(double*)((nint)rMachineData_Hs100 + 872);
         *(double*)((nint)target + 880) = *(double*)((nint)rMachineData_Hs100 + 880);
@@ -86,25 +86,25 @@ internal partial class Module1 {
     internal static unsafe bool InitMachineData(CMachineData_Hs100* machineData, CGlobalMachineAccess* pMachineAccess) {
         // Initialisation stops at the first failing step. The value 100 at offset 472 and the flag
         // at offset 448 are set only when both steps succeed.
-        if (!fhu(machineData, pMachineAccess)) {
+        if (!MachineDataSetMachineAccess(machineData, pMachineAccess)) {
             return false;
         }
         CStoerkonturVariableArray* interferenceContours = (CStoerkonturVariableArray*)*(int*)((nint)pMachineAccess + 44);
-        if (!fht(machineData, interferenceContours)) {
+        if (!MachineDataSetStoerkonturen(machineData, interferenceContours)) {
             return false;
         }
-        fhw((eg*)((nint)machineData + 472), 100d);
+        SetDoubleValue((eg*)((nint)machineData + 472), 100d);
         *(sbyte*)((nint)machineData + 448) = 1;
         return true;
     }
     internal static unsafe CRuntimeClass* GetWorkUnitRuntimeClass() {
-        return hqa();
+        return BearbeitungseinheitGetThisClass();
     }
     internal static unsafe CRuntimeClass* GetWorkUnitHs100RuntimeClass() {
-        return hqz();
+        return BearbeitungseinheitHs100GetThisClass();
     }
     internal static unsafe void DestructWorkUnit(CBearbeitungseinheit_Hs100* workUnit) {
-        hrb((CBearbeitungseinheit*)workUnit);
+        DestructBearbeitungseinheitBase((CBearbeitungseinheit*)workUnit);
     }
     internal static unsafe CObject* CreateMachineHs100() {
         CMachine_Hs100* memory = (CMachine_Hs100*)@new(224u);
@@ -112,18 +112,18 @@ internal partial class Module1 {
         CMachine_Hs100* machine = null;
         try {
             if (memory != null) {
-                machine = fjb(memory);
+                machine = ConstructMachineHs100(memory);
             }
             constructed = true;
         } finally {
             if (!constructed) {
-                ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&ejd), (void*)memory);
+                ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&OperatorDelete), (void*)memory);
             }
         }
         return (CObject*)machine;
     }
     internal static unsafe CRuntimeClass* GetMachineRuntimeClass() {
-        return hqu();
+        return MachineGetThisClass();
     }
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
     internal static unsafe bool IsEnabled(CMachine_Hs100* machine) {
@@ -154,7 +154,7 @@ internal partial class Module1 {
     }
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
     internal static unsafe bool GetOffsetVektor(CMachine_Hs100* machine, CVektor* OffsetVektor, int nIndexFallbackSide, int nIndexSavePlaneSide, CBasisEintrag* pCurrentElement) {
-        hqt(OffsetVektor);
+        VektorSetZero(OffsetVektor);
         return true;
     }
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
@@ -162,7 +162,7 @@ internal partial class Module1 {
         *nStartIndexChangeQuaderGroup = -1;
         // The output array is emptied and the start index set to -1. pArrayProfil and the stock
         // clamp are not read.
-        flh((ec*)pClambContourArray, 0, -1);
+        SetContourClampArraySize((ContourClampArray*)pClambContourArray, 0, -1);
         return true;
     }
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
@@ -170,7 +170,7 @@ internal partial class Module1 {
         return true;
     }
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static unsafe bool CheckMachine(CMachine_Hs100* machine, ATL.am* strErrorMessage) {
+    internal static unsafe bool CheckMachine(CMachine_Hs100* machine, ATL.CStringA* strErrorMessage) {
         return true;
     }
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
@@ -188,7 +188,7 @@ internal partial class Module1 {
         if (nIndexWorkUnit >= 0 && nIndexWorkUnit <= *(int*)((nint)machine + 72)) {
             // 65530 is 65535 with bits 0 and 2 cleared (65535 - 65530 = 5), so exactly those two
             // axes are withheld for this work unit.
-            if (nIndexWorkUnit == hpj(5)) {
+            if (nIndexWorkUnit == GetWorkUnitIndex(5)) {
                 *(int*)uPermitedSavePlaneAxes = 65530;
             }
             return true;
@@ -211,8 +211,8 @@ internal partial class Module1 {
         return result;
     }
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static unsafe bool CompareMagazinePlaceIdents(std.kd* comparer, CMagazinePlaceIdent* _Left, CMagazinePlaceIdent* _Right) {
-        return hrg(_Left, _Right);
+    internal static unsafe bool CompareMagazinePlaceIdents(std.MagazinePlaceIdentLess* comparer, CMagazinePlaceIdent* _Left, CMagazinePlaceIdent* _Right) {
+        return MagazinePlaceIdentLessThan(_Left, _Right);
     }
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
     internal static unsafe bool ListIteratorEquals(std.jy* iterator, std.jy* _Right) {
@@ -222,18 +222,18 @@ internal partial class Module1 {
         *(int*)iterator = (int)_Pnode;
         return iterator;
     }
-    internal static unsafe int AddMagazinePlaceIdent(ei* array, CMagazinePlaceIdent* newElement) {
+    internal static unsafe int AddMagazinePlaceIdent(MagazinePlaceIdentArray* array, CMagazinePlaceIdent* newElement) {
         // The current size becomes the new element's index. The array is grown first so that slot
         // exists before the element (16 bytes) is copied into it.
         int index = *(int*)((nint)array + 8);
         if (index < 0) {
             AfxThrowInvalidArgException();
         }
-        fli(array, index + 1, -1);
-        hrf((CMagazinePlaceIdent*)(index * 16 + *(int*)((nint)array + 4)), newElement);
+        SetMagazinePlaceIdentArraySize(array, index + 1, -1);
+        CopyMagazinePlaceIdent((CMagazinePlaceIdent*)(index * 16 + *(int*)((nint)array + 4)), newElement);
         return index;
     }
-    internal static unsafe CParameterEintrag* GetParameterEintragAt(es* array, int nIndex) {
+    internal static unsafe CParameterEintrag* GetParameterEintragAt(ParameterEintragArray* array, int nIndex) {
         if (nIndex >= 0 && nIndex < *(int*)((nint)array + 8)) {
             return (CParameterEintrag*)(nIndex * 48 + *(int*)((nint)array + 4));
         }
@@ -242,7 +242,7 @@ internal partial class Module1 {
         AfxThrowInvalidArgException();
         return null;
     }
-    internal static unsafe CTeilabschnitt* GetTeilabschnittAt(ez* array, int nIndex) {
+    internal static unsafe CTeilabschnitt* GetTeilabschnittAt(TeilabschnittArray* array, int nIndex) {
         if (nIndex >= 0 && nIndex < *(int*)((nint)array + 8)) {
             return (CTeilabschnitt*)(nIndex * 208 + *(int*)((nint)array + 4));
         }
@@ -257,97 +257,97 @@ internal partial class Module1 {
         CNcProgram_Hs100* program = null;
         try {
             if (memory != null) {
-                program = fmo(memory);
+                program = ConstructNcProgramHs100(memory);
             }
             constructed = true;
         } finally {
             if (!constructed) {
-                ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&ejd), (void*)memory);
+                ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&OperatorDelete), (void*)memory);
             }
         }
         return (CObject*)program;
     }
     internal static unsafe CRuntimeClass* GetNcProgramRuntimeClass() {
-        return hsr();
+        return NcProgramGetThisClass();
     }
     internal static unsafe void DestructElementAnfahrweg(CElementAnfahrweg_Hs100* element) {
-        hui((CElementAnfahrweg*)element);
+        DestructElementAnfahrwegBase((CElementAnfahrweg*)element);
     }
     internal static unsafe void DestructElementSpindeldrehzahlHs100(CElementSpindeldrehzahl_Hs100* element) {
-        huk((CElementBase*)element);
+        DestructElementBase((CElementBase*)element);
     }
     internal static unsafe void DestructElementTransportzange(CElementTransportzange_Hs100* element) {
-        hua((CElementTransportzange*)element);
+        DestructElementTransportzangeBase((CElementTransportzange*)element);
     }
     internal static unsafe void DestructElementSpanneinheit(CElementSpanneinheit_Hs100* element) {
-        hue((CElementSpanneinheit*)element);
+        DestructElementSpanneinheitBase((CElementSpanneinheit*)element);
     }
     internal static unsafe void DestructElementSpindeldrehzahl(CElementSpindeldrehzahl* element) {
-        huk((CElementBase*)element);
+        DestructElementBase((CElementBase*)element);
     }
     internal static unsafe void DestructElementBasisEintrag(CElementBasisEintrag_Hs100* element) {
-        hsb((CElementBasisEintrag*)element);
+        DestructElementBasisEintragBase((CElementBasisEintrag*)element);
     }
-    internal static unsafe std.ky* GetMapIterator(std.kx* map, std.ky* result) {
+    internal static unsafe std.IntStringMapIterator* GetMapIterator(std.IntStringMap* map, std.IntStringMapIterator* result) {
         *(int*)result = *(int*)map;
         return result;
     }
-    internal static unsafe void FreeNode(std.kz* holder) {
+    internal static unsafe void FreeNode(std.IntStringMapNodeHolder* holder) {
         delete((void*)*(int*)holder);
     }
-    internal static unsafe std.kx* ConstructMap(std.kx* map, std.lb* _Parg, std.lc* _Al) {
+    internal static unsafe std.IntStringMap* ConstructMap(std.IntStringMap* map, std.CurveKeyCompare* _Parg, std.IntStringMapAllocator* _Al) {
         *(int*)map = 0;
         *(int*)((nint)map + 4) = 0;
-        *(int*)map = (int)foy((std.le*)map);
+        *(int*)map = (int)BuyIntStringMapHeadNode((std.IntStringMapNodeAllocator*)map);
         return map;
     }
-    internal static unsafe void EraseSubtree(std.kx* map, std.ld* _Rootnode) {
-        std.ld* node = _Rootnode;
+    internal static unsafe void EraseSubtree(std.IntStringMap* map, std.IntStringMapNode* _Rootnode) {
+        std.IntStringMapNode* node = _Rootnode;
         // The byte at offset 13 marks the sentinel node and ends the walk. The right subtree
         // (offset 8) is freed by recursion and the left chain (offset 0) by this loop, so
         // recursion depth follows only right branches.
         while (*(sbyte*)((nint)node + 13) == 0) {
-            EraseSubtree(map, (std.ld*)*(int*)((nint)node + 8));
+            EraseSubtree(map, (std.IntStringMapNode*)*(int*)((nint)node + 8));
             // The left child is read before the node is deleted, because the node's memory is gone
             // afterwards.
-            node = (std.ld*)*(int*)node;
-            std.lg* value = (std.lg*)((nint)_Rootnode + 16);
+            node = (std.IntStringMapNode*)*(int*)node;
+            std.IntStringMapValue* value = (std.IntStringMapValue*)((nint)_Rootnode + 16);
             // The string inside the stored value (node + 16, then + 4) is released before the node
             // memory is freed. Deleting the node alone would leak it.
-            hfe((ATL.am*)((nint)value + 4));
+            DestructString((ATL.CStringA*)((nint)value + 4));
             delete((void*)_Rootnode);
             _Rootnode = node;
         }
     }
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static unsafe bool MapIteratorEquals(std.kw* iterator, std.kw* _Right) {
+    internal static unsafe bool MapIteratorEquals(std.IntStringMapConstIterator* iterator, std.IntStringMapConstIterator* _Right) {
         return *(int*)iterator == *(int*)_Right;
     }
-    internal static unsafe std.lh* ConstructMapIterator(std.lh* iterator, std.ld* _Pnode, std.lf* _Plist) {
+    internal static unsafe std.IntStringMapNodeIterator* ConstructMapIterator(std.IntStringMapNodeIterator* iterator, std.IntStringMapNode* _Pnode, std.IntStringMapContainer* _Plist) {
         *(int*)iterator = (int)_Pnode;
         return iterator;
     }
-    internal static unsafe int AddVektor(dr* array, CVektor* newElement) {
+    internal static unsafe int AddVektor(VektorArray* array, CVektor* newElement) {
         int index = *(int*)((nint)array + 8);
         if (index < 0) {
             AfxThrowInvalidArgException();
         }
-        exu(array, index + 1, -1);
-        hjc((CVektor*)(index * 32 + *(int*)((nint)array + 4)), newElement);
+        SetVektorArraySize(array, index + 1, -1);
+        CopyVektor((CVektor*)(index * 32 + *(int*)((nint)array + 4)), newElement);
         return index;
     }
-    internal static unsafe int AppendVektoren(dr* array, dr* src) {
+    internal static unsafe int AppendVektoren(VektorArray* array, VektorArray* src) {
         // Appending an array to itself is rejected. The return value is the index of the first
         // appended element.
         if ((nint)array == (nint)src) {
             AfxThrowInvalidArgException();
         }
         int oldSize = *(int*)((nint)array + 8);
-        exu(array, oldSize + *(int*)((nint)src + 8), -1);
-        exv((CVektor*)(oldSize * 32 + *(int*)((nint)array + 4)), (CVektor*)*(int*)((nint)src + 4), *(int*)((nint)src + 8));
+        SetVektorArraySize(array, oldSize + *(int*)((nint)src + 8), -1);
+        CopyVektoren((CVektor*)(oldSize * 32 + *(int*)((nint)array + 4)), (CVektor*)*(int*)((nint)src + 4), *(int*)((nint)src + 8));
         return oldSize;
     }
-    internal static unsafe void RemovePointersAt(lk* array, int nIndex, int nCount) {
+    internal static unsafe void RemovePointersAt(ElementBasisEintragPtrArray* array, int nIndex, int nCount) {
         int end = nIndex + nCount;
         if (nIndex >= 0 && nCount >= 0) {
             int size = *(int*)((nint)array + 8);
@@ -379,54 +379,54 @@ internal partial class Module1 {
         }
         AfxThrowInvalidArgException();
     }
-    internal static unsafe void SerializePointerArray(lk* array, CArchive* ar) {
+    internal static unsafe void SerializePointerArray(ElementBasisEintragPtrArray* array, CArchive* ar) {
         if ((*(int*)((nint)ar + 24) & 1) == 0) {
             // The count must go before the elements. On load it is read first and the array
             // resized, so the element reads land in allocated storage.
-            hfr(ar, (uint)(*(int*)((nint)array + 8)));
+            ArchiveWriteCount(ar, (uint)(*(int*)((nint)array + 8)));
         } else {
-            uint count = hfq(ar);
-            fpn(array, (int)count, -1);
+            uint count = ArchiveReadCount(ar);
+            SetElementBasisEintragPtrArraySize(array, (int)count, -1);
         }
         SerializeElementPointers(ar, (CElementBasisEintrag**)*(int*)((nint)array + 4), *(int*)((nint)array + 8));
     }
-    internal static unsafe std.ld* AllocateNodes(uint _Count, std.ld* unused) {
+    internal static unsafe std.IntStringMapNode* AllocateNodes(uint _Count, std.IntStringMapNode* unused) {
         void* memory = null;
         if (_Count != 0u) {
             // 178956970 is the largest count whose size in bytes, at 24 bytes per node, fits in 32
             // bits (178956970 * 24 = 4294967280). A larger count would wrap the multiplication, so
             // it is refused before allocating. A zero count returns null without allocating.
             if (178956970u < _Count) {
-                hkc();
+                _Xbad_alloc();
                 return null;
             }
             memory = @new(_Count * 24u);
             if (memory == null) {
-                hkc();
+                _Xbad_alloc();
                 return null;
             }
         }
-        return (std.ld*)memory;
+        return (std.IntStringMapNode*)memory;
     }
-    internal static unsafe CVektor* GetVektorAt(dr* array, int nIndex) {
+    internal static unsafe CVektor* GetVektorAt(VektorArray* array, int nIndex) {
         if (nIndex >= 0 && nIndex < *(int*)((nint)array + 8)) {
             return (CVektor*)(nIndex * 32 + *(int*)((nint)array + 4));
         }
         AfxThrowInvalidArgException();
         return null;
     }
-    internal static unsafe void SetVektorAtGrow(dr* array, int nIndex, CVektor* newElement) {
+    internal static unsafe void SetVektorAtGrow(VektorArray* array, int nIndex, CVektor* newElement) {
         if (nIndex < 0) {
             AfxThrowInvalidArgException();
         }
         // Writing past the end grows the array to nIndex + 1, so any gap between the old size and
         // nIndex is filled by the resize.
         if (nIndex >= *(int*)((nint)array + 8)) {
-            exu(array, nIndex + 1, -1);
+            SetVektorArraySize(array, nIndex + 1, -1);
         }
-        hjc((CVektor*)(nIndex * 32 + *(int*)((nint)array + 4)), newElement);
+        CopyVektor((CVektor*)(nIndex * 32 + *(int*)((nint)array + 4)), newElement);
     }
-    internal static unsafe CGraphikElement* GetGraphikElementAt(ew* array, int nIndex) {
+    internal static unsafe CGraphikElement* GetGraphikElementAt(GraphikElementArray* array, int nIndex) {
         if (nIndex >= 0 && nIndex < *(int*)((nint)array + 8)) {
             return (CGraphikElement*)(nIndex * 32 + *(int*)((nint)array + 4));
         }
@@ -444,7 +444,7 @@ internal partial class Module1 {
                 // 536870911 entries of 4 bytes make 2147483644 bytes, the largest whole number of
                 // pointers that stays within int.MaxValue bytes per archive call.
                 uint chunk = remaining >= 536870911u ? 536870911u : remaining;
-                hfp(ar, (void*)current, chunk * 4u);
+                ArchiveWrite(ar, (void*)current, chunk * 4u);
                 remaining = remaining - chunk;
                 current = (CElementBasisEintrag**)((int)(chunk * 4u) + (nint)current);
             }
@@ -452,7 +452,7 @@ internal partial class Module1 {
             while (remaining > 0u) {
                 uint chunk = remaining >= 536870911u ? 536870911u : remaining;
                 uint byteCount = chunk * 4u;
-                if (hfo(ar, (void*)current, byteCount) != byteCount) {
+                if (ArchiveRead(ar, (void*)current, byteCount) != byteCount) {
                     AfxThrowArchiveException(3, 0);
                     return;
                 }
@@ -461,15 +461,15 @@ internal partial class Module1 {
             }
         }
     }
-    internal static unsafe void DestroyNode(std.kx* map, std.ld* _Newnode) {
-        std.lg* value = (std.lg*)((nint)_Newnode + 16);
-        hfe((ATL.am*)((nint)value + 4));
+    internal static unsafe void DestroyNode(std.IntStringMap* map, std.IntStringMapNode* _Newnode) {
+        std.IntStringMapValue* value = (std.IntStringMapValue*)((nint)_Newnode + 16);
+        DestructString((ATL.CStringA*)((nint)value + 4));
         delete((void*)_Newnode);
     }
     internal static unsafe void DestructCommonConfigPage(CCommonConfigPage* page) {
     }
     internal static unsafe void DestructCommonConfigPageBase(CCommonConfigPage* page) {
-        huz((CPropertyPage*)page);
+        DestructPropertyPage((CPropertyPage*)page);
     }
     internal static unsafe CObject* CreatePageCalcWorkTime() {
         CPageCalcWorkTime_Hs100* memory = (CPageCalcWorkTime_Hs100*)@new(240u);
@@ -477,18 +477,18 @@ internal partial class Module1 {
         CPageCalcWorkTime_Hs100* page = null;
         try {
             if (memory != null) {
-                page = fqo(memory);
+                page = ConstructPageCalcWorkTime(memory);
             }
             constructed = true;
         } finally {
             if (!constructed) {
-                ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&ejd), (void*)memory);
+                ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&OperatorDelete), (void*)memory);
             }
         }
         return (CObject*)page;
     }
     internal static unsafe CRuntimeClass* GetPageCalcWorkTimeRuntimeClass() {
-        return huw();
+        return PageCalcWorkTimeGetThisClass();
     }
     internal static unsafe void DoDataExchangePageCalcWorkTime(CPageCalcWorkTime_Hs100* page, CDataExchange* pDX) {
         // MFC requires each DDV check to follow the DDX of the same control directly. All six
@@ -515,7 +515,7 @@ internal partial class Module1 {
         DDX_Check(pDX, 2597, (int*)((nint)page + 228));
     }
     internal static unsafe AFX_MSGMAP* GetPageCalcWorkTimeMessageMap(CPageCalcWorkTime_Hs100* page) {
-        return fqt();
+        return PageCalcWorkTimeHs100GetThisMessageMap();
     }
     internal static unsafe void OnOkPageCalcWorkTime(CPageCalcWorkTime_Hs100* page) {
         UpdateModifiedPageCalcWorkTime(page);
@@ -524,10 +524,10 @@ internal partial class Module1 {
         // The modified flag is updated before the base kill-active handling runs, so it reflects
         // the edits whatever that handler returns.
         UpdateModifiedPageCalcWorkTime(page);
-        return huy((CPropertyPage*)page);
+        return PropertyPageOnKillActive((CPropertyPage*)page);
     }
     internal static unsafe void UpdateModifiedPageCalcWorkTime(CPageCalcWorkTime_Hs100* page) {
-        // The values are captured before huv so that any change it makes can be compared against
+        // The values are captured before WndUpdateData so that any change it makes can be compared against
         // them.
         double oldValue176 = *(double*)((nint)page + 176);
         double oldValue184 = *(double*)((nint)page + 184);
@@ -537,7 +537,7 @@ internal partial class Module1 {
         double oldValue216 = *(double*)((nint)page + 216);
         int oldCheck224 = *(int*)((nint)page + 224);
         int oldCheck228 = *(int*)((nint)page + 228);
-        huv((CWnd*)page, 1);
+        WndUpdateData((CWnd*)page, 1);
         // Differences under 0.001 do not count as a change. The flag at offset 232 is only ever
         // set here, never cleared.
         if (!VergleicheDouble(oldValue176, *(double*)((nint)page + 176), 0.001)) {
@@ -571,33 +571,33 @@ internal partial class Module1 {
         CPLC_Daten_Hs100* plcData = null;
         try {
             if (memory != null) {
-                plcData = frm(memory);
+                plcData = ConstructPlcDaten(memory);
             }
             constructed = true;
         } finally {
             if (!constructed) {
-                ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&ejd), (void*)memory);
+                ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&OperatorDelete), (void*)memory);
             }
         }
         return (CObject*)plcData;
     }
     internal static unsafe CRuntimeClass* GetPlcDatenRuntimeClass() {
-        return hvb();
+        return PlcDatenGetThisClass();
     }
     internal static unsafe void DestructProdTable(CProdTable* table) {
-        frw((ej*)table);
+        DestructProdTableItemArrayBase((ProdTableItemArray*)table);
     }
     internal static unsafe CPLC_Daten_Hs100* CopyPlcDaten(CPLC_Daten_Hs100* target, CPLC_Daten_Hs100* PLC_Daten_Hs100) {
-        ej* sourceTable = (ej*)((nint)PLC_Daten_Hs100 + 8);
-        ej* targetTable = (ej*)((nint)target + 8);
+        ProdTableItemArray* sourceTable = (ProdTableItemArray*)((nint)PLC_Daten_Hs100 + 8);
+        ProdTableItemArray* targetTable = (ProdTableItemArray*)((nint)target + 8);
         // The self-copy check avoids resizing the table while reading from it. Items are 12 bytes:
         // a string at offset 4 and an int at offset 8.
         if ((nint)targetTable != (nint)sourceTable) {
-            eya(targetTable, *(int*)((nint)sourceTable + 8), -1);
+            SetProdTableItemArraySize(targetTable, *(int*)((nint)sourceTable + 8), -1);
             CopyProdTableItems((CProdTableItem*)*(int*)((nint)targetTable + 4), (CProdTableItem*)*(int*)((nint)sourceTable + 4), *(int*)((nint)sourceTable + 8));
         }
-        hff((ATL.am*)((nint)target + 64), (ATL.am*)((nint)PLC_Daten_Hs100 + 64));
-        hff((ATL.am*)((nint)target + 28), (ATL.am*)((nint)PLC_Daten_Hs100 + 28));
+        StringAssign((ATL.CStringA*)((nint)target + 64), (ATL.CStringA*)((nint)PLC_Daten_Hs100 + 64));
+        StringAssign((ATL.CStringA*)((nint)target + 28), (ATL.CStringA*)((nint)PLC_Daten_Hs100 + 28));
         *(int*)((nint)target + 32) = *(int*)((nint)PLC_Daten_Hs100 + 32);
         *(byte*)((nint)target + 36) = *(byte*)((nint)PLC_Daten_Hs100 + 36);
         *(byte*)((nint)target + 37) = *(byte*)((nint)PLC_Daten_Hs100 + 37);
@@ -606,13 +606,13 @@ internal partial class Module1 {
         *(byte*)((nint)target + 40) = *(byte*)((nint)PLC_Daten_Hs100 + 40);
         *(byte*)((nint)target + 41) = *(byte*)((nint)PLC_Daten_Hs100 + 41);
         *(short*)((nint)target + 42) = *(short*)((nint)PLC_Daten_Hs100 + 42);
-        hff((ATL.am*)((nint)target + 44), (ATL.am*)((nint)PLC_Daten_Hs100 + 44));
+        StringAssign((ATL.CStringA*)((nint)target + 44), (ATL.CStringA*)((nint)PLC_Daten_Hs100 + 44));
         *(byte*)((nint)target + 68) = *(byte*)((nint)PLC_Daten_Hs100 + 68);
-        hjc((CVektor*)((nint)target + 72), (CVektor*)((nint)PLC_Daten_Hs100 + 72));
-        hjc((CVektor*)((nint)target + 104), (CVektor*)((nint)PLC_Daten_Hs100 + 104));
-        hjc((CVektor*)((nint)target + 136), (CVektor*)((nint)PLC_Daten_Hs100 + 136));
-        hjc((CVektor*)((nint)target + 168), (CVektor*)((nint)PLC_Daten_Hs100 + 168));
-        hjc((CVektor*)((nint)target + 200), (CVektor*)((nint)PLC_Daten_Hs100 + 200));
+        CopyVektor((CVektor*)((nint)target + 72), (CVektor*)((nint)PLC_Daten_Hs100 + 72));
+        CopyVektor((CVektor*)((nint)target + 104), (CVektor*)((nint)PLC_Daten_Hs100 + 104));
+        CopyVektor((CVektor*)((nint)target + 136), (CVektor*)((nint)PLC_Daten_Hs100 + 136));
+        CopyVektor((CVektor*)((nint)target + 168), (CVektor*)((nint)PLC_Daten_Hs100 + 168));
+        CopyVektor((CVektor*)((nint)target + 200), (CVektor*)((nint)PLC_Daten_Hs100 + 200));
         *(double*)((nint)target + 232) = *(double*)((nint)PLC_Daten_Hs100 + 232);
         *(double*)((nint)target + 240) = *(double*)((nint)PLC_Daten_Hs100 + 240);
         return target;
@@ -624,16 +624,16 @@ internal partial class Module1 {
     }
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
     internal static unsafe bool UpdatePlc(CPLC_Daten_Hs100* plcData) {
-        hgo(pGlobalMachineManager);
-        // The result is always false, whatever hgo does.
+        GlobalMachineManagerUpdatePlc(pGlobalMachineManager);
+        // The result is always false, whatever GlobalMachineManagerUpdatePlc does.
         return false;
     }
-    internal static unsafe void SerializeProdTable(ej* table, CArchive* ar) {
+    internal static unsafe void SerializeProdTable(ProdTableItemArray* table, CArchive* ar) {
         if ((*(int*)((nint)ar + 24) & 1) == 0) {
-            hfr(ar, (uint)(*(int*)((nint)table + 8)));
+            ArchiveWriteCount(ar, (uint)(*(int*)((nint)table + 8)));
         } else {
-            uint count = hfq(ar);
-            eya(table, (int)count, -1);
+            uint count = ArchiveReadCount(ar);
+            SetProdTableItemArraySize(table, (int)count, -1);
         }
         SerializeProdTableItems(ar, (CProdTableItem*)*(int*)((nint)table + 4), *(int*)((nint)table + 8));
     }
@@ -647,7 +647,7 @@ internal partial class Module1 {
             CProdTableItem* target = (CProdTableItem*)((nint)pDest + 8);
             do {
                 nCount = nCount - 1;
-                hff((ATL.am*)((nint)target - 4), (ATL.am*)((nint)source - 4));
+                StringAssign((ATL.CStringA*)((nint)target - 4), (ATL.CStringA*)((nint)source - 4));
                 *(int*)target = *(int*)source;
                 target = (CProdTableItem*)((nint)target + 12);
                 source = (CProdTableItem*)((nint)source + 12);

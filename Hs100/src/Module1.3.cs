@@ -18,7 +18,7 @@ internal partial class Module1
         }
         uint remaining = (uint)nCount;
         // Bit 0 of the word at offset 0x18 picks the direction. When it is clear, the first loop
-        // hands each chunk to hfp. When it is set, the second loop checks what hfo returns.
+        // hands each chunk to ArchiveWrite. When it is set, the second loop checks what ArchiveRead returns.
         if ((*(int*)((int)ar + 0x18) & 1) == 0)
         {
             CProdTableItem* current = pElements;
@@ -36,7 +36,7 @@ internal partial class Module1
                         chunk = remaining;
                     }
                     uint byteCount = chunk * 0xc;
-                    hfp(ar,current,byteCount);
+                    ArchiveWrite(ar,current,byteCount);
                     remaining = remaining - chunk;
                     current = (CProdTableItem*)((int)byteCount + (int)current);
                 } while (remaining != 0);
@@ -58,7 +58,7 @@ internal partial class Module1
                     // A result other than byteCount stops the transfer and throws with code 3,
                     // which is CArchiveException::endOfFile. Items already handled in earlier
                     // chunks stay in pElements.
-                    if (hfo(ar,current,byteCount) != byteCount)
+                    if (ArchiveRead(ar,current,byteCount) != byteCount)
                     {
                         AfxThrowArchiveException(3,0);
                         return;
@@ -74,12 +74,12 @@ internal partial class Module1
         CSingleLock* singleLock
     )
     {
-        hvm(singleLock);
+        DestructSingleLock(singleLock);
     }
 
     internal static unsafe CRuntimeClass* GetTaskCoordinationBaseClass()
     {
-        return hvn();
+        return TaskCoordinationGetThisClass();
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
@@ -137,15 +137,15 @@ internal partial class Module1
         CToolDataDlg_Hs100* dialog
     )
     {
-        hva((CDialog*)dialog);
+        DialogOnInitDialog((CDialog*)dialog);
         // The rectangle at 0x98 takes the window rectangle of the handle at offset 200 (0xc8) and
-        // goes through hvs. It is then shrunk by 2 pixels on each side, so 100 by 50 becomes 96 by
+        // goes through WndScreenToClient. It is then shrunk by 2 pixels on each side, so 100 by 50 becomes 96 by
         // 46.
         tagRECT* rect = (tagRECT*)((int)dialog + 0x98);
         GetWindowRect(*(int*)((int)dialog + 200), rect);
-        hvs((CWnd*)dialog,rect);
+        WndScreenToClient((CWnd*)dialog,rect);
         InflateRect(rect,-2,-2);
-        fte(dialog);
+        ToolDataDlgPlacePage(dialog);
         // Returning 1 lets the system give focus to the first control.
         return 1;
     }
@@ -191,13 +191,13 @@ internal partial class Module1
         CToolDataPageDiscMillingCutter_Hs100* page = (CToolDataPageDiscMillingCutter_Hs100*)@new(0x1278);
         bool constructed = false;
         CToolDataPageDiscMillingCutter_Hs100* result = null;
-        // If the constructor throws, the finally block frees the 0x1278-byte block through ejd. A
+        // If the constructor throws, the finally block frees the 0x1278-byte block through OperatorDelete. A
         // null allocation returns null without constructing anything.
         try
         {
             if (page != null)
             {
-                result = fuq(page);
+                result = ConstructDiscMillingCutterPage(page);
             }
             constructed = true;
         }
@@ -205,7 +205,7 @@ internal partial class Module1
         {
             if (!constructed)
             {
-                ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&ejd), page);
+                ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&OperatorDelete), page);
             }
         }
         return (CObject*)result;
@@ -213,7 +213,7 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* GetDiscMillingCutterPageBaseClass()
     {
-        return hwe();
+        return ToolDataPageGetThisClass();
     }
 
     internal static unsafe void DiscMillingCutterPageDoDataExchange(
@@ -221,17 +221,17 @@ internal partial class Module1
         CDataExchange*   pDX
     )
     {
-        hwg((CToolDataPage*)page,pDX);
-        DDX_Text(pDX,0x749,(ATL.am*)((int)page + 0x2f0));
+        ToolDataPageDoDataExchange((CToolDataPage*)page,pDX);
+        DDX_Text(pDX,0x749,(ATL.CStringA*)((int)page + 0x2f0));
         DDX_Control(pDX,0x4d3,(CWnd*)((int)page + 0x318));
-        DDX_CBString(pDX,0x4d3,(ATL.am*)((int)page + 0x154));
-        DDX_Text(pDX,0x40b,(ATL.am*)((int)page + 0x2f4));
+        DDX_CBString(pDX,0x4d3,(ATL.CStringA*)((int)page + 0x154));
+        DDX_Text(pDX,0x40b,(ATL.CStringA*)((int)page + 0x2f4));
         DDX_Control(pDX,0x8fb,(CWnd*)((int)page + 0x1030));
-        DDX_Text(pDX,0x8fb,(ATL.am*)((int)page + 0x250));
+        DDX_Text(pDX,0x8fb,(ATL.CStringA*)((int)page + 0x250));
         DDX_Control(pDX,0x7a4,(CWnd*)((int)page + 0xc9c));
-        DDX_Text(pDX,0x7a4,(ATL.am*)((int)page + 0x1f0));
+        DDX_Text(pDX,0x7a4,(ATL.CStringA*)((int)page + 0x1f0));
         // 0x28 limits the text to 40 characters.
-        DDV_MaxChars(pDX,(ATL.am*)((int)page + 0x1f0),0x28);
+        DDV_MaxChars(pDX,(ATL.CStringA*)((int)page + 0x1f0),0x28);
         DDX_Control(pDX,0x8d7,(CWnd*)((int)page + 0x4e8));
         DDX_DoubleTextNachkomma2(pDX,0x8d7,(double*)((int)page + 0x2f8));
         // The upper limits come from the fields at 0xfe0, 0xfd0 and 0xfb0, so these must hold
@@ -273,7 +273,7 @@ internal partial class Module1
         CToolDataPageDiscMillingCutter_Hs100* page
     )
     {
-        return fuw();
+        return DiscMillingCutterPageGetThisMessageMap();
     }
 
     internal static unsafe void DiscMillingCutterPageOnShowWindow(
@@ -282,10 +282,10 @@ internal partial class Module1
         uint        nStatus
     )
     {
-        hwc((CWnd*)page);
+        WndOnShowWindow((CWnd*)page);
         if (bShow != 0) {
           DiscMillingCutterPageUpdateControls(page);
-          hwj((CToolDataPage*)page);
+          ToolDataPageRefresh((CToolDataPage*)page);
         }
     }
 
@@ -294,18 +294,18 @@ internal partial class Module1
     )
     {
         double previous = *(double*)((int)page + 0x120);
-        // When huv returns zero, the edit is undone by restoring the value saved above.
-        if (huv((CWnd*)page,1) != 0) {
+        // When WndUpdateData returns zero, the edit is undone by restoring the value saved above.
+        if (WndUpdateData((CWnd*)page,1) != 0) {
           // A difference of 0.001 or less counts as no change, so the parent's flag at 0x204 and
           // the value at 0x100 stay untouched. Otherwise 0x100 becomes half the sum of the fields
           // at 0x120 and 0x258, plus those at 0x140 and 0x260. For example, 100 and 80 with 20 and
           // 5 give 90 + 20 + 5 = 115.
           if (!VergleicheDouble(previous,*(double*)((int)page + 0x120),0.001)) {
-            *(sbyte*)((int)hvz(GetParent(*(int*)((int)page + 0x20))) + 0x204) = 1;
+            *(sbyte*)((int)WndFromHandle(GetParent(*(int*)((int)page + 0x20))) + 0x204) = 1;
             *(double*)((int)page + 0x100) =
                  (*(double*)((int)page + 0x258) + *(double*)((int)page + 0x120)) * 0.5 +
                  *(double*)((int)page + 0x140) + *(double*)((int)page + 0x260);
-            hwj((CToolDataPage*)page);
+            ToolDataPageRefresh((CToolDataPage*)page);
           }
         }
         else {
@@ -321,13 +321,13 @@ internal partial class Module1
         // must keep the same formula for 0x100, or the result will depend on which field was
         // edited last.
         double previous = *(double*)((int)page + 600);
-        if (huv((CWnd*)page,1) != 0) {
+        if (WndUpdateData((CWnd*)page,1) != 0) {
           if (!VergleicheDouble(previous,*(double*)((int)page + 600),0.001)) {
-            *(sbyte*)((int)hvz(GetParent(*(int*)((int)page + 0x20))) + 0x204) = 1;
+            *(sbyte*)((int)WndFromHandle(GetParent(*(int*)((int)page + 0x20))) + 0x204) = 1;
             *(double*)((int)page + 0x100) =
                  (*(double*)((int)page + 0x120) + *(double*)((int)page + 600)) * 0.5 +
                  *(double*)((int)page + 0x140) + *(double*)((int)page + 0x260);
-            hwj((CToolDataPage*)page);
+            ToolDataPageRefresh((CToolDataPage*)page);
           }
         }
         else {
@@ -340,13 +340,13 @@ internal partial class Module1
     )
     {
         double previous = *(double*)((int)page + 0x260);
-        if (huv((CWnd*)page,1) != 0) {
+        if (WndUpdateData((CWnd*)page,1) != 0) {
           if (!VergleicheDouble(previous,*(double*)((int)page + 0x260),0.001)) {
-            *(sbyte*)((int)hvz(GetParent(*(int*)((int)page + 0x20))) + 0x204) = 1;
+            *(sbyte*)((int)WndFromHandle(GetParent(*(int*)((int)page + 0x20))) + 0x204) = 1;
             *(double*)((int)page + 0x100) =
                  (*(double*)((int)page + 0x258) + *(double*)((int)page + 0x120)) * 0.5 +
                  *(double*)((int)page + 0x140) + *(double*)((int)page + 0x260);
-            hwj((CToolDataPage*)page);
+            ToolDataPageRefresh((CToolDataPage*)page);
           }
         }
         else {
@@ -359,9 +359,9 @@ internal partial class Module1
     )
     {
         int previous = *(int*)((int)page + 0x170);
-        huv((CWnd*)page,1);
+        WndUpdateData((CWnd*)page,1);
         if (previous != *(int*)((int)page + 0x170)) {
-          *(sbyte*)((int)hvz(GetParent(*(int*)((int)page + 0x20))) + 0x204) = 1;
+          *(sbyte*)((int)WndFromHandle(GetParent(*(int*)((int)page + 0x20))) + 0x204) = 1;
           // 0xCF is EM_SETREADONLY. A nonzero option makes the edit control at 0x1220 writable
           // (wParam 0), and a zero option makes it read-only (wParam 1).
           if (*(int*)((int)page + 0x170) != 0) {
@@ -378,9 +378,9 @@ internal partial class Module1
     )
     {
         int previous = *(int*)((int)page + 0x16c);
-        if (huv((CWnd*)page,1) != 0) {
+        if (WndUpdateData((CWnd*)page,1) != 0) {
           if (previous != *(int*)((int)page + 0x16c)) {
-            *(sbyte*)((int)hvz(GetParent(*(int*)((int)page + 0x20))) + 0x204) = 1;
+            *(sbyte*)((int)WndFromHandle(GetParent(*(int*)((int)page + 0x20))) + 0x204) = 1;
           }
         }
         else {
@@ -397,7 +397,7 @@ internal partial class Module1
         // locked.
         if (*(byte*)((int)page + 0x1028) != 0)
         {
-          hwb((CWnd*)((int)page + 0x318),0);
+          WndEnableWindow((CWnd*)((int)page + 0x318),0);
           SendMessageA(*(int*)((int)page + 0x1050),0xcf,1,0);
           SendMessageA(*(int*)((int)page + 0xcbc),0xcf,1,0);
           SendMessageA(*(int*)((int)page + 0x508),0xcf,1,0);
@@ -406,25 +406,25 @@ internal partial class Module1
           SendMessageA(*(int*)((int)page + 0x1138),0xcf,1,0);
           SendMessageA(*(int*)((int)page + 0x834),0xcf,1,0);
           SendMessageA(*(int*)((int)page + 0x91c),0xcf,1,0);
-          hwb((CWnd*)((int)page + 0xbb4),0);
-          hwb((CWnd*)((int)page + 0xc28),0);
-          hwb((CWnd*)((int)page + 0x118c),0);
+          WndEnableWindow((CWnd*)((int)page + 0xbb4),0);
+          WndEnableWindow((CWnd*)((int)page + 0xc28),0);
+          WndEnableWindow((CWnd*)((int)page + 0x118c),0);
           SendMessageA(*(int*)((int)page + 0x1220),0xcf,1,0);
-          hwb((CWnd*)((int)page + 0xd10),0);
-          hwb((CWnd*)((int)page + 0xd84),0);
+          WndEnableWindow((CWnd*)((int)page + 0xd10),0);
+          WndEnableWindow((CWnd*)((int)page + 0xd84),0);
         }
         if (*(int*)((int)page + 0xd4) == 4)
         {
-          hwb((CWnd*)((int)page + 0x318),0);
+          WndEnableWindow((CWnd*)((int)page + 0x318),0);
           SendMessageA(*(int*)((int)page + 0x91c),0xcf,1,0);
-          hwb((CWnd*)((int)page + 0xd84),0);
-          // In state 4 the parent's element at 0x11c is also passed to hwa with 0, so the lock
+          WndEnableWindow((CWnd*)((int)page + 0xd84),0);
+          // In state 4 the parent's element at 0x11c is also passed to ControlEnableWindow with 0, so the lock
           // reaches beyond this page.
-          hwa((CWnd*)((int)hvz(GetParent(*(int*)((int)page + 0x20))) + 0x11c),0);
+          ControlEnableWindow((CWnd*)((int)WndFromHandle(GetParent(*(int*)((int)page + 0x20))) + 0x11c),0);
         }
         if (*(int*)((int)page + 0xd4) == 3)
         {
-          hwb((CWnd*)((int)page + 0xd84),0);
+          WndEnableWindow((CWnd*)((int)page + 0xd84),0);
         }
     }
 
@@ -437,7 +437,7 @@ internal partial class Module1
         {
             if (page != null)
             {
-                result = fvx(page);
+                result = ConstructDoubleCrossHeadPage(page);
             }
             constructed = true;
         }
@@ -445,7 +445,7 @@ internal partial class Module1
         {
             if (!constructed)
             {
-                ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&ejd), page);
+                ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&OperatorDelete), page);
             }
         }
         return (CObject*)result;
@@ -453,7 +453,7 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* GetDoubleCrossHeadPageBaseClass()
     {
-        return hwe();
+        return ToolDataPageGetThisClass();
     }
 
     internal static unsafe void DoubleCrossHeadPageDoDataExchange(
@@ -461,22 +461,22 @@ internal partial class Module1
         CDataExchange*   pDX
     )
     {
-        hwg((CToolDataPage*)page,pDX);
-        DDX_Text(pDX,0x749,(ATL.am*)((int)page + 0x2f0));
-        DDX_Text(pDX,0x40b,(ATL.am*)((int)page + 0x2f4));
+        ToolDataPageDoDataExchange((CToolDataPage*)page,pDX);
+        DDX_Text(pDX,0x749,(ATL.CStringA*)((int)page + 0x2f0));
+        DDX_Text(pDX,0x40b,(ATL.CStringA*)((int)page + 0x2f4));
         DDX_Control(pDX,0x8fb,(CWnd*)((int)page + 0x14a0));
-        DDX_CBString(pDX,0x8fb,(ATL.am*)((int)page + 0x250));
+        DDX_CBString(pDX,0x8fb,(ATL.CStringA*)((int)page + 0x250));
         DDX_Control(pDX,0x7a4,(CWnd*)((int)page + 0xc9c));
-        DDX_Text(pDX,0x7a4,(ATL.am*)((int)page + 0x1f0));
-        DDV_MaxChars(pDX,(ATL.am*)((int)page + 0x1f0),0x28);
-        DDX_Text(pDX,0x901,(ATL.am*)((int)page + 0x1168));
-        DDX_Text(pDX,0x903,(ATL.am*)((int)page + 0x1514));
-        DDX_Text(pDX,0x905,(ATL.am*)((int)page + 0x11c8));
+        DDX_Text(pDX,0x7a4,(ATL.CStringA*)((int)page + 0x1f0));
+        DDV_MaxChars(pDX,(ATL.CStringA*)((int)page + 0x1f0),0x28);
+        DDX_Text(pDX,0x901,(ATL.CStringA*)((int)page + 0x1168));
+        DDX_Text(pDX,0x903,(ATL.CStringA*)((int)page + 0x1514));
+        DDX_Text(pDX,0x905,(ATL.CStringA*)((int)page + 0x11c8));
         DDX_DoubleTextNachkomma2(pDX,0x909,(double*)((int)page + 0x1518));
         DDX_DoubleTextNachkomma1(pDX,0x90b,(double*)((int)page + 0x1098));
-        DDX_Text(pDX,0x902,(ATL.am*)((int)page + 0x13a0));
-        DDX_Text(pDX,0x904,(ATL.am*)((int)page + 0x1520));
-        DDX_Text(pDX,0x906,(ATL.am*)((int)page + 0x1400));
+        DDX_Text(pDX,0x902,(ATL.CStringA*)((int)page + 0x13a0));
+        DDX_Text(pDX,0x904,(ATL.CStringA*)((int)page + 0x1520));
+        DDX_Text(pDX,0x906,(ATL.CStringA*)((int)page + 0x1400));
         DDX_DoubleTextNachkomma2(pDX,0x90a,(double*)((int)page + 0x1528));
         DDX_DoubleTextNachkomma1(pDX,0x90c,(double*)((int)page + 0x12d0));
         DDX_Control(pDX,0x473,(CWnd*)((int)page + 0xd10));
@@ -489,7 +489,7 @@ internal partial class Module1
         CToolDataPageDoubleCrossHead_Hs100* page
     )
     {
-        return fwc();
+        return DoubleCrossHeadPageGetThisMessageMap();
     }
 
     internal static unsafe void DoubleCrossHeadPageOnShowWindow(
@@ -498,10 +498,10 @@ internal partial class Module1
         uint        nStatus
     )
     {
-        hwc((CWnd*)page);
+        WndOnShowWindow((CWnd*)page);
         if (bShow != 0) {
           DoubleCrossHeadPageUpdateControls(page);
-          hwj((CToolDataPage*)page);
+          ToolDataPageRefresh((CToolDataPage*)page);
         }
     }
 
@@ -509,14 +509,14 @@ internal partial class Module1
         CToolDataPageDoubleCrossHead_Hs100* page
     )
     {
-        huv((CWnd*)page,1);
-        fwl(page);
+        WndUpdateData((CWnd*)page,1);
+        DoubleCrossHeadPageCopyToToolData(page);
         // Both tool data blocks, at 0x1030 and then at 0x1268, go through the same stock object
         // before the page is refreshed.
         CToolStock* stock = (CToolStock*)((int)page + 0xfa8);
-        hxc(stock,(CToolData*)((int)page + 0x1030));
-        hxc(stock,(CToolData*)((int)page + 0x1268));
-        hwj((CToolDataPage*)page);
+        ToolStockUpdate(stock,(CToolData*)((int)page + 0x1030));
+        ToolStockUpdate(stock,(CToolData*)((int)page + 0x1268));
+        ToolDataPageRefresh((CToolDataPage*)page);
     }
 
     internal static unsafe void DoubleCrossHeadPageOnClickPlace(
@@ -524,22 +524,22 @@ internal partial class Module1
     )
     {
         int previous = *(int*)((int)page + 0x310);
-        huv((CWnd*)page,1);
+        WndUpdateData((CWnd*)page,1);
         // Nothing is marked or pushed to the tool places unless the check at 0x310 actually
         // changed.
         if (previous != *(int*)((int)page + 0x310)) {
-          *(sbyte*)((int)hvz(GetParent(*(int*)((int)page + 0x20))) + 0x204) = 1;
+          *(sbyte*)((int)WndFromHandle(GetParent(*(int*)((int)page + 0x20))) + 0x204) = 1;
           if (*(int*)((int)page + 0x310) != 0) {
-            hwy((CToolPlace*)((int)page + 0xbc),true);
+            ToolPlaceSetFlag((CToolPlace*)((int)page + 0xbc),true);
           }
           else {
-            hwy((CToolPlace*)((int)page + 0xbc),false);
+            ToolPlaceSetFlag((CToolPlace*)((int)page + 0xbc),false);
           }
           // The places at 0x1034 and 0x126c follow the byte at 0xd9, not the check box, so both
           // heads always get the same value.
-          hwy((CToolPlace*)((int)page + 0x1034),*(byte*)((int)page + 0xd9) != 0);
-          hwy((CToolPlace*)((int)page + 0x126c),*(byte*)((int)page + 0xd9) != 0);
-          hwj((CToolDataPage*)page);
+          ToolPlaceSetFlag((CToolPlace*)((int)page + 0x1034),*(byte*)((int)page + 0xd9) != 0);
+          ToolPlaceSetFlag((CToolPlace*)((int)page + 0x126c),*(byte*)((int)page + 0xd9) != 0);
+          ToolDataPageRefresh((CToolDataPage*)page);
         }
     }
 
@@ -551,12 +551,12 @@ internal partial class Module1
         // at 0x1028. State 3 still locks the check box at 0xd84.
         if (*(byte*)((int)page + 0x1028) != 0)
         {
-          hwb((CWnd*)((int)page + 0x14a0),0);
+          WndEnableWindow((CWnd*)((int)page + 0x14a0),0);
           SendMessageA(*(int*)((int)page + 0xcbc),0xcf,1,0);
         }
         if (*(int*)((int)page + 0xd4) == 3)
         {
-          hwb((CWnd*)((int)page + 0xd84),0);
+          WndEnableWindow((CWnd*)((int)page + 0xd84),0);
         }
     }
 
@@ -569,7 +569,7 @@ internal partial class Module1
         {
             if (page != null)
             {
-                result = fws(page);
+                result = ConstructMillingCutterPage(page);
             }
             constructed = true;
         }
@@ -577,7 +577,7 @@ internal partial class Module1
         {
             if (!constructed)
             {
-                ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&ejd), page);
+                ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&OperatorDelete), page);
             }
         }
         return (CObject*)result;
@@ -585,14 +585,14 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* GetMillingCutterPageBaseClass()
     {
-        return hwe();
+        return ToolDataPageGetThisClass();
     }
 
     internal static unsafe AFX_MSGMAP* MillingCutterPageGetMessageMap(
         CToolDataPageMillingCutter_Hs100* page
     )
     {
-        return fwx();
+        return MillingCutterPageGetThisMessageMap();
     }
 
     internal static unsafe void MillingCutterPageOnShowWindow(
@@ -601,10 +601,10 @@ internal partial class Module1
         uint        nStatus
     )
     {
-        hwc((CWnd*)page);
+        WndOnShowWindow((CWnd*)page);
         if (bShow != 0) {
           MillingCutterPageUpdateControls(page);
-          hwj((CToolDataPage*)page);
+          ToolDataPageRefresh((CToolDataPage*)page);
         }
     }
 
@@ -612,9 +612,9 @@ internal partial class Module1
         CToolDataPageMillingCutter_Hs100* page
     )
     {
-        huv((CWnd*)page,1);
-        fxh(page);
-        hwj((CToolDataPage*)page);
+        WndUpdateData((CWnd*)page,1);
+        MillingCutterPageRecalculate(page);
+        ToolDataPageRefresh((CToolDataPage*)page);
     }
 
     internal static unsafe void MillingCutterPageOnChangeFirstLength(
@@ -622,14 +622,14 @@ internal partial class Module1
     )
     {
         double previous = *(double*)((int)page + 0x1360);
-        if (huv((CWnd*)page,1) != 0) {
+        if (WndUpdateData((CWnd*)page,1) != 0) {
           // The value at 0x100 becomes the field at 0x140 plus the first length. For example, 20
           // and 100 give 120.
           if (!VergleicheDouble(previous,*(double*)((int)page + 0x1360),0.001)) {
-            *(sbyte*)((int)hvz(GetParent(*(int*)((int)page + 0x20))) + 0x204) = 1;
+            *(sbyte*)((int)WndFromHandle(GetParent(*(int*)((int)page + 0x20))) + 0x204) = 1;
             *(double*)((int)page + 0x100) =
                  *(double*)((int)page + 0x140) + *(double*)((int)page + 0x1360);
-            hwj((CToolDataPage*)page);
+            ToolDataPageRefresh((CToolDataPage*)page);
           }
         }
         else {
@@ -642,17 +642,17 @@ internal partial class Module1
     )
     {
         double previous = *(double*)((int)page + 0x1368);
-        if (huv((CWnd*)page,1) != 0) {
+        if (WndUpdateData((CWnd*)page,1) != 0) {
           // The value at 0x108 is derived from the current value at 0x100, which the first-length
           // handler writes. For example, 0x100 = 120, 0x140 = 20 and a second length of 30 give
           // 70.
           if (!VergleicheDouble(previous,*(double*)((int)page + 0x1368),0.001)) {
-            *(sbyte*)((int)hvz(GetParent(*(int*)((int)page + 0x20))) + 0x204) = 1;
+            *(sbyte*)((int)WndFromHandle(GetParent(*(int*)((int)page + 0x20))) + 0x204) = 1;
             *(double*)((int)page + 0x108) =
                  *(double*)((int)page + 0x100) -
                  *(double*)((int)page + 0x140) -
                  *(double*)((int)page + 0x1368);
-            hwj((CToolDataPage*)page);
+            ToolDataPageRefresh((CToolDataPage*)page);
           }
         }
         else {
@@ -665,12 +665,12 @@ internal partial class Module1
     )
     {
         double previous = *(double*)((int)page + 0x1370);
-        if (huv((CWnd*)page,1) != 0) {
+        if (WndUpdateData((CWnd*)page,1) != 0) {
           // The field at 0x118 gets half the diameter. For example, 16 gives 8.
           if (!VergleicheDouble(previous,*(double*)((int)page + 0x1370),0.001)) {
-            *(sbyte*)((int)hvz(GetParent(*(int*)((int)page + 0x20))) + 0x204) = 1;
+            *(sbyte*)((int)WndFromHandle(GetParent(*(int*)((int)page + 0x20))) + 0x204) = 1;
             *(double*)((int)page + 0x118) = *(double*)((int)page + 0x1370) * 0.5;
-            hwj((CToolDataPage*)page);
+            ToolDataPageRefresh((CToolDataPage*)page);
           }
         }
         else {
@@ -683,9 +683,9 @@ internal partial class Module1
     )
     {
         int previous = *(int*)((int)page + 0x170);
-        huv((CWnd*)page,1);
+        WndUpdateData((CWnd*)page,1);
         if (previous != *(int*)((int)page + 0x170)) {
-          *(sbyte*)((int)hvz(GetParent(*(int*)((int)page + 0x20))) + 0x204) = 1;
+          *(sbyte*)((int)WndFromHandle(GetParent(*(int*)((int)page + 0x20))) + 0x204) = 1;
           // Same rule as the disc cutter page, applied to the edit control at 0x1308.
           if (*(int*)((int)page + 0x170) != 0) {
             SendMessageA(*(int*)((int)page + 0x1308),0xcf,0,0);
@@ -701,9 +701,9 @@ internal partial class Module1
     )
     {
         int previous = *(int*)((int)page + 0x16c);
-        if (huv((CWnd*)page,1) != 0) {
+        if (WndUpdateData((CWnd*)page,1) != 0) {
           if (previous != *(int*)((int)page + 0x16c)) {
-            *(sbyte*)((int)hvz(GetParent(*(int*)((int)page + 0x20))) + 0x204) = 1;
+            *(sbyte*)((int)WndFromHandle(GetParent(*(int*)((int)page + 0x20))) + 0x204) = 1;
           }
         }
         else {
@@ -717,7 +717,7 @@ internal partial class Module1
     {
         if (*(byte*)((int)page + 0x1028) != 0)
         {
-          hwb((CWnd*)((int)page + 0x318),0);
+          WndEnableWindow((CWnd*)((int)page + 0x318),0);
           SendMessageA(*(int*)((int)page + 0x1050),0xcf,1,0);
           SendMessageA(*(int*)((int)page + 0xcbc),0xcf,1,0);
           SendMessageA(*(int*)((int)page + 0x10c4),0xcf,1,0);
@@ -728,29 +728,29 @@ internal partial class Module1
           SendMessageA(*(int*)((int)page + 0xa04),0xcf,1,0);
           SendMessageA(*(int*)((int)page + 0x74c),0xcf,1,0);
           SendMessageA(*(int*)((int)page + 0x834),0xcf,1,0);
-          hwb((CWnd*)((int)page + 0x1200),0);
-          hwb((CWnd*)((int)page + 0xbb4),0);
-          hwb((CWnd*)((int)page + 0x1274),0);
+          WndEnableWindow((CWnd*)((int)page + 0x1200),0);
+          WndEnableWindow((CWnd*)((int)page + 0xbb4),0);
+          WndEnableWindow((CWnd*)((int)page + 0x1274),0);
           SendMessageA(*(int*)((int)page + 0x1308),0xcf,1,0);
-          hwb((CWnd*)((int)page + 0xd10),0);
-          hwb((CWnd*)((int)page + 0xd84),0);
+          WndEnableWindow((CWnd*)((int)page + 0xd10),0);
+          WndEnableWindow((CWnd*)((int)page + 0xd84),0);
         }
         if (*(int*)((int)page + 0xd4) == 4)
         {
-          hwb((CWnd*)((int)page + 0x318),0);
-          hwb((CWnd*)((int)page + 0x1200),0);
-          hwb((CWnd*)((int)page + 0xd84),0);
-          hwa((CWnd*)((int)hvz(GetParent(*(int*)((int)page + 0x20))) + 0x11c),0);
+          WndEnableWindow((CWnd*)((int)page + 0x318),0);
+          WndEnableWindow((CWnd*)((int)page + 0x1200),0);
+          WndEnableWindow((CWnd*)((int)page + 0xd84),0);
+          ControlEnableWindow((CWnd*)((int)WndFromHandle(GetParent(*(int*)((int)page + 0x20))) + 0x11c),0);
         }
         if (*(int*)((int)page + 0xd4) == 3)
         {
-          hwb((CWnd*)((int)page + 0xd84),0);
+          WndEnableWindow((CWnd*)((int)page + 0xd84),0);
         }
     }
 
     internal static unsafe CRuntimeClass* GetToolStockManagerBaseClass()
     {
-        return hxi();
+        return ToolStockManagerGetThisClass();
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
@@ -766,17 +766,17 @@ internal partial class Module1
         // adds nothing.
         switch (a_nWorkUnit) {
         case 0:
-          hxh(a_anToolTypes,*(int *)((int)a_anToolTypes + 8),2);
+          UIntArrayInsertAt(a_anToolTypes,*(int *)((int)a_anToolTypes + 8),2);
           break;
         case 1:
-          hxh(a_anToolTypes,*(int *)((int)a_anToolTypes + 8),4);
+          UIntArrayInsertAt(a_anToolTypes,*(int *)((int)a_anToolTypes + 8),4);
           break;
         case 2:
-          hxh(a_anToolTypes,*(int *)((int)a_anToolTypes + 8),2);
-          hxh(a_anToolTypes,*(int *)((int)a_anToolTypes + 8),6);
-          hxh(a_anToolTypes,*(int *)((int)a_anToolTypes + 8),7);
-          hxh(a_anToolTypes,*(int *)((int)a_anToolTypes + 8),4);
-          hxh(a_anToolTypes,*(int *)((int)a_anToolTypes + 8),10);
+          UIntArrayInsertAt(a_anToolTypes,*(int *)((int)a_anToolTypes + 8),2);
+          UIntArrayInsertAt(a_anToolTypes,*(int *)((int)a_anToolTypes + 8),6);
+          UIntArrayInsertAt(a_anToolTypes,*(int *)((int)a_anToolTypes + 8),7);
+          UIntArrayInsertAt(a_anToolTypes,*(int *)((int)a_anToolTypes + 8),4);
+          UIntArrayInsertAt(a_anToolTypes,*(int *)((int)a_anToolTypes + 8),10);
           break;
         default:
           found = false;
@@ -789,17 +789,17 @@ internal partial class Module1
         CBasicElementCalcMotionTime_Hs100* element
     )
     {
-        hxr((CBasicElementCalcMotionTime*)element);
+        DestructBasicElementCalcMotionTimeBase((CBasicElementCalcMotionTime*)element);
     }
 
     internal static unsafe CRuntimeClass* GetCalcMotionTimeBaseClass()
     {
-        return hxz();
+        return BasicElementCalcMotionTimeGetThisClass();
     }
 
     internal static unsafe CRuntimeClass* GetElementBasisEintragBaseClass()
     {
-        return hxo();
+        return ElementBasisEintragGetThisClass();
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
@@ -815,7 +815,7 @@ internal partial class Module1
         if (pMachine == null) {
           return false;
         }
-        int index = hpj(*(int *)((int)element + 4));
+        int index = GetWorkUnitIndex(*(int *)((int)element + 4));
         if (index >= 0) {
           int count = *(int *)((int)pMachine + 0x48);
           // An index equal to the machine's count at 0x48 throws instead of returning false.
@@ -823,12 +823,12 @@ internal partial class Module1
           if (index <= count) {
             if (index < count) {
               // Writing happens only when the word at 0xc is 1 and the byte at 0x5fe is 1. The
-              // result of fzc is returned unchanged.
+              // result of WriteElementBasisEintragNcBlock is returned unchanged.
               if (*(int *)((int)element + 0xc) != 1) {
                 return false;
               }
               if (*(sbyte *)((int)element + 0x5fe) == 1) {
-                return fzc(element,pMachine,File,lSatzNr,bMitKommentaren);
+                return WriteElementBasisEintragNcBlock(element,pMachine,File,lSatzNr,bMitKommentaren);
               }
               return false;
             }
@@ -840,7 +840,7 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* GetElementTransportzangeBaseClass()
     {
-        return hxx();
+        return ElementTransportzangeGetThisClass();
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
@@ -854,7 +854,7 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* GetElementSpanneinheitBaseClass()
     {
-        return hxy();
+        return ElementSpanneinheitGetThisClass();
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
@@ -868,19 +868,19 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* GetElementWerkzeugwechselRuntimeClass()
     {
-        return hxt();
+        return ElementWerkzeugwechselGetThisClass();
     }
 
     internal static unsafe void DestroyElementWerkzeugwechsel(
         CElementWerkzeugwechsel_Hs100* element
     )
     {
-        hxw((CElementWerkzeugwechsel*)element);
+        DestructElementWerkzeugwechselBase((CElementWerkzeugwechsel*)element);
     }
 
     internal static unsafe CRuntimeClass* GetElementWerkzeugwechselBaseClass()
     {
-        return hxu();
+        return ElementBaseGetThisClass();
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
@@ -894,7 +894,7 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* GetWorkflowBaseClass()
     {
-        return hyi();
+        return WorkflowGetThisClass();
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]

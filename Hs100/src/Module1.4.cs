@@ -8,63 +8,47 @@ using System.Threading;
 using IXMLDOMDocument = MSXML2.IXMLDOMDocument;
 using IXMLDOMNode = MSXML2.IXMLDOMNode;
 using IXMLDOMElement = MSXML2.IXMLDOMElement;
-using IXMLDOMDocumentPtr = bo;
-using IXMLDOMNodePtr = bn;
-using IXMLDOMElementPtr = bp;
 
-using AtlString = ATL.am;
-using AtlSimpleString = ATL.bj;
-using ContourMap = std.bz;
+using AtlString = ATL.CStringA;
+using AtlSimpleString = ATL.CSimpleStringA;
+using ContourMap = std.ContourMap;
 
-using CurveTree = std.mn;
-using CurveTreeBase = std.ms;
-using CurveTreeNode = std.mx;
-using CurveNodeAllocator = std.my;
-using CurveTreeIterator = std.mo;
-using CurveTreeConstIterator = std.mk;
-using CurveNodeIterator = std.ng;
-using CurveTreeContainer = std.ne;
-using CurveKeyCompare = std.lb;
-using CurveAllocator = std.mw;
-using NodeHolder = std.mt;
-using TreeIterator = std.mj;
+using CurveTree = std.CurveTree;
+using CurveTreeBase = std.CurveTreeBase;
+using CurveTreeNode = std.CurveTreeNode;
+using CurveNodeAllocator = std.CurveNodeAllocator;
+using CurveTreeIterator = std.CurveTreeIterator;
+using CurveTreeConstIterator = std.CurveTreeConstIterator;
+using CurveNodeIterator = std.CurveNodeIterator;
+using CurveTreeContainer = std.CurveTreeContainer;
+using CurveKeyCompare = std.CurveKeyCompare;
+using CurveAllocator = std.CurveAllocator;
+using NodeHolder = std.NodeHolder;
+using TreeIterator = std.TreeIterator;
 
-using StringTree = std.mp;
-using StringTreeNode = std.na;
-using StringNodeAllocator = std.nb;
-using StringTreeIterator = std.mq;
-using StringNodeIterator = std.nd;
-using StringTreeContainer = std.nc;
-using StringTreeValue = std.mr;
-using StringKeyCompare = std.cp;
-using StringAllocator = std.mz;
+using StringTree = std.StringTree;
+using StringTreeNode = std.StringTreeNode;
+using StringNodeAllocator = std.StringNodeAllocator;
+using StringTreeIterator = std.StringTreeIterator;
+using StringNodeIterator = std.StringNodeIterator;
+using StringTreeContainer = std.StringTreeContainer;
+using StringTreeValue = std.StringTreeValue;
+using StringKeyCompare = std.StringKeyCompare;
+using StringAllocator = std.StringAllocator;
 
-using ToolTree = std.nq;
-using ToolTreeBase = std.ns;
-using ToolTreeNode = std.nv;
-using ToolNodeAllocator = std.nu;
-using ToolTreeValue = std.nx;
-using ToolAllocator = std.nt;
-
-using ToolDataArray = dx;
-using PresettingArray = eq;
-using PresettingParaArray = eo;
-using MachiningSettingArray = ep;
-using CamParameterArray = el;
-using WandungArray = em;
-using GeoCurveElementArray = ex;
-
-using WindowPositioningRoot = oa;
-using WindowResolutionRoot = ob;
-using ErrorMessageRoot = oc;
-using CrtImplementationDetails = b;
+using ToolTree = std.ToolTree;
+using ToolTreeBase = std.ToolTreeBase;
+using ToolTreeNode = std.ToolTreeNode;
+using ToolNodeAllocator = std.ToolNodeAllocator;
+using ToolTreeValue = std.ToolTreeValue;
+using ToolAllocator = std.ToolAllocator;
 
 internal partial class Module1
 {
 	/// <summary>
 	/// Raises E_POINTER when the wrapped interface pointer is null; otherwise returns it.
 	/// </summary>
-	internal unsafe static IXMLDOMDocument* gbw(IXMLDOMDocumentPtr* d)
+	internal unsafe static IXMLDOMDocument* IXMLDOMDocumentPtrArrow(IXMLDOMDocumentPtr* d)
 	{
 		uint num = *(uint*)d;
 		if (num == 0)
@@ -74,15 +58,15 @@ internal partial class Module1
 		return (IXMLDOMDocument*)num;
 	}
 
-	internal unsafe static void gby(COleVariant* d)
+	internal unsafe static void DestructOleVariant(COleVariant* d)
 	{
 		VariantClear((tagVARIANT*)d);
 	}
 
-	internal unsafe static COleVariant* gbz(COleVariant* d, AtlString* strSrc)
+	internal unsafe static COleVariant* ConstructOleVariant(COleVariant* d, AtlString* strSrc)
 	{
 		*(short*)d = 0;
-		hzb(d, strSrc);
+		OleVariantAssignString(d, strSrc);
 		return d;
 	}
 
@@ -90,7 +74,7 @@ internal partial class Module1
 	/// Builds the shared _bstr_t data: the wide string at offset 0, a lazily filled narrow string
 	/// at offset 4, and a reference count of 1 at offset 8.
 	/// </summary>
-	internal unsafe static _bstr_t* gas(_bstr_t* d, sbyte* s)
+	internal unsafe static _bstr_t* ConstructBstrFromNarrow(_bstr_t* d, sbyte* s)
 	{
 		bool flag = false;
 		_bstr_t.Data_t* obj;
@@ -101,7 +85,7 @@ internal partial class Module1
 			{
 				*(int*)((nint)ptr + 4) = 0;
 				*(int*)((nint)ptr + 8) = 1;
-				*(int*)ptr = (int)hza(s);
+				*(int*)ptr = (int)ConvertStringToBSTR(s);
 				obj = ptr;
 				flag = true;
 			}
@@ -113,7 +97,7 @@ internal partial class Module1
 		}
 		finally
 		{
-			// flag stays false only when hza throws. The finally block then deletes the half-built
+			// flag stays false only when ConvertStringToBSTR throws. The finally block then deletes the half-built
 			// block so it does not leak.
 			if (!flag)
 			{
@@ -134,7 +118,7 @@ internal partial class Module1
 	/// VariantInit comes first so VariantCopy sees an empty destination and has nothing stale to
 	/// release.
 	/// </summary>
-	internal unsafe static _variant_t* gca(_variant_t* d, tagVARIANT* varSrc)
+	internal unsafe static _variant_t* ConstructVariant(_variant_t* d, tagVARIANT* varSrc)
 	{
 		VariantInit((tagVARIANT*)d);
 		int num = VariantCopy((tagVARIANT*)d, varSrc);
@@ -149,7 +133,7 @@ internal partial class Module1
 	/// VariantClear releases the old contents before the type becomes VT_BSTR (8). Without it, a
 	/// BSTR or interface already held would leak.
 	/// </summary>
-	internal unsafe static _variant_t* fah(_variant_t* d, sbyte* pSrc)
+	internal unsafe static _variant_t* VariantAssign(_variant_t* d, sbyte* pSrc)
 	{
 		int num = VariantClear((tagVARIANT*)d);
 		if (num < 0)
@@ -157,7 +141,7 @@ internal partial class Module1
 			_com_issue_error(num);
 		}
 		*(short*)d = 8;
-		*(int*)((nint)d + 8) = (int)hza(pSrc);
+		*(int*)((nint)d + 8) = (int)ConvertStringToBSTR(pSrc);
 		return d;
 	}
 
@@ -165,9 +149,9 @@ internal partial class Module1
 	/// Ignores the array, map and output directory contents and always returns false.
 	/// </summary>
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool gcg(CXmlOutput_Hs100* d, CStabPtrArray* ptrArrayProfile, ContourMap* NcContourMap, AtlString* strOutputDirectory)
+	internal unsafe static bool XmlOutputWriteProfiles(CXmlOutput_Hs100* d, CStabPtrArray* ptrArrayProfile, ContourMap* NcContourMap, AtlString* strOutputDirectory)
 	{
-		hfe(strOutputDirectory);
+		DestructString(strOutputDirectory);
 		return false;
 	}
 
@@ -178,7 +162,7 @@ internal partial class Module1
 	/// <summary>
 	/// Raises E_POINTER when the wrapped interface pointer is null; otherwise returns it.
 	/// </summary>
-	internal unsafe static IXMLDOMNode* geb(IXMLDOMNodePtr* d)
+	internal unsafe static IXMLDOMNode* IXMLDOMNodePtrArrow(IXMLDOMNodePtr* d)
 	{
 		uint num = *(uint*)d;
 		if (num == 0)
@@ -188,7 +172,7 @@ internal partial class Module1
 		return (IXMLDOMNode*)num;
 	}
 
-	internal unsafe static IXMLDOMElement* gee(IXMLDOMElementPtr* d)
+	internal unsafe static IXMLDOMElement* IXMLDOMElementPtrArrow(IXMLDOMElementPtr* d)
 	{
 		uint num = *(uint*)d;
 		if (num == 0)
@@ -198,7 +182,7 @@ internal partial class Module1
 		return (IXMLDOMElement*)num;
 	}
 
-	internal unsafe static IXMLDOMElement* gef(IXMLDOMElementPtr* d)
+	internal unsafe static IXMLDOMElement* IXMLDOMElementPtrDeref(IXMLDOMElementPtr* d)
 	{
 		uint num = *(uint*)d;
 		if (num == 0)
@@ -208,37 +192,37 @@ internal partial class Module1
 		return (IXMLDOMElement*)num;
 	}
 
-	internal unsafe static CurveTreeIterator* geh(CurveTree* d, CurveTreeIterator* e)
+	internal unsafe static CurveTreeIterator* CurveTreeEnd(CurveTree* d, CurveTreeIterator* e)
 	{
 		*(int*)e = *(int*)d;
 		return e;
 	}
 
-	internal unsafe static StringTreeIterator* gem(StringTree* d, StringTreeIterator* e)
+	internal unsafe static StringTreeIterator* StringTreeEnd(StringTree* d, StringTreeIterator* e)
 	{
 		*(int*)e = *(int*)d;
 		return e;
 	}
 
-	internal unsafe static void geo(CurveTreeBase* d)
+	internal unsafe static void DestructCurveTreeBase(CurveTreeBase* d)
 	{
 		delete((void*)(*(int*)d));
 	}
 
-	internal unsafe static void gep(NodeHolder* d)
+	internal unsafe static void DestructNodeHolder(NodeHolder* d)
 	{
 		delete((void*)(*(int*)d));
 	}
 
 	/// <summary>
-	/// The head slot and the count at offset 4 are zeroed before gfq is called. The head pointer is
-	/// then taken from gfq's result, so the tree starts with a count of zero.
+	/// The head slot and the count at offset 4 are zeroed before BuyCurveTreeHeadNode is called. The head pointer is
+	/// then taken from BuyCurveTreeHeadNode's result, so the tree starts with a count of zero.
 	/// </summary>
-	internal unsafe static CurveTree* ges(CurveTree* d, CurveKeyCompare* _Parg, CurveAllocator* _Al)
+	internal unsafe static CurveTree* ConstructCurveTree(CurveTree* d, CurveKeyCompare* _Parg, CurveAllocator* _Al)
 	{
 		*(int*)d = 0;
 		*(int*)((nint)d + 4) = 0;
-		*(int*)d = (int)gfq((CurveNodeAllocator*)d);
+		*(int*)d = (int)BuyCurveTreeHeadNode((CurveNodeAllocator*)d);
 		return d;
 	}
 
@@ -246,14 +230,14 @@ internal partial class Module1
 	/// Frees a subtree. The child at offset 8 is freed by recursion and the child at offset 0 by
 	/// the loop. The byte at offset 13 marks the sentinel node, which is never deleted.
 	/// </summary>
-	internal unsafe static void geu(CurveTree* d, CurveTreeNode* _Rootnode)
+	internal unsafe static void CurveTreeEraseSubtree(CurveTree* d, CurveTreeNode* _Rootnode)
 	{
 		nint num = (nint)_Rootnode;
 		if (*(sbyte*)((nint)_Rootnode + 13) == 0)
 		{
 			do
 			{
-				geu(d, (CurveTreeNode*)(*(int*)((nint)num + 8)));
+				CurveTreeEraseSubtree(d, (CurveTreeNode*)(*(int*)((nint)num + 8)));
 				// The offset 0 link is read before the node is deleted, because the node's memory
 				// cannot be read afterwards.
 				num = (nint)(*(int*)num);
@@ -264,71 +248,71 @@ internal partial class Module1
 		}
 	}
 
-	internal unsafe static StringTree* gew(StringTree* d, StringKeyCompare* _Parg, StringAllocator* _Al)
+	internal unsafe static StringTree* ConstructStringTree(StringTree* d, StringKeyCompare* _Parg, StringAllocator* _Al)
 	{
 		*(int*)d = 0;
 		*(int*)((nint)d + 4) = 0;
-		*(int*)d = (int)gfr((StringNodeAllocator*)d);
+		*(int*)d = (int)BuyStringTreeHeadNode((StringNodeAllocator*)d);
 		return d;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool gey(CurveTreeConstIterator* d, CurveTreeConstIterator* _Right)
+	internal unsafe static bool CurveTreeConstIteratorEquals(CurveTreeConstIterator* d, CurveTreeConstIterator* _Right)
 	{
 		return (*(int*)d == *(int*)_Right) ? true : false;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool gez(TreeIterator* d, TreeIterator* _Right)
+	internal unsafe static bool TreeIteratorEquals(TreeIterator* d, TreeIterator* _Right)
 	{
 		return (*(int*)d == *(int*)_Right) ? true : false;
 	}
 
-	internal unsafe static CurveTreeBase* gfc(CurveTreeBase* d, CurveKeyCompare* __unnamed000, CurveAllocator* _Al)
+	internal unsafe static CurveTreeBase* ConstructCurveTreeBase(CurveTreeBase* d, CurveKeyCompare* __unnamed000, CurveAllocator* _Al)
 	{
 		*(int*)d = 0;
 		*(int*)((nint)d + 4) = 0;
-		*(int*)d = (int)gfq((CurveNodeAllocator*)d);
+		*(int*)d = (int)BuyCurveTreeHeadNode((CurveNodeAllocator*)d);
 		return d;
 	}
 
-	internal unsafe static void gfd(CurveNodeAllocator* d, CurveTreeNode* _Pnode)
+	internal unsafe static void CurveNodeAllocatorDeallocate(CurveNodeAllocator* d, CurveTreeNode* _Pnode)
 	{
 		delete((void*)_Pnode);
 	}
 
-	internal unsafe static void gfg(StringNodeAllocator* d, StringTreeNode* _Pnode)
+	internal unsafe static void StringNodeAllocatorDeallocate(StringNodeAllocator* d, StringTreeNode* _Pnode)
 	{
 		delete((void*)_Pnode);
 	}
 
-	internal unsafe static StringNodeIterator* gfi(StringNodeIterator* d, StringTreeNode* _Pnode, StringTreeContainer* _Plist)
+	internal unsafe static StringNodeIterator* ConstructStringNodeIterator(StringNodeIterator* d, StringTreeNode* _Pnode, StringTreeContainer* _Plist)
 	{
 		*(int*)d = (int)(nint)_Pnode;
 		return d;
 	}
 
-	internal unsafe static CurveNodeIterator* gfk(CurveNodeIterator* d, CurveTreeNode* _Pnode, CurveTreeContainer* _Plist)
+	internal unsafe static CurveNodeIterator* ConstructCurveNodeIterator(CurveNodeIterator* d, CurveTreeNode* _Pnode, CurveTreeContainer* _Plist)
 	{
 		*(int*)d = (int)(nint)_Pnode;
 		return d;
 	}
 
 	/// <summary>
-	/// Same teardown as geu, but the AtlString value at offset 16 goes through hfe before its
+	/// Same teardown as CurveTreeEraseSubtree, but the AtlString value at offset 16 goes through DestructString before its
 	/// node's memory is deleted.
 	/// </summary>
-	internal unsafe static void gfn(StringTree* d, StringTreeNode* _Rootnode)
+	internal unsafe static void StringTreeEraseSubtree(StringTree* d, StringTreeNode* _Rootnode)
 	{
 		nint num = (nint)_Rootnode;
 		if (*(sbyte*)((nint)_Rootnode + 13) == 0)
 		{
 			do
 			{
-				gfn(d, (StringTreeNode*)(*(int*)((nint)num + 8)));
+				StringTreeEraseSubtree(d, (StringTreeNode*)(*(int*)((nint)num + 8)));
 				num = (nint)(*(int*)num);
 				StringTreeValue* ptr = (StringTreeValue*)((nint)_Rootnode + 16);
-				hfe((AtlString*)ptr);
+				DestructString((AtlString*)ptr);
 				delete((void*)_Rootnode);
 				_Rootnode = (StringTreeNode*)num;
 			}
@@ -341,14 +325,14 @@ internal partial class Module1
 	/// 4294967280). A larger count fails here instead of wrapping to a small allocation. Zero
 	/// returns null without allocating.
 	/// </summary>
-	internal unsafe static CurveTreeNode* gft(uint _Count, CurveTreeNode* __unnamed001)
+	internal unsafe static CurveTreeNode* AllocateCurveTreeNodes(uint _Count, CurveTreeNode* __unnamed001)
 	{
 		void* ptr = null;
 		if (0 != _Count)
 		{
 			if (178956970 < _Count || (ptr = @new(_Count * 24)) == null)
 			{
-				hkc();
+				_Xbad_alloc();
 				return null;
 			}
 		}
@@ -357,31 +341,31 @@ internal partial class Module1
 
 	/// <summary>
 	/// 107374182 is the largest count for which count * 40 fits in 32 bits (107374182 * 40 =
-	/// 4294967280). Larger counts go to hkc and return null.
+	/// 4294967280). Larger counts go to _Xbad_alloc and return null.
 	/// </summary>
-	internal unsafe static StringTreeNode* gfu(uint _Count, StringTreeNode* __unnamed001)
+	internal unsafe static StringTreeNode* AllocateStringTreeNodes(uint _Count, StringTreeNode* __unnamed001)
 	{
 		void* ptr = null;
 		if (0 != _Count)
 		{
 			if (107374182 < _Count || (ptr = @new(_Count * 40)) == null)
 			{
-				hkc();
+				_Xbad_alloc();
 				return null;
 			}
 		}
 		return (StringTreeNode*)ptr;
 	}
 
-	internal unsafe static void gga(CurveTree* d, CurveTreeNode* _Newnode)
+	internal unsafe static void CurveTreeDestroyNode(CurveTree* d, CurveTreeNode* _Newnode)
 	{
 		delete((void*)_Newnode);
 	}
 
-	internal unsafe static void ggc(StringTree* d, StringTreeNode* _Newnode)
+	internal unsafe static void StringTreeDestroyNode(StringTree* d, StringTreeNode* _Newnode)
 	{
 		StringTreeValue* ptr = (StringTreeValue*)((nint)_Newnode + 16);
-		hfe((AtlString*)ptr);
+		DestructString((AtlString*)ptr);
 		delete((void*)_Newnode);
 	}
 
@@ -413,78 +397,78 @@ internal partial class Module1
 	{
 	}
 
-	internal unsafe static void gkr(CXmlProfildaten_Auflagen_V1* d)
+	internal unsafe static void DestructXmlProfildatenAuflagenV1(CXmlProfildaten_Auflagen_V1* d)
 	{
-		git((CXmlProfildaten_Auflagen*)d);
+		DestructXmlProfildatenAuflagen((CXmlProfildaten_Auflagen*)d);
 	}
 
-	internal unsafe static void gkv(CXmlProfildaten_Saege_V1* d)
+	internal unsafe static void DestructXmlProfildatenSaegeV1(CXmlProfildaten_Saege_V1* d)
 	{
-		giy((CXmlProfildaten_Saege*)d);
+		DestructXmlProfildatenSaege((CXmlProfildaten_Saege*)d);
 	}
 
-	internal unsafe static void gkz(CXmlProfildaten_ProfilhoehenBreitenmessung_V1* d)
+	internal unsafe static void DestructXmlProfildatenProfilhoehenBreitenmessungV1(CXmlProfildaten_ProfilhoehenBreitenmessung_V1* d)
 	{
-		gjd((CXmlProfildaten_ProfilhoehenBreitenmessung*)d);
+		DestructXmlProfildatenProfilhoehenBreitenmessung((CXmlProfildaten_ProfilhoehenBreitenmessung*)d);
 	}
 
-	internal unsafe static void gld(CXmlProfildaten_SpannerWz_V1* d)
+	internal unsafe static void DestructXmlProfildatenSpannerWzV1(CXmlProfildaten_SpannerWz_V1* d)
 	{
-		gji((CXmlProfildaten_SpannerWz*)d);
+		DestructXmlProfildatenSpannerWz((CXmlProfildaten_SpannerWz*)d);
 	}
 
-	internal unsafe static void glh(CXmlProfildaten_Spanner_V1* d)
+	internal unsafe static void DestructXmlProfildatenSpannerV1(CXmlProfildaten_Spanner_V1* d)
 	{
-		gjn((CXmlProfildaten_Spanner*)d);
+		DestructXmlProfildatenSpanner((CXmlProfildaten_Spanner*)d);
 	}
 
-	internal unsafe static void gll(CXmlProfildaten_Transport_V1* d)
+	internal unsafe static void DestructXmlProfildatenTransportV1(CXmlProfildaten_Transport_V1* d)
 	{
-		gjs((CXmlProfildaten_Transport*)d);
+		DestructXmlProfildatenTransport((CXmlProfildaten_Transport*)d);
 	}
 
-	internal unsafe static void glp(CXmlProfildaten_Kopfdaten_V1* d)
+	internal unsafe static void DestructXmlProfildatenKopfdatenV1(CXmlProfildaten_Kopfdaten_V1* d)
 	{
-		gjx((CXmlProfildaten_Kopfdaten*)d);
+		DestructXmlProfildatenKopfdaten((CXmlProfildaten_Kopfdaten*)d);
 	}
 
 	internal unsafe static void glq(CXmlProfildaten_Kopfdaten_V1* d)
 	{
 	}
 
-	internal unsafe static void gmm(CXmlProfildaten_Auflagen_V2* d)
+	internal unsafe static void DestructXmlProfildatenAuflagenV2(CXmlProfildaten_Auflagen_V2* d)
 	{
-		git((CXmlProfildaten_Auflagen*)d);
+		DestructXmlProfildatenAuflagen((CXmlProfildaten_Auflagen*)d);
 	}
 
-	internal unsafe static void gmq(CXmlProfildaten_Saege_V2* d)
+	internal unsafe static void DestructXmlProfildatenSaegeV2(CXmlProfildaten_Saege_V2* d)
 	{
-		giy((CXmlProfildaten_Saege*)d);
+		DestructXmlProfildatenSaege((CXmlProfildaten_Saege*)d);
 	}
 
-	internal unsafe static void gmu(CXmlProfildaten_ProfilhoehenBreitenmessung_V2* d)
+	internal unsafe static void DestructXmlProfildatenProfilhoehenBreitenmessungV2(CXmlProfildaten_ProfilhoehenBreitenmessung_V2* d)
 	{
-		gjd((CXmlProfildaten_ProfilhoehenBreitenmessung*)d);
+		DestructXmlProfildatenProfilhoehenBreitenmessung((CXmlProfildaten_ProfilhoehenBreitenmessung*)d);
 	}
 
-	internal unsafe static void gmy(CXmlProfildaten_SpannerWz_V2* d)
+	internal unsafe static void DestructXmlProfildatenSpannerWzV2(CXmlProfildaten_SpannerWz_V2* d)
 	{
-		gji((CXmlProfildaten_SpannerWz*)d);
+		DestructXmlProfildatenSpannerWz((CXmlProfildaten_SpannerWz*)d);
 	}
 
-	internal unsafe static void gnc(CXmlProfildaten_Spanner_V2* d)
+	internal unsafe static void DestructXmlProfildatenSpannerV2(CXmlProfildaten_Spanner_V2* d)
 	{
-		gjn((CXmlProfildaten_Spanner*)d);
+		DestructXmlProfildatenSpanner((CXmlProfildaten_Spanner*)d);
 	}
 
-	internal unsafe static void gng(CXmlProfildaten_Transport_V2* d)
+	internal unsafe static void DestructXmlProfildatenTransportV2(CXmlProfildaten_Transport_V2* d)
 	{
-		gjs((CXmlProfildaten_Transport*)d);
+		DestructXmlProfildatenTransport((CXmlProfildaten_Transport*)d);
 	}
 
-	internal unsafe static void gnk(CXmlProfildaten_Kopfdaten_V2* d)
+	internal unsafe static void DestructXmlProfildatenKopfdatenV2(CXmlProfildaten_Kopfdaten_V2* d)
 	{
-		gjx((CXmlProfildaten_Kopfdaten*)d);
+		DestructXmlProfildatenKopfdaten((CXmlProfildaten_Kopfdaten*)d);
 	}
 
 	internal unsafe static void gnl(CXmlProfildaten_Kopfdaten_V2* d)
@@ -495,38 +479,38 @@ internal partial class Module1
 	{
 	}
 
-	internal unsafe static void goo(ToolTreeBase* d)
+	internal unsafe static void DestructToolTreeBase(ToolTreeBase* d)
 	{
 		delete((void*)(*(int*)d));
 	}
 
-	internal unsafe static ToolTree* gop(ToolTree* d, StringKeyCompare* _Parg, ToolAllocator* _Al)
+	internal unsafe static ToolTree* ConstructToolTree(ToolTree* d, StringKeyCompare* _Parg, ToolAllocator* _Al)
 	{
 		*(int*)d = 0;
 		*(int*)((nint)d + 4) = 0;
-		*(int*)d = (int)gox((ToolNodeAllocator*)d);
+		*(int*)d = (int)BuyToolTreeHeadNode((ToolNodeAllocator*)d);
 		return d;
 	}
 
-	internal unsafe static void gos(ToolNodeAllocator* d, ToolTreeNode* _Pnode)
+	internal unsafe static void DeallocateToolNode(ToolNodeAllocator* d, ToolTreeNode* _Pnode)
 	{
 		delete((void*)_Pnode);
 	}
 
 	/// <summary>
-	/// Same teardown for tool nodes; the value at offset 16 goes through hfe before delete.
+	/// Same teardown for tool nodes; the value at offset 16 goes through DestructString before delete.
 	/// </summary>
-	internal unsafe static void gou(ToolTree* d, ToolTreeNode* _Rootnode)
+	internal unsafe static void EraseToolSubtree(ToolTree* d, ToolTreeNode* _Rootnode)
 	{
 		nint num = (nint)_Rootnode;
 		if (*(sbyte*)((nint)_Rootnode + 13) == 0)
 		{
 			do
 			{
-				gou(d, (ToolTreeNode*)(*(int*)((nint)num + 8)));
+				EraseToolSubtree(d, (ToolTreeNode*)(*(int*)((nint)num + 8)));
 				num = (nint)(*(int*)num);
 				ToolTreeValue* ptr = (ToolTreeValue*)((nint)_Rootnode + 16);
-				hfe((AtlString*)ptr);
+				DestructString((AtlString*)ptr);
 				delete((void*)_Rootnode);
 				_Rootnode = (ToolTreeNode*)num;
 			}
@@ -535,16 +519,16 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// Same 24-byte overflow guard as gft, used for tool tree nodes.
+	/// Same 24-byte overflow guard as AllocateCurveTreeNodes, used for tool tree nodes.
 	/// </summary>
-	internal unsafe static ToolTreeNode* gpa(uint _Count, ToolTreeNode* __unnamed001)
+	internal unsafe static ToolTreeNode* AllocateToolNodes(uint _Count, ToolTreeNode* __unnamed001)
 	{
 		void* ptr = null;
 		if (0 != _Count)
 		{
 			if (178956970 < _Count || (ptr = @new(_Count * 24)) == null)
 			{
-				hkc();
+				_Xbad_alloc();
 				return null;
 			}
 		}
@@ -556,7 +540,7 @@ internal partial class Module1
 	/// each element is 568 bytes wide. Index 2 maps to data + 1136. A negative or too-large index
 	/// throws through AfxThrowInvalidArgException.
 	/// </summary>
-	internal unsafe static CToolData* gpb(ToolDataArray* d, int nIndex)
+	internal unsafe static CToolData* GetToolDataAt(ToolDataArray* d, int nIndex)
 	{
 		if (nIndex >= 0 && nIndex < *(int*)((nint)d + 8))
 		{
@@ -566,7 +550,7 @@ internal partial class Module1
 		return null;
 	}
 
-	internal unsafe static void gpd(ATL.CComVariant* d)
+	internal unsafe static void DestructComVariant(ATL.CComVariant* d)
 	{
 		VariantClear((tagVARIANT*)d);
 	}
@@ -575,7 +559,7 @@ internal partial class Module1
 	/// fCopy copies by byte length, so embedded zero characters survive. Without fCopy the given
 	/// BSTR is adopted as it stands, not duplicated.
 	/// </summary>
-	internal unsafe static _bstr_t.Data_t* gpg(_bstr_t.Data_t* d, ushort* bstr, [MarshalAs(UnmanagedType.U1)] bool fCopy)
+	internal unsafe static _bstr_t.Data_t* ConstructBstrData(_bstr_t.Data_t* d, ushort* bstr, [MarshalAs(UnmanagedType.U1)] bool fCopy)
 	{
 		*(int*)((nint)d + 4) = 0;
 		*(int*)((nint)d + 8) = 1;
@@ -599,11 +583,11 @@ internal partial class Module1
 	/// The narrow string is built on first request and cached at offset 4. Later calls return the
 	/// same buffer.
 	/// </summary>
-	internal unsafe static sbyte* gph(_bstr_t.Data_t* d)
+	internal unsafe static sbyte* BstrDataGetString(_bstr_t.Data_t* d)
 	{
 		if (*(int*)((nint)d + 4) == 0)
 		{
-			*(int*)((nint)d + 4) = (int)hzp(*(int*)d);
+			*(int*)((nint)d + 4) = (int)ConvertBSTRToString(*(int*)d);
 		}
 		return (sbyte*)(*(int*)((nint)d + 4));
 	}
@@ -612,7 +596,7 @@ internal partial class Module1
 	/// With fCopy false, ownership moves. The 16 bytes are copied and the source's type is set to
 	/// VT_EMPTY (0), so clearing the source later cannot free what the copy now holds.
 	/// </summary>
-	internal unsafe static _variant_t* gca(_variant_t* d, tagVARIANT* varSrc, [MarshalAs(UnmanagedType.U1)] bool fCopy)
+	internal unsafe static _variant_t* ConstructVariant(_variant_t* d, tagVARIANT* varSrc, [MarshalAs(UnmanagedType.U1)] bool fCopy)
 	{
 		if (fCopy)
 		{
@@ -634,7 +618,7 @@ internal partial class Module1
 	/// <summary>
 	/// Accepts only VT_I4 (3), VT_ERROR (10) and VT_BOOL (11). Any other type raises E_INVALIDARG.
 	/// </summary>
-	internal unsafe static _variant_t* gca(_variant_t* d, int lSrc, ushort vtSrc)
+	internal unsafe static _variant_t* ConstructVariant(_variant_t* d, int lSrc, ushort vtSrc)
 	{
 		switch (vtSrc)
 		{
@@ -672,22 +656,22 @@ internal partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool gpr(CCamXmlData* d)
+	internal unsafe static bool CamXmlDataGetFlag(CCamXmlData* d)
 	{
-		// The byte at offset 9 is the flag that gps sets to 1.
+		// The byte at offset 9 is the flag that CamXmlDataSetFlag sets to 1.
 		return *(byte*)((nint)d + 9) != 0;
 	}
 
-	internal unsafe static void gps(CCamXmlData* d)
+	internal unsafe static void CamXmlDataSetFlag(CCamXmlData* d)
 	{
 		*(sbyte*)((nint)d + 9) = 1;
 	}
 
 	/// <summary>
 	/// Adds with an overflow check. For example, 0xFFFFFFF0 + 0x20 fails the check and reports the
-	/// arithmetic-overflow HRESULT through ehv, leaving the result at 0.
+	/// arithmetic-overflow HRESULT through AtlThrowImpl, leaving the result at 0.
 	/// </summary>
-	internal static uint gqn(uint tLeft, uint tRight)
+	internal static uint AtlAddThrow(uint tLeft, uint tRight)
 	{
 		uint result = default;
 		if (uint.MaxValue - tLeft >= tRight)
@@ -696,7 +680,7 @@ internal partial class Module1
 		}
 		else
 		{
-			ehv(-2147024362);
+			AtlThrowImpl(-2147024362);
 		}
 		return result;
 	}
@@ -705,7 +689,7 @@ internal partial class Module1
 	/// For VT_I4, VT_ERROR and VT_BOOL the value is overwritten and the type is kept. For any other
 	/// type the old contents are cleared first and the variant becomes VT_I4.
 	/// </summary>
-	internal unsafe static _variant_t* fah(_variant_t* d, int lSrc)
+	internal unsafe static _variant_t* VariantAssign(_variant_t* d, int lSrc)
 	{
 		switch ((ushort)(*(short*)d))
 		{
@@ -744,7 +728,7 @@ internal partial class Module1
 	/// Clears and retypes the variant only when it is not already VT_BOOL. true is stored as -1 and
 	/// false as 0.
 	/// </summary>
-	internal unsafe static _variant_t* fah(_variant_t* d, [MarshalAs(UnmanagedType.U1)] bool boolSrc)
+	internal unsafe static _variant_t* VariantAssign(_variant_t* d, [MarshalAs(UnmanagedType.U1)] bool boolSrc)
 	{
 		if (*(short*)d != 11)
 		{
@@ -765,7 +749,7 @@ internal partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool gqs(CCoordinateSystemIdentifer* d, CCoordinateSystemIdentifer* CoordinateSystemIdentifer)
+	internal unsafe static bool CoordinateSystemIdentiferEquals(CCoordinateSystemIdentifer* d, CCoordinateSystemIdentifer* CoordinateSystemIdentifer)
 	{
 		if (*(int*)d != *(int*)CoordinateSystemIdentifer)
 		{
@@ -776,62 +760,62 @@ internal partial class Module1
 			return false;
 		}
 		// Equal only when both leading ints match and the text at offset 8 compares as 0.
-		return (hfk((AtlString*)((nint)d + 8), hfc((AtlSimpleString*)((nint)CoordinateSystemIdentifer + 8))) == 0) ? true : false;
+		return (StringCompare((AtlString*)((nint)d + 8), SimpleStringGetString((AtlSimpleString*)((nint)CoordinateSystemIdentifer + 8))) == 0) ? true : false;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool gqt(CTwinCoordinateSystem* d, CCoordinateSystem* Origin_CoordinateSystem)
+	internal unsafe static bool TwinCoordinateSystemSetOrigin(CTwinCoordinateSystem* d, CCoordinateSystem* Origin_CoordinateSystem)
 	{
 		byte* ptr = (byte*)((nint)d + 8);
-		hjz((CCoordinateSystem*)ptr, Origin_CoordinateSystem);
-		hoc((CCoordinateSystem*)ptr);
+		CopyCoordinateSystem((CCoordinateSystem*)ptr, Origin_CoordinateSystem);
+		CoordinateSystemUpdate((CCoordinateSystem*)ptr);
 		return true;
 	}
 
 	/// <summary>
-	/// The int at offset 936 is saved before the copy and written back after it, so hjz cannot
+	/// The int at offset 936 is saved before the copy and written back after it, so CopyCoordinateSystem cannot
 	/// change it.
 	/// </summary>
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool gqu(CTwinCoordinateSystem* d, CCoordinateSystem* ZeroPoint_CoordinateSystem)
+	internal unsafe static bool TwinCoordinateSystemSetZeroPoint(CTwinCoordinateSystem* d, CCoordinateSystem* ZeroPoint_CoordinateSystem)
 	{
 		byte* ptr = (byte*)((nint)d + 480);
 		int num = *(int*)((nint)d + 936);
-		hjz((CCoordinateSystem*)ptr, ZeroPoint_CoordinateSystem);
+		CopyCoordinateSystem((CCoordinateSystem*)ptr, ZeroPoint_CoordinateSystem);
 		*(int*)((nint)d + 936) = num;
-		hoc((CCoordinateSystem*)ptr);
+		CoordinateSystemUpdate((CCoordinateSystem*)ptr);
 		return true;
 	}
 
-	internal unsafe static void grg(CWandungArray* d)
+	internal unsafe static void DestructWandungArray(CWandungArray* d)
 	{
-		gxy((WandungArray*)d);
+		DestructWandungArrayBase((WandungArray*)d);
 	}
 
-	internal unsafe static void gsv(CWandung* d)
+	internal unsafe static void DestructWandung(CWandung* d)
 	{
-		hjb((CVektor*)((nint)d + 8));
+		DestructVektor((CVektor*)((nint)d + 8));
 	}
 
-	internal unsafe static void gvs(CXmlShiftCut* d)
+	internal unsafe static void DestructXmlShiftCut(CXmlShiftCut* d)
 	{
-		erk((CXml_Base*)d);
+		DestructXmlBase((CXml_Base*)d);
 	}
 
 	/// <summary>
 	/// Accepts a plain decimal number with optional surrounding whitespace and an optional sign. At
 	/// least one digit is needed before or after the dot. " -12.5 ", "5." and ".5" pass; ".", "+"
-	/// and "1e3" fail. Returns false at once when hfj reports true for the text.
+	/// and "1e3" fail. Returns false at once when SimpleStringIsEmpty reports true for the text.
 	/// </summary>
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool gwk(CXmlParameter* d)
+	internal unsafe static bool XmlParameterIsNumeric(CXmlParameter* d)
 	{
 		AtlSimpleString* ptr = (AtlSimpleString*)((nint)d + 40);
-		if (hfj(ptr))
+		if (SimpleStringIsEmpty(ptr))
 		{
 			return false;
 		}
-		sbyte* num = hfc(ptr);
+		sbyte* num = SimpleStringGetString(ptr);
 		bool flag = false;
 		if (isspace(*num) != 0)
 		{
@@ -884,7 +868,7 @@ internal partial class Module1
 		return (*num == 0) ? true : false;
 	}
 
-	internal unsafe static CPresetting* gxw(PresettingArray* d, int nIndex)
+	internal unsafe static CPresetting* GetPresettingAt(PresettingArray* d, int nIndex)
 	{
 		if (nIndex >= 0 && nIndex < *(int*)((nint)d + 8))
 		{
@@ -894,7 +878,7 @@ internal partial class Module1
 		return null;
 	}
 
-	internal unsafe static CWandung* gxx(WandungArray* d, int nIndex)
+	internal unsafe static CWandung* GetWandungAt(WandungArray* d, int nIndex)
 	{
 		if (nIndex >= 0 && nIndex < *(int*)((nint)d + 8))
 		{
@@ -905,11 +889,11 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// A negative index throws. An index at or past the count first calls eyf with nIndex + 1, so
+	/// A negative index throws. An index at or past the count first calls SetMachiningSettingArraySize with nIndex + 1, so
 	/// element 5 of a 3-element array makes the call with 6. The element is then assigned through
-	/// hgi.
+	/// CopyMachiningSetting.
 	/// </summary>
-	internal unsafe static void gyb(MachiningSettingArray* d, int nIndex, CMachiningSetting* newElement)
+	internal unsafe static void SetMachiningSettingAtGrow(MachiningSettingArray* d, int nIndex, CMachiningSetting* newElement)
 	{
 		if (nIndex < 0)
 		{
@@ -917,12 +901,12 @@ internal partial class Module1
 		}
 		if (nIndex >= *(int*)((nint)d + 8))
 		{
-			eyf(d, nIndex + 1, -1);
+			SetMachiningSettingArraySize(d, nIndex + 1, -1);
 		}
-		hgi((CMachiningSetting*)(nIndex * 88 + *(int*)((nint)d + 4)), newElement);
+		CopyMachiningSetting((CMachiningSetting*)(nIndex * 88 + *(int*)((nint)d + 4)), newElement);
 	}
 
-	internal unsafe static void gyc(PresettingArray* d, int nIndex, CPresetting* newElement)
+	internal unsafe static void SetPresettingAtGrow(PresettingArray* d, int nIndex, CPresetting* newElement)
 	{
 		if (nIndex < 0)
 		{
@@ -930,16 +914,16 @@ internal partial class Module1
 		}
 		if (nIndex >= *(int*)((nint)d + 8))
 		{
-			eyh(d, nIndex + 1, -1);
+			SetPresettingArraySize(d, nIndex + 1, -1);
 		}
 		// Only the two member arrays at offsets 4 and 24 are copied into the existing element.
 		// Other fields of the target are left as they were.
 		CPresetting* ptr = (CPresetting*)(nIndex * 44 + *(int*)((nint)d + 4));
-		evy((PresettingParaArray*)((nint)ptr + 4), (PresettingParaArray*)((nint)newElement + 4));
-		ewa((MachiningSettingArray*)((nint)ptr + 24), (MachiningSettingArray*)((nint)newElement + 24));
+		CopyPresettingParaArray((PresettingParaArray*)((nint)ptr + 4), (PresettingParaArray*)((nint)newElement + 4));
+		CopyMachiningSettingArray((MachiningSettingArray*)((nint)ptr + 24), (MachiningSettingArray*)((nint)newElement + 24));
 	}
 
-	internal unsafe static void gyd(CamParameterArray* d, int nIndex, CCamParameter* newElement)
+	internal unsafe static void SetCamParameterAtGrow(CamParameterArray* d, int nIndex, CCamParameter* newElement)
 	{
 		if (nIndex < 0)
 		{
@@ -947,12 +931,12 @@ internal partial class Module1
 		}
 		if (nIndex >= *(int*)((nint)d + 8))
 		{
-			eyc(d, nIndex + 1, -1);
+			SetCamParameterArraySize(d, nIndex + 1, -1);
 		}
-		hjj((CCamParameter*)(nIndex * 32 + *(int*)((nint)d + 4)), newElement);
+		CopyCamParameter((CCamParameter*)(nIndex * 32 + *(int*)((nint)d + 4)), newElement);
 	}
 
-	internal unsafe static void gyf(WandungArray* d, int nIndex, CWandung* newElement)
+	internal unsafe static void SetWandungAtGrow(WandungArray* d, int nIndex, CWandung* newElement)
 	{
 		if (nIndex < 0)
 		{
@@ -960,15 +944,15 @@ internal partial class Module1
 		}
 		if (nIndex >= *(int*)((nint)d + 8))
 		{
-			gye(d, nIndex + 1, -1);
+			SetWandungArraySize(d, nIndex + 1, -1);
 		}
-		// The leading double is copied directly and the vector at offset 8 goes through hjc.
+		// The leading double is copied directly and the vector at offset 8 goes through CopyVektor.
 		CWandung* ptr = (CWandung*)(nIndex * 40 + *(int*)((nint)d + 4));
 		*(double*)ptr = *(double*)newElement;
-		hjc((CVektor*)((nint)ptr + 8), (CVektor*)((nint)newElement + 8));
+		CopyVektor((CVektor*)((nint)ptr + 8), (CVektor*)((nint)newElement + 8));
 	}
 
-	internal unsafe static CGeoCurveElement* gyg(GeoCurveElementArray* d, int nIndex)
+	internal unsafe static CGeoCurveElement* GetGeoCurveElementAt(GeoCurveElementArray* d, int nIndex)
 	{
 		if (nIndex >= 0 && nIndex < *(int*)((nint)d + 8))
 		{
@@ -978,7 +962,7 @@ internal partial class Module1
 		return null;
 	}
 
-	internal unsafe static void gyh(GeoCurveElementArray* d, int nIndex, CGeoCurveElement* newElement)
+	internal unsafe static void SetGeoCurveElementAtGrow(GeoCurveElementArray* d, int nIndex, CGeoCurveElement* newElement)
 	{
 		if (nIndex < 0)
 		{
@@ -986,9 +970,9 @@ internal partial class Module1
 		}
 		if (nIndex >= *(int*)((nint)d + 8))
 		{
-			eyj(d, nIndex + 1, -1);
+			SetGeoCurveElementArraySize(d, nIndex + 1, -1);
 		}
-		epb((CGeoCurveElement*)(nIndex * 536 + *(int*)((nint)d + 4)), newElement);
+		CopyGeoCurveElement((CGeoCurveElement*)(nIndex * 536 + *(int*)((nint)d + 4)), newElement);
 	}
 
 	internal static double hbd()
@@ -998,9 +982,9 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecuritySafeCritical]
-	internal unsafe static WindowPositioningRoot* hbj(WindowPositioningRoot* d)
+	internal unsafe static WindowPositioningRoot* ConstructWindowPositioningRoot(WindowPositioningRoot* d)
 	{
-		// Allocates a handle with no target yet. hbl sets the target later and hbk frees it.
+		// Allocates a handle with no target yet. AssignWindowPositioningRoot sets the target later and DestructWindowPositioningRoot frees it.
 		IntPtr intPtr = (IntPtr)GCHandle.Alloc(null);
 		*(nint*)d = intPtr;
 		return d;
@@ -1008,7 +992,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal unsafe static void hbk(WindowPositioningRoot* d)
+	internal unsafe static void DestructWindowPositioningRoot(WindowPositioningRoot* d)
 	{
 		// The handle is freed and the slot is zeroed, so the slot no longer holds the freed handle
 		// value.
@@ -1020,7 +1004,7 @@ internal partial class Module1
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal unsafe static WindowPositioningRoot* hbl(WindowPositioningRoot* d, CWindowPositioning t)
+	internal unsafe static WindowPositioningRoot* AssignWindowPositioningRoot(WindowPositioningRoot* d, CWindowPositioning t)
 	{
 		// Retargets the existing handle; no new handle is allocated.
 		IntPtr intPtr = new IntPtr(*(nint*)d);
@@ -1030,7 +1014,7 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal unsafe static CWindowPositioning hbm(WindowPositioningRoot* d)
+	internal unsafe static CWindowPositioning GetWindowPositioningRootTarget(WindowPositioningRoot* d)
 	{
 		IntPtr intPtr = new IntPtr(*(nint*)d);
 		GCHandle gCHandle = (GCHandle)intPtr;
@@ -1039,7 +1023,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecuritySafeCritical]
-	internal unsafe static WindowResolutionRoot* hbn(WindowResolutionRoot* d)
+	internal unsafe static WindowResolutionRoot* ConstructWindowResolutionRoot(WindowResolutionRoot* d)
 	{
 		IntPtr intPtr = (IntPtr)GCHandle.Alloc(null);
 		*(nint*)d = intPtr;
@@ -1048,7 +1032,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal unsafe static void hbo(WindowResolutionRoot* d)
+	internal unsafe static void DestructWindowResolutionRoot(WindowResolutionRoot* d)
 	{
 		IntPtr intPtr = new IntPtr(*(nint*)d);
 		GCHandle gCHandle = (GCHandle)intPtr;
@@ -1058,7 +1042,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal unsafe static WindowResolutionRoot* hbp(WindowResolutionRoot* d, WindowResolution t)
+	internal unsafe static WindowResolutionRoot* AssignWindowResolutionRoot(WindowResolutionRoot* d, WindowResolution t)
 	{
 		IntPtr intPtr = new IntPtr(*(nint*)d);
 		GCHandle gCHandle = (GCHandle)intPtr;
@@ -1071,7 +1055,7 @@ internal partial class Module1
 	/// uint.MaxValue means no reason has been recorded.
 	/// </summary>
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static bool hce()
+	internal static bool NativeDllIsSafeForManagedCode()
 	{
 		if (__native_dllmain_reason != uint.MaxValue && (__native_dllmain_reason == 1 || __native_dllmain_reason == 0))
 		{
@@ -1080,28 +1064,28 @@ internal partial class Module1
 		return true;
 	}
 
-	internal static void hcf(Exception innerException, Exception nestedException)
+	internal static void ThrowNestedModuleLoadException(Exception innerException, Exception nestedException)
 	{
 		throw new CrtImplementationDetails.ModuleLoadExceptionHandlerException("A nested exception occurred after the primary exception that caused the C++ module to fail to load.\n", innerException, nestedException);
 	}
 
-	internal static void hcg(string errorMessage)
+	internal static void ThrowModuleLoadException(string errorMessage)
 	{
 		throw new CrtImplementationDetails.ModuleLoadException(errorMessage);
 	}
 
-	internal static void hcg(string errorMessage, Exception innerException)
+	internal static void ThrowModuleLoadException(string errorMessage, Exception innerException)
 	{
 		throw new CrtImplementationDetails.ModuleLoadException(errorMessage, innerException);
 	}
 
-	internal static void hch(EventHandler handler)
+	internal static void RegisterModuleUninitializer(EventHandler handler)
 	{
 		CrtImplementationDetails.ModuleUninitializer._ModuleUninitializer.AddHandler(handler);
 	}
 
 	[SecuritySafeCritical]
-	internal unsafe static Guid hci(_GUID* guid)
+	internal unsafe static Guid FromGUID(_GUID* guid)
 	{
 		// Reads the GUID fields in native order: a 4-byte field, two 2-byte fields, then 8 single
 		// bytes.
@@ -1110,7 +1094,7 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal unsafe static int hcl(void* cookie)
+	internal unsafe static int DoNothing(void* cookie)
 	{
 		GC.KeepAlive(2147483647);
 		return 0;
@@ -1118,9 +1102,9 @@ internal partial class Module1
 
 	[return: MarshalAs(UnmanagedType.U1)]
 	[SecuritySafeCritical]
-	internal static bool hco()
+	internal static bool DefaultDomainNeedsInitialization()
 	{
-		if (hcm() && !efi || hcn() && !efk && __native_startup_state == __enative_startup_state.__uninitialized)
+		if (DefaultDomainHasPerProcess() && !DefaultDomainInitializedPerProcess || DefaultDomainHasNative() && !DefaultDomainInitializedNative && __native_startup_state == __enative_startup_state.__uninitialized)
 		{
 			return true;
 		}
@@ -1128,98 +1112,98 @@ internal partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static bool hcp()
+	internal static bool DefaultDomainNeedsUninitialization()
 	{
-		return efj;
+		return DefaultDomainEntered;
 	}
 
-	internal static void hcr()
+	internal static void InitCurrentDomainInitialized()
 	{
-		efa = 0;
+		CurrentDomainInitialized = 0;
 	}
 
-	internal static void hcs()
+	internal static void InitCurrentDomainUninitialized()
 	{
-		eeq = 0;
+		CurrentDomainUninitialized = 0;
 	}
 
-	internal static void hct()
+	internal static void InitCurrentDomainIsDefaultDomain()
 	{
-		eev = false;
+		CurrentDomainIsDefaultDomain = false;
 	}
 
-	internal static void hcu()
+	internal static void InitCurrentDomainInitializedVtables()
 	{
-		efd = CrtImplementationDetails.Progress.State.Uninitialized;
+		CurrentDomainInitializedVtables = CrtImplementationDetails.Progress.State.Uninitialized;
 	}
 
-	internal static void hcv()
+	internal static void InitCurrentDomainInitializedNative()
 	{
-		eey = CrtImplementationDetails.Progress.State.Uninitialized;
+		CurrentDomainInitializedNative = CrtImplementationDetails.Progress.State.Uninitialized;
 	}
 
-	internal static void hcw()
+	internal static void InitCurrentDomainInitializedPerProcess()
 	{
-		efg = CrtImplementationDetails.Progress.State.Uninitialized;
+		CurrentDomainInitializedPerProcess = CrtImplementationDetails.Progress.State.Uninitialized;
 	}
 
-	internal static void hcx()
+	internal static void InitCurrentDomainInitializedPerAppDomain()
 	{
-		eet = CrtImplementationDetails.Progress.State.Uninitialized;
+		CurrentDomainInitializedPerAppDomain = CrtImplementationDetails.Progress.State.Uninitialized;
 	}
 
 	[SecurityCritical]
-	internal unsafe static void hcz(CrtImplementationDetails.LanguageSupport* d)
+	internal unsafe static void LanguageSupportInitializeDefaultAppDomain(CrtImplementationDetails.LanguageSupport* d)
 	{
-		hdp((ErrorMessageRoot*)d, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
-		hcq();
+		AssignErrorMessageRoot((ErrorMessageRoot*)d, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
+		DefaultDomainInitialize();
 	}
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal unsafe static void hdd(CrtImplementationDetails.LanguageSupport* d)
+	internal unsafe static void LanguageSupportInitializeUninitializer(CrtImplementationDetails.LanguageSupport* d)
 	{
-		hdp((ErrorMessageRoot*)d, "The C++ module failed to load during registration for the unload events.\n");
-		hch(hdi);
+		AssignErrorMessageRoot((ErrorMessageRoot*)d, "The C++ module failed to load during registration for the unload events.\n");
+		RegisterModuleUninitializer(LanguageSupportDomainUnload);
 	}
 
 	[SecurityCritical]
-	internal static void hdf()
+	internal static void UninitializeAppDomain()
 	{
 		_app_exit_callback();
 	}
 
 	[SecurityCritical]
-	internal unsafe static int hdg(void* cookie)
+	internal unsafe static int _UninitializeDefaultDomain(void* cookie)
 	{
 		_exit_callback();
-		efi = false;
-		// _cexit runs only when efo is set, and the startup state is reset so a later start sees
+		DefaultDomainInitializedPerProcess = false;
+		// _cexit runs only when DefaultDomainInitializedNativeFromCCTOR is set, and the startup state is reset so a later start sees
 		// the module as uninitialized.
-		if (efo)
+		if (DefaultDomainInitializedNativeFromCCTOR)
 		{
 			_cexit();
 			__native_startup_state = __enative_startup_state.__uninitialized;
-			efo = false;
+			DefaultDomainInitializedNativeFromCCTOR = false;
 		}
-		efk = false;
+		DefaultDomainInitializedNative = false;
 		return 0;
 	}
 
 	[PrePrepareMethod]
 	[SecurityCritical]
 	[ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
-	internal static void hdi(object source, EventArgs arguments)
+	internal static void LanguageSupportDomainUnload(object source, EventArgs arguments)
 	{
-		// Interlocked.Exchange lets only the first caller through when efa is set. Only the caller
-		// whose decrement takes efl to zero goes on to hdh.
-		if (efa != 0 && Interlocked.Exchange(ref eeq, 1) == 0)
+		// Interlocked.Exchange lets only the first caller through when CurrentDomainInitialized is set. Only the caller
+		// whose decrement takes AllDomainsCount to zero goes on to DefaultDomainUninitialize.
+		if (CurrentDomainInitialized != 0 && Interlocked.Exchange(ref CurrentDomainUninitialized, 1) == 0)
 		{
-			bool num = Interlocked.Decrement(ref efl) == 0;
-			hdf();
+			bool num = Interlocked.Decrement(ref AllDomainsCount) == 0;
+			UninitializeAppDomain();
 			if (num)
 			{
-				hdh();
+				DefaultDomainUninitialize();
 			}
 		}
 	}
@@ -1227,39 +1211,39 @@ internal partial class Module1
 	[SecurityCritical]
 	[DebuggerStepThrough]
 	[ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
-	internal unsafe static void hdj(CrtImplementationDetails.LanguageSupport* d, Exception innerException)
+	internal unsafe static void LanguageSupportCleanup(CrtImplementationDetails.LanguageSupport* d, Exception innerException)
 	{
-		// Any failure during this cleanup is rethrown through hcf together with the exception that
+		// Any failure during this cleanup is rethrown through ThrowNestedModuleLoadException together with the exception that
 		// started it, so the first error is not lost.
 		try
 		{
-			bool num = Interlocked.Decrement(ref efl) == 0;
-			hdf();
+			bool num = Interlocked.Decrement(ref AllDomainsCount) == 0;
+			UninitializeAppDomain();
 			if (num)
 			{
-				hdh();
+				DefaultDomainUninitialize();
 			}
 		}
 		catch (Exception nestedException)
 		{
-			hcf(innerException, nestedException);
+			ThrowNestedModuleLoadException(innerException, nestedException);
 		}
 		catch
 		{
-			hcf(innerException, null);
+			ThrowNestedModuleLoadException(innerException, null);
 		}
 	}
 
 	[SecurityCritical]
-	internal unsafe static CrtImplementationDetails.LanguageSupport* hdk(CrtImplementationDetails.LanguageSupport* d)
+	internal unsafe static CrtImplementationDetails.LanguageSupport* ConstructLanguageSupport(CrtImplementationDetails.LanguageSupport* d)
 	{
-		hdn((ErrorMessageRoot*)d);
+		ConstructErrorMessageRoot((ErrorMessageRoot*)d);
 		return d;
 	}
 
 	[SecurityCritical]
-	internal unsafe static void hdl(CrtImplementationDetails.LanguageSupport* d)
+	internal unsafe static void DestructLanguageSupport(CrtImplementationDetails.LanguageSupport* d)
 	{
-		hdo((ErrorMessageRoot*)d);
+		DestructErrorMessageRoot((ErrorMessageRoot*)d);
 	}
 }

@@ -7,18 +7,18 @@ internal partial class Module1
 {
     internal static unsafe CGlobalMachineManager* pGlobalMachineManager;
     internal static double edg;
-    internal static int eeq;
-    internal static int efa;
-    internal static int efl;
-    internal static bool eev;
-    internal static bool efi;
-    internal static bool efj;
-    internal static bool efk;
-    internal static bool efo;
-    internal static b.Progress.State eet;
-    internal static b.Progress.State eey;
-    internal static b.Progress.State efd;
-    internal static b.Progress.State efg;
+    internal static int CurrentDomainUninitialized;
+    internal static int CurrentDomainInitialized;
+    internal static int AllDomainsCount;
+    internal static bool CurrentDomainIsDefaultDomain;
+    internal static bool DefaultDomainInitializedPerProcess;
+    internal static bool DefaultDomainEntered;
+    internal static bool DefaultDomainInitializedNative;
+    internal static bool DefaultDomainInitializedNativeFromCCTOR;
+    internal static CrtImplementationDetails.Progress.State CurrentDomainInitializedPerAppDomain;
+    internal static CrtImplementationDetails.Progress.State CurrentDomainInitializedNative;
+    internal static CrtImplementationDetails.Progress.State CurrentDomainInitializedVtables;
+    internal static CrtImplementationDetails.Progress.State CurrentDomainInitializedPerProcess;
     internal static uint __native_dllmain_reason = uint.MaxValue;
     internal static __enative_startup_state __native_startup_state;
 
@@ -89,52 +89,52 @@ internal partial class Module1
         *(int*)((nint)d + 12) = 0;
     }
 
-    internal static unsafe void exu(dr* d, int nNewSize, int nGrowBy) { ArraySetSize(d, nNewSize, nGrowBy, 32); }
-    internal static unsafe void exy(bk* d, int nNewSize, int nGrowBy) { ArraySetSize(d, nNewSize, nGrowBy, 688); }
-    internal static unsafe void eya(ej* d, int nNewSize, int nGrowBy) { ArraySetSize(d, nNewSize, nGrowBy, 12); }
-    internal static unsafe void eyc(el* d, int nNewSize, int nGrowBy) { ArraySetSize(d, nNewSize, nGrowBy, 32); }
-    internal static unsafe void eyd(eo* d, int nNewSize, int nGrowBy) { ArraySetSize(d, nNewSize, nGrowBy, 16); }
-    internal static unsafe void eyf(ep* d, int nNewSize, int nGrowBy) { ArraySetSize(d, nNewSize, nGrowBy, 88); }
-    internal static unsafe void eyh(eq* d, int nNewSize, int nGrowBy) { ArraySetSize(d, nNewSize, nGrowBy, 44); }
-    internal static unsafe void eyj(ex* d, int nNewSize, int nGrowBy) { ArraySetSize(d, nNewSize, nGrowBy, 536); }
-    internal static unsafe void fbj(dt* d, int nNewSize, int nGrowBy) { ArraySetSize(d, nNewSize, nGrowBy, 24); }
-    internal static unsafe void ffl(jl* d, int nNewSize, int nGrowBy) { ArraySetSize(d, nNewSize, nGrowBy, 1); }
-    internal static unsafe void ffp(ey* d, int nNewSize, int nGrowBy) { ArraySetSize(d, nNewSize, nGrowBy, 28); }
-    internal static unsafe void fli(ei* d, int nNewSize, int nGrowBy) { ArraySetSize(d, nNewSize, nGrowBy, 16); }
-    internal static unsafe void fpn(lk* d, int nNewSize, int nGrowBy) { ArraySetSize(d, nNewSize, nGrowBy, 4); }
-    internal static unsafe void gye(em* d, int nNewSize, int nGrowBy) { ArraySetSize(d, nNewSize, nGrowBy, 40); }
+    internal static unsafe void SetVektorArraySize(VektorArray* d, int nNewSize, int nGrowBy) { ArraySetSize(d, nNewSize, nGrowBy, 32); }
+    internal static unsafe void SetKollQuaderArraySize(KollQuaderArray* d, int nNewSize, int nGrowBy) { ArraySetSize(d, nNewSize, nGrowBy, 688); }
+    internal static unsafe void SetProdTableItemArraySize(ProdTableItemArray* d, int nNewSize, int nGrowBy) { ArraySetSize(d, nNewSize, nGrowBy, 12); }
+    internal static unsafe void SetCamParameterArraySize(CamParameterArray* d, int nNewSize, int nGrowBy) { ArraySetSize(d, nNewSize, nGrowBy, 32); }
+    internal static unsafe void SetPresettingParaArraySize(PresettingParaArray* d, int nNewSize, int nGrowBy) { ArraySetSize(d, nNewSize, nGrowBy, 16); }
+    internal static unsafe void SetMachiningSettingArraySize(MachiningSettingArray* d, int nNewSize, int nGrowBy) { ArraySetSize(d, nNewSize, nGrowBy, 88); }
+    internal static unsafe void SetPresettingArraySize(PresettingArray* d, int nNewSize, int nGrowBy) { ArraySetSize(d, nNewSize, nGrowBy, 44); }
+    internal static unsafe void SetGeoCurveElementArraySize(GeoCurveElementArray* d, int nNewSize, int nGrowBy) { ArraySetSize(d, nNewSize, nGrowBy, 536); }
+    internal static unsafe void SetStoerkonturVariableArraySize(StoerkonturVariableArray* d, int nNewSize, int nGrowBy) { ArraySetSize(d, nNewSize, nGrowBy, 24); }
+    internal static unsafe void SetBoolArraySize(BoolArray* d, int nNewSize, int nGrowBy) { ArraySetSize(d, nNewSize, nGrowBy, 1); }
+    internal static unsafe void SetNewMenuItemArraySize(NewMenuItemArray* d, int nNewSize, int nGrowBy) { ArraySetSize(d, nNewSize, nGrowBy, 28); }
+    internal static unsafe void SetMagazinePlaceIdentArraySize(MagazinePlaceIdentArray* d, int nNewSize, int nGrowBy) { ArraySetSize(d, nNewSize, nGrowBy, 16); }
+    internal static unsafe void SetElementBasisEintragPtrArraySize(ElementBasisEintragPtrArray* d, int nNewSize, int nGrowBy) { ArraySetSize(d, nNewSize, nGrowBy, 4); }
+    internal static unsafe void SetWandungArraySize(WandungArray* d, int nNewSize, int nGrowBy) { ArraySetSize(d, nNewSize, nGrowBy, 40); }
     // The size of a CContourClamp shows nowhere; the module only empties this array.
-    internal static unsafe void flh(ec* d, int nNewSize, int nGrowBy) { ArraySetSize(d, nNewSize, nGrowBy, 0); }
+    internal static unsafe void SetContourClampArraySize(ContourClampArray* d, int nNewSize, int nGrowBy) { ArraySetSize(d, nNewSize, nGrowBy, 0); }
 
-    internal static unsafe void eve(dr* d) { ArrayDestroy(d, 32, null); }
-    internal static unsafe void evj(dw* d) { ArrayDestroy(d, 0, null); }
-    internal static unsafe void evk(dy* d) { ArrayDestroy(d, 0, null); }
-    internal static unsafe void evq(ed* d) { ArrayDestroy(d, 0, null); }
-    internal static unsafe void evw(el* d) { ArrayDestroy(d, 32, null); }
-    internal static unsafe void evz(eo* d) { ArrayDestroy(d, 16, null); }
-    internal static unsafe void ewb(ep* d) { ArrayDestroy(d, 88, null); }
-    internal static unsafe void ewd(eq* d) { ArrayDestroy(d, 44, &DestructPresetting); }
-    internal static unsafe void ewe(er* d) { ArrayDestroy(d, 0, null); }
-    internal static unsafe void ewg(et* d) { ArrayDestroy(d, 0, null); }
-    internal static unsafe void ewj(ex* d) { ArrayDestroy(d, 536, null); }
-    internal static unsafe void ewl(fc* d) { ArrayDestroy(d, 0, null); }
-    internal static unsafe void fbh(dt* d) { ArrayDestroy(d, 24, &DestructStoerkonturVariable); }
-    internal static unsafe void fch(dx* d) { ArrayDestroy(d, 568, null); }
-    internal static unsafe void frw(ej* d) { ArrayDestroy(d, 12, &DestructProdTableItem); }
-    internal static unsafe void gxy(em* d) { ArrayDestroy(d, 40, (delegate*<void*, void>)(delegate*<CWandung*, void>)&gsv); }
+    internal static unsafe void DestructVektorArrayBase(VektorArray* d) { ArrayDestroy(d, 32, null); }
+    internal static unsafe void DestructToolPlaceArrayBase(ToolPlaceArray* d) { ArrayDestroy(d, 0, null); }
+    internal static unsafe void DestructTringleArrayBase(TringleArray* d) { ArrayDestroy(d, 0, null); }
+    internal static unsafe void DestructMagazinePlaceMainDataArrayBase(MagazinePlaceMainDataArray* d) { ArrayDestroy(d, 0, null); }
+    internal static unsafe void DestructCamParameterArrayBase(CamParameterArray* d) { ArrayDestroy(d, 32, null); }
+    internal static unsafe void DestructPresettingParaArrayBase(PresettingParaArray* d) { ArrayDestroy(d, 16, null); }
+    internal static unsafe void DestructMachiningSettingArrayBase(MachiningSettingArray* d) { ArrayDestroy(d, 88, null); }
+    internal static unsafe void DestructPresettingArrayBase(PresettingArray* d) { ArrayDestroy(d, 44, &DestructPresetting); }
+    internal static unsafe void DestructProfilePresettingArrayBase(ProfilePresettingArray* d) { ArrayDestroy(d, 0, null); }
+    internal static unsafe void DestructCurveArrayBase(CurveArrayBase* d) { ArrayDestroy(d, 0, null); }
+    internal static unsafe void DestructGeoCurveElementArrayBase(GeoCurveElementArray* d) { ArrayDestroy(d, 536, null); }
+    internal static unsafe void DestructSpannbockListeArrayBase(SpannbockListeArray* d) { ArrayDestroy(d, 0, null); }
+    internal static unsafe void DestructStoerkonturVariableArrayBase(StoerkonturVariableArray* d) { ArrayDestroy(d, 24, &DestructStoerkonturVariable); }
+    internal static unsafe void DestructToolDataArrayBase(ToolDataArray* d) { ArrayDestroy(d, 568, null); }
+    internal static unsafe void DestructProdTableItemArrayBase(ProdTableItemArray* d) { ArrayDestroy(d, 12, &DestructProdTableItem); }
+    internal static unsafe void DestructWandungArrayBase(WandungArray* d) { ArrayDestroy(d, 40, (delegate*<void*, void>)(delegate*<CWandung*, void>)&DestructWandung); }
 
     internal static unsafe void DestructProdTableItem(void* item) {
-        hfe((ATL.am*)((nint)item + 4));
+        DestructString((ATL.CStringA*)((nint)item + 4));
     }
 
     internal static unsafe void DestructStoerkonturVariable(void* variable) {
-        hfe((ATL.am*)((nint)variable + 4));
+        DestructString((ATL.CStringA*)((nint)variable + 4));
         VariantClear((tagVARIANT*)((nint)variable + 8));
     }
 
     internal static unsafe void DestructPresetting(void* presetting) {
-        evz((eo*)((nint)presetting + 4));
-        ewb((ep*)((nint)presetting + 24));
+        DestructPresettingParaArrayBase((PresettingParaArray*)((nint)presetting + 4));
+        DestructMachiningSettingArrayBase((MachiningSettingArray*)((nint)presetting + 24));
     }
 
     /// <summary>
@@ -150,12 +150,12 @@ internal partial class Module1
         return (int)node;
     }
 
-    internal static unsafe int euu(std.cu* d) { return HeadNode(ewo(1u, null)); }
-    internal static unsafe int euv(std.cy* d) { return HeadNode(ewp(1u, null)); }
-    internal static unsafe int foy(std.le* d) { return HeadNode(AllocateNodes(1u, null)); }
-    internal static unsafe std.mx* gfq(std.my* d) { return (std.mx*)HeadNode(gft(1u, null)); }
-    internal static unsafe std.na* gfr(std.nb* d) { return (std.na*)HeadNode(gfu(1u, null)); }
-    internal static unsafe std.nv* gox(std.nu* d) { return (std.nv*)HeadNode(gpa(1u, null)); }
+    internal static unsafe int BuyStringMapHeadNode(std.StringMapNodeAllocator* d) { return HeadNode(AllocateStringMapNodes(1u, null)); }
+    internal static unsafe int BuyStringIntMapHeadNode(std.StringIntMapNodeAllocator* d) { return HeadNode(AllocateStringIntMapNodes(1u, null)); }
+    internal static unsafe int BuyIntStringMapHeadNode(std.IntStringMapNodeAllocator* d) { return HeadNode(AllocateNodes(1u, null)); }
+    internal static unsafe std.CurveTreeNode* BuyCurveTreeHeadNode(std.CurveNodeAllocator* d) { return (std.CurveTreeNode*)HeadNode(AllocateCurveTreeNodes(1u, null)); }
+    internal static unsafe std.StringTreeNode* BuyStringTreeHeadNode(std.StringNodeAllocator* d) { return (std.StringTreeNode*)HeadNode(AllocateStringTreeNodes(1u, null)); }
+    internal static unsafe std.ToolTreeNode* BuyToolTreeHeadNode(std.ToolNodeAllocator* d) { return (std.ToolTreeNode*)HeadNode(AllocateToolNodes(1u, null)); }
 
     /// <summary>
     /// The vtable of one of the module's classes, made once. Its GetRuntimeClass slot finds the
@@ -172,19 +172,19 @@ internal partial class Module1
         return (CRuntimeClass*)runtimeClassOfVtable[*(int*)o];
     }
 
-    internal static unsafe CMachine_Hs100* fjb(CMachine_Hs100* d) {
+    internal static unsafe CMachine_Hs100* ConstructMachineHs100(CMachine_Hs100* d) {
         CMachine_ctor((CMachine*)d);
         *(int*)d = ClassVtable(ref vtblMachineHs100, "CMachine_Hs100", 224, &CreateMachineHs100, &GetMachineRuntimeClass);
         return d;
     }
 
-    internal static unsafe CNcProgram_Hs100* fmo(CNcProgram_Hs100* d) {
+    internal static unsafe CNcProgram_Hs100* ConstructNcProgramHs100(CNcProgram_Hs100* d) {
         CNcProgram_ctor((CNcProgram*)d);
         *(int*)d = ClassVtable(ref vtblNcProgramHs100, "CNcProgram_Hs100", 356, &CreateNcProgramHs100, &GetNcProgramRuntimeClass);
         return d;
     }
 
-    internal static unsafe CPLC_Daten_Hs100* frm(CPLC_Daten_Hs100* d) {
+    internal static unsafe CPLC_Daten_Hs100* ConstructPlcDaten(CPLC_Daten_Hs100* d) {
         // The product table at +8, the strings at +28, +44 and +64, the vectors from +72 and the
         // values start empty: the memory comes zeroed.
         CPLC_Daten_ctor((CPLC_Daten*)d);
@@ -192,36 +192,36 @@ internal partial class Module1
         return d;
     }
 
-    internal static unsafe CWorkflow_Hs100* gak(CWorkflow_Hs100* d) {
+    internal static unsafe CWorkflow_Hs100* ConstructWorkflow(CWorkflow_Hs100* d) {
         CWorkflow_ctor((CWorkflow*)d);
         *(int*)d = ClassVtable(ref vtblWorkflowHs100, "CWorkflow_Hs100", 12, null, &GetWorkflowBaseClass);
         return d;
     }
 
-    internal static unsafe CProfileDataHs100* fcq(CProfileDataHs100* d) {
+    internal static unsafe CProfileDataHs100* ConstructProfileDataHs100(CProfileDataHs100* d) {
         CProfilDaten_ctor((CProfilDaten*)d);
         *(int*)d = ClassVtable(ref vtblProfileDataHs100, "CProfileDataHs100", 3360, null, null);
         return d;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool fhu(CMachineData_Hs100* d, CGlobalMachineAccess* pMachineAccess) {
+    internal static unsafe bool MachineDataSetMachineAccess(CMachineData_Hs100* d, CGlobalMachineAccess* pMachineAccess) {
         *(int*)((nint)d + 452) = (int)pMachineAccess;
         return true;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool fht(CMachineData_Hs100* d, CStoerkonturVariableArray* pStoerkonturen) {
+    internal static unsafe bool MachineDataSetStoerkonturen(CMachineData_Hs100* d, CStoerkonturVariableArray* pStoerkonturen) {
         *(int*)((nint)d + 456) = (int)pStoerkonturen;
         return true;
     }
 
-    internal static unsafe void fhw(eg* d, double value) {
+    internal static unsafe void SetDoubleValue(eg* d, double value) {
         *(double*)d = value;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool fez(CGlobalMachineAccess_Hs100* d, NOTCH_POLYGON_TYPE nPolygonType, CNewMacro* pNewMacro, CCoordinateSystem_pArray* pProgrammingPlanes_pArray, int nMirrowAxis, int nIndexWorkSide, CNotchCurve* NotchCurve, CBarElement* pParentBarElement) {
+    internal static unsafe bool HandleHs100NotchPolygon(CGlobalMachineAccess_Hs100* d, NOTCH_POLYGON_TYPE nPolygonType, CNewMacro* pNewMacro, CCoordinateSystem_pArray* pProgrammingPlanes_pArray, int nMirrowAxis, int nIndexWorkSide, CNotchCurve* NotchCurve, CBarElement* pParentBarElement) {
         // The Hs100 has no notch polygon of its own; every type goes on to the base.
         return false;
     }
@@ -231,11 +231,11 @@ internal partial class Module1
     /// comment line naming the work unit when bMitKommentaren is set, and advances the number.
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool fzc(CElementBasisEintrag_Hs100* element, CMachine* pMachine, CFile* File, int* lSatzNr, [MarshalAs(UnmanagedType.U1)] bool bMitKommentaren) {
+    internal static unsafe bool WriteElementBasisEintragNcBlock(CElementBasisEintrag_Hs100* element, CMachine* pMachine, CFile* File, int* lSatzNr, [MarshalAs(UnmanagedType.U1)] bool bMitKommentaren) {
         if (File == null) {
             return false;
         }
-        int index = hpj(*(int*)((nint)element + 4));
+        int index = GetWorkUnitIndex(*(int*)((nint)element + 4));
         string text = "N" + *lSatzNr + " BE" + index + "\r\n";
         if (bMitKommentaren) {
             text = "(Bearbeitungseinheit " + index + ")\r\n" + text;
@@ -248,15 +248,15 @@ internal partial class Module1
         return true;
     }
 
-    internal static unsafe void git(CXmlProfildaten_Auflagen* d) { erk((CXml_Base*)d); }
-    internal static unsafe void giy(CXmlProfildaten_Saege* d) { erk((CXml_Base*)d); }
-    internal static unsafe void gjd(CXmlProfildaten_ProfilhoehenBreitenmessung* d) { erk((CXml_Base*)d); }
-    internal static unsafe void gji(CXmlProfildaten_SpannerWz* d) { erk((CXml_Base*)d); }
-    internal static unsafe void gjn(CXmlProfildaten_Spanner* d) { erk((CXml_Base*)d); }
-    internal static unsafe void gjs(CXmlProfildaten_Transport* d) { erk((CXml_Base*)d); }
-    internal static unsafe void gjx(CXmlProfildaten_Kopfdaten* d) { erk((CXml_Base*)d); }
+    internal static unsafe void DestructXmlProfildatenAuflagen(CXmlProfildaten_Auflagen* d) { DestructXmlBase((CXml_Base*)d); }
+    internal static unsafe void DestructXmlProfildatenSaege(CXmlProfildaten_Saege* d) { DestructXmlBase((CXml_Base*)d); }
+    internal static unsafe void DestructXmlProfildatenProfilhoehenBreitenmessung(CXmlProfildaten_ProfilhoehenBreitenmessung* d) { DestructXmlBase((CXml_Base*)d); }
+    internal static unsafe void DestructXmlProfildatenSpannerWz(CXmlProfildaten_SpannerWz* d) { DestructXmlBase((CXml_Base*)d); }
+    internal static unsafe void DestructXmlProfildatenSpanner(CXmlProfildaten_Spanner* d) { DestructXmlBase((CXml_Base*)d); }
+    internal static unsafe void DestructXmlProfildatenTransport(CXmlProfildaten_Transport* d) { DestructXmlBase((CXml_Base*)d); }
+    internal static unsafe void DestructXmlProfildatenKopfdaten(CXmlProfildaten_Kopfdaten* d) { DestructXmlBase((CXml_Base*)d); }
 
-    internal static unsafe void erk(CXml_Base* d) {
+    internal static unsafe void DestructXmlBase(CXml_Base* d) {
     }
 
     internal static void eji() {

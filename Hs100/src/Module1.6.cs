@@ -12,7 +12,7 @@ internal partial class Module1
     private static unsafe CRuntimeClass* glViewDxfHs100Class;
     private static unsafe CRuntimeClass* pageCalcWorkTimeClass;
 
-    internal static unsafe CToolDataPageDiscMillingCutter_Hs100* fuq(
+    internal static unsafe CToolDataPageDiscMillingCutter_Hs100* ConstructDiscMillingCutterPage(
         CToolDataPageDiscMillingCutter_Hs100* page
     )
     {
@@ -27,7 +27,7 @@ internal partial class Module1
         return page;
     }
 
-    internal static unsafe CToolDataPageDoubleCrossHead_Hs100* fvx(
+    internal static unsafe CToolDataPageDoubleCrossHead_Hs100* ConstructDoubleCrossHeadPage(
         CToolDataPageDoubleCrossHead_Hs100* page
     )
     {
@@ -40,7 +40,7 @@ internal partial class Module1
         return page;
     }
 
-    internal static unsafe CToolDataPageMillingCutter_Hs100* fws(
+    internal static unsafe CToolDataPageMillingCutter_Hs100* ConstructMillingCutterPage(
         CToolDataPageMillingCutter_Hs100* page
     )
     {
@@ -59,10 +59,10 @@ internal partial class Module1
         CObject* page
     )
     {
-        return hwe();
+        return ToolDataPageGetThisClass();
     }
 
-    internal static unsafe CPageCalcWorkTime_Hs100* fqo(
+    internal static unsafe CPageCalcWorkTime_Hs100* ConstructPageCalcWorkTime(
         CPageCalcWorkTime_Hs100* page
     )
     {
@@ -77,10 +77,10 @@ internal partial class Module1
         CObject* page
     )
     {
-        return fqm();
+        return PageCalcWorkTimeHs100GetThisClass();
     }
 
-    internal static unsafe CRuntimeClass* fqm()
+    internal static unsafe CRuntimeClass* PageCalcWorkTimeHs100GetThisClass()
     {
         if (pageCalcWorkTimeClass == null)
         {
@@ -89,7 +89,7 @@ internal partial class Module1
         return pageCalcWorkTimeClass;
     }
 
-    internal static unsafe CToolDataDlg_Hs100* fta(
+    internal static unsafe CToolDataDlg_Hs100* ConstructToolDataDlg(
         CToolDataDlg_Hs100* dialog,
         int                 pParent
     )
@@ -99,7 +99,7 @@ internal partial class Module1
         return dialog;
     }
 
-    internal static unsafe void fte(
+    internal static unsafe void ToolDataDlgPlacePage(
         CToolDataDlg_Hs100* dialog
     )
     {
@@ -111,7 +111,7 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe CProfilVergleichDlg_Hs100* fed(
+    internal static unsafe CProfilVergleichDlg_Hs100* ConstructProfilVergleichDlg(
         CProfilVergleichDlg_Hs100* dialog
     )
     {
@@ -121,7 +121,7 @@ internal partial class Module1
         return dialog;
     }
 
-    internal static unsafe CGLViewDxfHs100* fgh(
+    internal static unsafe CGLViewDxfHs100* ConstructGLViewDxfHs100(
         CGLViewDxfHs100* view
     )
     {
@@ -135,10 +135,10 @@ internal partial class Module1
         CObject* view
     )
     {
-        return fge();
+        return GLViewDxfHs100GetThisClass();
     }
 
-    internal static unsafe CRuntimeClass* fge()
+    internal static unsafe CRuntimeClass* GLViewDxfHs100GetThisClass()
     {
         if (glViewDxfHs100Class == null)
         {
@@ -147,7 +147,7 @@ internal partial class Module1
         return glViewDxfHs100Class;
     }
 
-    internal static unsafe AFX_MSGMAP* fqt()
+    internal static unsafe AFX_MSGMAP* PageCalcWorkTimeHs100GetThisMessageMap()
     {
         // Every edit and check that UpdateModifiedPageCalcWorkTime reads marks the page on a change.
         if (pageCalcWorkTimeMessageMap == null)
@@ -161,7 +161,7 @@ internal partial class Module1
         return pageCalcWorkTimeMessageMap;
     }
 
-    internal static unsafe AFX_MSGMAP* fuw()
+    internal static unsafe AFX_MSGMAP* DiscMillingCutterPageGetThisMessageMap()
     {
         if (discMillingCutterPageMessageMap == null)
         {
@@ -176,7 +176,7 @@ internal partial class Module1
         return discMillingCutterPageMessageMap;
     }
 
-    internal static unsafe AFX_MSGMAP* fwc()
+    internal static unsafe AFX_MSGMAP* DoubleCrossHeadPageGetThisMessageMap()
     {
         // Any edit of a head field (0x901 to 0x90c) updates the stock of both heads.
         if (doubleCrossHeadPageMessageMap == null)
@@ -189,7 +189,7 @@ internal partial class Module1
         return doubleCrossHeadPageMessageMap;
     }
 
-    internal static unsafe AFX_MSGMAP* fwx()
+    internal static unsafe AFX_MSGMAP* MillingCutterPageGetThisMessageMap()
     {
         // Leaving a length or the diameter (EN_KILLFOCUS) recomputes all three derived values.
         if (millingCutterPageMessageMap == null)
@@ -246,7 +246,7 @@ internal partial class Module1
     {
         // The controls that MillingCutterPageUpdateControls locks keep the IDs the disc cutter
         // page gives them; those only this page has get 0x910 to 0x915.
-        hwg((CToolDataPage*)page,pDX);
+        ToolDataPageDoDataExchange((CToolDataPage*)page,pDX);
         DDX_Control(pDX,0x4d3,(CWnd*)((int)page + 0x318));
         DDX_Control(pDX,0x8d7,(CWnd*)((int)page + 0x4e8));
         DDX_Control(pDX,0x419,(CWnd*)((int)page + 0x644));
@@ -272,19 +272,19 @@ internal partial class Module1
         DDV_MinMaxInt(pDX,*(int *)((int)page + 0x16c),0,0x96);
     }
 
-    internal static unsafe void fwl(
+    internal static unsafe void DoubleCrossHeadPageCopyToToolData(
         CToolDataPageDoubleCrossHead_Hs100* page
     )
     {
         // The head fields that are not exchanged straight into a tool data block: the text of
         // 0x903/0x904 goes to +0x9c and the value of 0x909/0x90a to +0x1a0 of each head's block.
-        hff((ATL.am*)((int)page + 0x1030 + 0x9c),(ATL.am*)((int)page + 0x1514));
+        StringAssign((ATL.CStringA*)((int)page + 0x1030 + 0x9c),(ATL.CStringA*)((int)page + 0x1514));
         *(double*)((int)page + 0x1030 + 0x1a0) = *(double*)((int)page + 0x1518);
-        hff((ATL.am*)((int)page + 0x1268 + 0x9c),(ATL.am*)((int)page + 0x1520));
+        StringAssign((ATL.CStringA*)((int)page + 0x1268 + 0x9c),(ATL.CStringA*)((int)page + 0x1520));
         *(double*)((int)page + 0x1268 + 0x1a0) = *(double*)((int)page + 0x1528);
     }
 
-    internal static unsafe void fxh(
+    internal static unsafe void MillingCutterPageRecalculate(
         CToolDataPageMillingCutter_Hs100* page
     )
     {

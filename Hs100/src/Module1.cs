@@ -6,7 +6,7 @@ internal partial class Module1
         return;
     }
 
-    internal static void ehv(int hr) {
+    internal static void AtlThrowImpl(int hr) {
         // This one HRESULT is raised as an MFC memory exception. Every other code, success values
         // included, goes to AfxThrowOleException.
         if (hr == -2147024882) {
@@ -21,7 +21,7 @@ internal partial class Module1
     /// 4. Any index outside [0, size) throws, so the trailing return null is never reached
     /// normally.
     /// </summary>
-    internal static unsafe CObject** ejb(CObArray* d, int nIndex) {
+    internal static unsafe CObject** ObArrayElementAt(CObArray* d, int nIndex) {
         if (nIndex >= 0 && nIndex < *(int*)((nint)d + 8)) {
             return (CObject**)(nIndex * 4 + *(int*)((nint)d + 4));
         }
@@ -33,54 +33,54 @@ internal partial class Module1
         return;
     }
 
-    internal static unsafe void ejd(void* p) {
+    internal static unsafe void OperatorDelete(void* p) {
         delete(p);
         return;
     }
 
-    internal static unsafe void* eje(uint nSize) {
+    internal static unsafe void* OperatorNew(uint nSize) {
         return @new(nSize);
     }
 
-    internal static unsafe void ejh() {
+    internal static unsafe void DynamicInitializer() {
         _atexit_m(&eji);
         return;
     }
 
-    internal static unsafe void ejt(_bstr_t* d) {
+    internal static unsafe void DestructBstr(_bstr_t* d) {
         // The Data_t pointer is zeroed after release so that releasing the same _bstr_t twice does
         // not drop the reference count a second time.
         uint num = (uint)(*(int*)d);
         if (num != 0u) {
-            ejv((_bstr_t.Data_t*)num);
+            BstrDataRelease((_bstr_t.Data_t*)num);
             *(int*)d = 0;
         }
         return;
     }
 
-    internal static unsafe void eju(_bstr_t* d) {
+    internal static unsafe void BstrFree(_bstr_t* d) {
         uint num = (uint)(*(int*)d);
         if (num != 0u) {
-            ejv((_bstr_t.Data_t*)num);
+            BstrDataRelease((_bstr_t.Data_t*)num);
             *(int*)d = 0;
         }
         return;
     }
 
-    internal static unsafe uint ejv(_bstr_t.Data_t* d) {
+    internal static unsafe uint BstrDataRelease(_bstr_t.Data_t* d) {
         // The shared reference count sits at offset 8. Only the release that brings it to zero
         // frees the string buffers and the Data_t block.
         uint num = (uint)InterlockedDecrement((int*)((nint)d + 8));
         if (num == 0u) {
             if (d != null) {
-                ejw(d);
+                DestructBstrData(d);
                 delete((void*)d);
             }
         }
         return num;
     }
 
-    internal static unsafe void ejw(_bstr_t.Data_t* d) {
+    internal static unsafe void DestructBstrData(_bstr_t.Data_t* d) {
         // Each buffer pointer is zeroed after it is freed, so a repeated call does not free it
         // again.
         uint num = (uint)(*(int*)d);
@@ -90,29 +90,29 @@ internal partial class Module1
         }
         uint num2 = (uint)(*(int*)((nint)d + 4));
         if (num2 != 0u) {
-            hir(num2);
+            OperatorDeleteArray(num2);
             *(int*)((nint)d + 4) = 0;
         }
     }
 
-    internal static unsafe void ejx(_variant_t* d) {
+    internal static unsafe void DestructVariant(_variant_t* d) {
         VariantClear((tagVARIANT*)d);
     }
 
-    internal static unsafe void ekb(CVektorArray* d) {
-        eve((dr*)d);
+    internal static unsafe void DestructVektorArray(CVektorArray* d) {
+        DestructVektorArrayBase((VektorArray*)d);
         return;
     }
 
     internal static unsafe void ekh(bl* d) {
-        hhw((CObArray*)d);
+        DestructObArray((CObArray*)d);
         return;
     }
 
-    internal static unsafe CStoerkonturVariable* ekk(CStoerkonturVariable* d, CStoerkonturVariable* StoerkonturVariable) {
+    internal static unsafe CStoerkonturVariable* CopyStoerkonturVariable(CStoerkonturVariable* d, CStoerkonturVariable* StoerkonturVariable) {
         // The string is copied first. If VariantCopy then fails, the error is raised through
         // _com_issue_error and d is left with the new string but its old variant.
-        hff((ATL.am*)((nint)d + 4), (ATL.am*)((nint)StoerkonturVariable + 4));
+        StringAssign((ATL.CStringA*)((nint)d + 4), (ATL.CStringA*)((nint)StoerkonturVariable + 4));
         int num = VariantCopy((tagVARIANT*)((nint)d + 8), (tagVARIANT*)((nint)StoerkonturVariable + 8));
         if (num < 0) {
             _com_issue_error(num);
@@ -120,8 +120,8 @@ internal partial class Module1
         return d;
     }
 
-    internal static unsafe void ekp(CToolPlaceArray* d) {
-        evj((dw*)d);
+    internal static unsafe void DestructToolPlaceArray(CToolPlaceArray* d) {
+        DestructToolPlaceArrayBase((ToolPlaceArray*)d);
         return;
     }
 
@@ -129,50 +129,50 @@ internal partial class Module1
         return;
     }
 
-    internal static unsafe void ekt(CTringleArray* d) {
-        evk((dy*)d);
+    internal static unsafe void DestructTringleArray(CTringleArray* d) {
+        DestructTringleArrayBase((TringleArray*)d);
         return;
     }
 
-    internal static unsafe void ekv(CVectorArrayWithType* d) {
-        eve((dr*)d);
+    internal static unsafe void DestructVectorArrayWithType(CVectorArrayWithType* d) {
+        DestructVektorArrayBase((VektorArray*)d);
         return;
     }
 
-    internal static unsafe void elk(CMagazinePlaceMainDataArray* d) {
-        evq((ed*)d);
+    internal static unsafe void DestructMagazinePlaceMainDataArray(CMagazinePlaceMainDataArray* d) {
+        DestructMagazinePlaceMainDataArrayBase((MagazinePlaceMainDataArray*)d);
         return;
     }
 
     internal static unsafe void elo(br* d) {
-        hhw((CObArray*)d);
+        DestructObArray((CObArray*)d);
         return;
     }
 
     internal static unsafe void elr(bs* d) {
-        hhw((CObArray*)d);
+        DestructObArray((CObArray*)d);
         return;
     }
 
-    internal static unsafe void ely(CProfileDataPbx* d) {
-        hki((CProfilDaten*)d);
+    internal static unsafe void DestructProfileDataPbx(CProfileDataPbx* d) {
+        DestructProfilDaten((CProfilDaten*)d);
         return;
     }
 
-    internal static unsafe void ema(CProfileDataPbs* d) {
-        hki((CProfilDaten*)d);
+    internal static unsafe void DestructProfileDataPbs(CProfileDataPbs* d) {
+        DestructProfilDaten((CProfilDaten*)d);
         return;
     }
 
-    internal static unsafe void emc(CProfileDataPbz* d) {
-        hki((CProfilDaten*)d);
+    internal static unsafe void DestructProfileDataPbz(CProfileDataPbz* d) {
+        DestructProfilDaten((CProfilDaten*)d);
         return;
     }
 
-    internal static unsafe CCamArticle* emx(CCamArticle* d, CCamArticle* CamArticle) {
-        hff((ATL.am*)((nint)d + 4), (ATL.am*)((nint)CamArticle + 4));
-        hff((ATL.am*)((nint)d + 8), (ATL.am*)((nint)CamArticle + 8));
-        hff((ATL.am*)((nint)d + 12), (ATL.am*)((nint)CamArticle + 12));
+    internal static unsafe CCamArticle* CopyCamArticle(CCamArticle* d, CCamArticle* CamArticle) {
+        StringAssign((ATL.CStringA*)((nint)d + 4), (ATL.CStringA*)((nint)CamArticle + 4));
+        StringAssign((ATL.CStringA*)((nint)d + 8), (ATL.CStringA*)((nint)CamArticle + 8));
+        StringAssign((ATL.CStringA*)((nint)d + 12), (ATL.CStringA*)((nint)CamArticle + 12));
         *(double*)((nint)d + 16) = *(double*)((nint)CamArticle + 16);
         *(double*)((nint)d + 24) = *(double*)((nint)CamArticle + 24);
         *(double*)((nint)d + 32) = *(double*)((nint)CamArticle + 32);
@@ -183,107 +183,107 @@ internal partial class Module1
         return;
     }
 
-    internal static unsafe void eng(CCoordinateSystemIdentifer* d) {
-        hfe((ATL.am*)((nint)d + 8));
+    internal static unsafe void DestructCoordinateSystemIdentifer(CCoordinateSystemIdentifer* d) {
+        DestructString((ATL.CStringA*)((nint)d + 8));
         return;
     }
 
     internal static unsafe void enj(bt* d) {
-        hhw((CObArray*)d);
+        DestructObArray((CObArray*)d);
         return;
     }
 
-    internal static unsafe CPresetting* enx(CPresetting* d, CPresetting* Presetting) {
+    internal static unsafe CPresetting* CopyPresetting(CPresetting* d, CPresetting* Presetting) {
         // The clamp array at offset 4 and the machining array at offset 24 are copied separately.
         // Each is resized to the source count before its elements are copied. The pointer
         // comparison skips self-assignment.
-        eo* ptr = (eo*)((nint)Presetting + 4);
-        eo* ptr2 = (eo*)((nint)d + 4);
+        PresettingParaArray* ptr = (PresettingParaArray*)((nint)Presetting + 4);
+        PresettingParaArray* ptr2 = (PresettingParaArray*)((nint)d + 4);
         if ((nint)ptr2 != (nint)ptr) {
-            eyd(ptr2, *(int*)((nint)ptr + 8), -1);
-            eye((CClampPresetting*)(*(int*)((nint)ptr2 + 4)), (CClampPresetting*)(*(int*)((nint)ptr + 4)), *(int*)((nint)ptr + 8));
+            SetPresettingParaArraySize(ptr2, *(int*)((nint)ptr + 8), -1);
+            CopyClampPresettings((CClampPresetting*)(*(int*)((nint)ptr2 + 4)), (CClampPresetting*)(*(int*)((nint)ptr + 4)), *(int*)((nint)ptr + 8));
         }
-        ep* ptr3 = (ep*)((nint)Presetting + 24);
-        ep* ptr4 = (ep*)((nint)d + 24);
+        MachiningSettingArray* ptr3 = (MachiningSettingArray*)((nint)Presetting + 24);
+        MachiningSettingArray* ptr4 = (MachiningSettingArray*)((nint)d + 24);
         if ((nint)ptr4 != (nint)ptr3) {
-            eyf(ptr4, *(int*)((nint)ptr3 + 8), -1);
-            eyg((CMachiningSetting*)(*(int*)((nint)ptr4 + 4)), (CMachiningSetting*)(*(int*)((nint)ptr3 + 4)), *(int*)((nint)ptr3 + 8));
+            SetMachiningSettingArraySize(ptr4, *(int*)((nint)ptr3 + 8), -1);
+            CopyMachiningSettings((CMachiningSetting*)(*(int*)((nint)ptr4 + 4)), (CMachiningSetting*)(*(int*)((nint)ptr3 + 4)), *(int*)((nint)ptr3 + 8));
         }
         return d;
     }
 
-    internal static unsafe void enz(CClampPresetting_Array* d) {
-        evz((eo*)d);
+    internal static unsafe void DestructClampPresettingArray(CClampPresetting_Array* d) {
+        DestructPresettingParaArrayBase((PresettingParaArray*)d);
         return;
     }
 
-    internal static unsafe void eoa(CMachining_Array* d) {
-        ewb((ep*)d);
+    internal static unsafe void DestructMachiningArray(CMachining_Array* d) {
+        DestructMachiningSettingArrayBase((MachiningSettingArray*)d);
         return;
     }
 
-    internal static unsafe void eok(CCurve* d) {
-        ewg((et*)d);
+    internal static unsafe void DestructCurve(CCurve* d) {
+        DestructCurveArrayBase((CurveArrayBase*)d);
         return;
     }
 
-    internal static unsafe CGeoArcElement* eov(CGeoArcElement* d, CGeoArcElement* GeoArcElement) {
-        hjv((CCamVector*)d, (CCamVector*)GeoArcElement);
-        hjv((CCamVector*)((nint)d + 104), (CCamVector*)((nint)GeoArcElement + 104));
-        hjv((CCamVector*)((nint)d + 208), (CCamVector*)((nint)GeoArcElement + 208));
+    internal static unsafe CGeoArcElement* CopyGeoArcElement(CGeoArcElement* d, CGeoArcElement* GeoArcElement) {
+        CopyCamVector((CCamVector*)d, (CCamVector*)GeoArcElement);
+        CopyCamVector((CCamVector*)((nint)d + 104), (CCamVector*)((nint)GeoArcElement + 104));
+        CopyCamVector((CCamVector*)((nint)d + 208), (CCamVector*)((nint)GeoArcElement + 208));
         return d;
     }
 
-    internal static unsafe CGeoLineElement* eoy(CGeoLineElement* d, CGeoLineElement* GeoLineElement) {
-        hjv((CCamVector*)d, (CCamVector*)GeoLineElement);
-        hjv((CCamVector*)((nint)d + 104), (CCamVector*)((nint)GeoLineElement + 104));
+    internal static unsafe CGeoLineElement* CopyGeoLineElement(CGeoLineElement* d, CGeoLineElement* GeoLineElement) {
+        CopyCamVector((CCamVector*)d, (CCamVector*)GeoLineElement);
+        CopyCamVector((CCamVector*)((nint)d + 104), (CCamVector*)((nint)GeoLineElement + 104));
         return d;
     }
 
-    internal static unsafe CGeoCurveElement* epb(CGeoCurveElement* d, CGeoCurveElement* GeoCurveElement) {
+    internal static unsafe CGeoCurveElement* CopyGeoCurveElement(CGeoCurveElement* d, CGeoCurveElement* GeoCurveElement) {
         // The type tag is copied first. Tag 1 copies the arc block at offset 16 and tag 2 the line
         // block at offset 328. Any other tag copies nothing but the tag.
         int num = *(int*)((nint)GeoCurveElement + 8);
         *(int*)((nint)d + 8) = num;
         switch (num) {
             case 1: {
-                eov((CGeoArcElement*)((nint)d + 16), (CGeoArcElement*)((nint)GeoCurveElement + 16));
+                CopyGeoArcElement((CGeoArcElement*)((nint)d + 16), (CGeoArcElement*)((nint)GeoCurveElement + 16));
                 break;
             }
             case 2: {
                 CGeoLineElement* ptr = (CGeoLineElement*)((nint)GeoCurveElement + 328);
                 CGeoLineElement* ptr2 = (CGeoLineElement*)((nint)d + 328);
-                hjv((CCamVector*)ptr2, (CCamVector*)ptr);
-                hjv((CCamVector*)((nint)ptr2 + 104), (CCamVector*)((nint)ptr + 104));
+                CopyCamVector((CCamVector*)ptr2, (CCamVector*)ptr);
+                CopyCamVector((CCamVector*)((nint)ptr2 + 104), (CCamVector*)((nint)ptr + 104));
                 break;
             }
         }
         return d;
     }
 
-    internal static unsafe void epf(CGeoCurve* d) {
-        ewj((ex*)d);
+    internal static unsafe void DestructGeoCurve(CGeoCurve* d) {
+        DestructGeoCurveElementArrayBase((GeoCurveElementArray*)d);
         return;
     }
 
     internal static unsafe void epm(bu* d) {
-        hhw((CObArray*)d);
+        DestructObArray((CObArray*)d);
         return;
     }
 
-    internal static unsafe void epo(CCamParameterArray* d) {
-        evw((el*)d);
+    internal static unsafe void DestructCamParameterArray(CCamParameterArray* d) {
+        DestructCamParameterArrayBase((CamParameterArray*)d);
         return;
     }
 
     internal static unsafe void eqb(bv* d) {
-        hhw((CObArray*)d);
+        DestructObArray((CObArray*)d);
         return;
     }
 
-    internal static unsafe COldMacroData* eqd(COldMacroData* d, COldMacroData* OldMacroData) {
-        hff((ATL.am*)d, (ATL.am*)OldMacroData);
-        hff((ATL.am*)((nint)d + 4), (ATL.am*)((nint)OldMacroData + 4));
+    internal static unsafe COldMacroData* CopyOldMacroData(COldMacroData* d, COldMacroData* OldMacroData) {
+        StringAssign((ATL.CStringA*)d, (ATL.CStringA*)OldMacroData);
+        StringAssign((ATL.CStringA*)((nint)d + 4), (ATL.CStringA*)((nint)OldMacroData + 4));
         *(int*)((nint)d + 8) = *(int*)((nint)OldMacroData + 8);
         *(bool*)((nint)d + 12) = *(bool*)((nint)OldMacroData + 12);
         return d;
@@ -293,29 +293,29 @@ internal partial class Module1
         return;
     }
 
-    internal static unsafe void eql(CPresetting_Array* d) {
-        ewd((eq*)d);
+    internal static unsafe void DestructPresettingArray(CPresetting_Array* d) {
+        DestructPresettingArrayBase((PresettingArray*)d);
         return;
     }
 
-    internal static unsafe void eqp(CStabPtrArray* d) {
-        hhw((CObArray*)d);
+    internal static unsafe void DestructStabPtrArray(CStabPtrArray* d) {
+        DestructObArray((CObArray*)d);
         return;
     }
 
-    internal static unsafe void eqz(ARRAY_SPANNBOCKLISTE* d) {
-        ewl((fc*)d);
+    internal static unsafe void DestructArraySpannbockliste(ARRAY_SPANNBOCKLISTE* d) {
+        DestructSpannbockListeArrayBase((SpannbockListeArray*)d);
         return;
     }
 
-    internal static unsafe void erc(CProfilePresetting_Array* d) {
-        ewe((er*)d);
+    internal static unsafe void DestructProfilePresettingArray(CProfilePresetting_Array* d) {
+        DestructProfilePresettingArrayBase((ProfilePresettingArray*)d);
         return;
     }
 
-    internal static unsafe CXml_Exception* erg(CXml_Exception* d, CXml_Exception* Xml_Exception) {
-        hff((ATL.am*)d, (ATL.am*)Xml_Exception);
-        hff((ATL.am*)((nint)d + 4), (ATL.am*)((nint)Xml_Exception + 4));
+    internal static unsafe CXml_Exception* CopyXmlException(CXml_Exception* d, CXml_Exception* Xml_Exception) {
+        StringAssign((ATL.CStringA*)d, (ATL.CStringA*)Xml_Exception);
+        StringAssign((ATL.CStringA*)((nint)d + 4), (ATL.CStringA*)((nint)Xml_Exception + 4));
         *(int*)((nint)d + 8) = *(int*)((nint)Xml_Exception + 8);
         return d;
     }
@@ -324,26 +324,26 @@ internal partial class Module1
         return;
     }
 
-    internal static unsafe void esz(CAdsOcxDialog_Hs100* d) {
-        CAdsOcx* ptr = (CAdsOcx*)hfu((CWnd*)d, 1822);
+    internal static unsafe void AdsOcxDialogRemoveNotification(CAdsOcxDialog_Hs100* d) {
+        CAdsOcx* ptr = (CAdsOcx*)WndGetDlgItem((CWnd*)d, 1822);
         if (ptr != null) {
             int num = *(int*)((nint)d + 156);
             if (num != 0) {
-                hgc(ptr, num);
+                AdsOcxDelDeviceNotification(ptr, num);
             }
             *(int*)((nint)d + 156) = 0;
             *(bool*)((nint)d + 152) = false;
         }
     }
 
-    internal static unsafe std.bx* etd(std.bx* d) {
+    internal static unsafe std.StringMap* ConstructStringMap(std.StringMap* d) {
         *(int*)d = 0;
         *(int*)((nint)d + 4) = 0;
-        *(int*)d = euu((std.cu*)d);
+        *(int*)d = BuyStringMapHeadNode((std.StringMapNodeAllocator*)d);
         return d;
     }
 
-    internal static unsafe void eth(std.cj* d) {
+    internal static unsafe void DestructStringMapBase(std.StringMapBase* d) {
         delete((void*)(*(int*)d));
         return;
     }
@@ -353,19 +353,19 @@ internal partial class Module1
         return;
     }
 
-    internal static unsafe void etj(std.cl* d) {
+    internal static unsafe void DestructStringIntMapBase(std.StringIntMapBase* d) {
         delete((void*)(*(int*)d));
         return;
     }
 
-    internal static unsafe std.ch* etp(std.ch* d, std.cp* _Parg, std.cr* _Al) {
+    internal static unsafe std.StringMapTree* ConstructStringMapTree(std.StringMapTree* d, std.StringKeyCompare* _Parg, std.StringMapAllocator* _Al) {
         *(int*)d = 0;
         *(int*)((nint)d + 4) = 0;
-        *(int*)d = euu((std.cu*)d);
+        *(int*)d = BuyStringMapHeadNode((std.StringMapNodeAllocator*)d);
         return d;
     }
 
-    internal static unsafe std.cs* etq(std.ch* d, std.cs* e) {
+    internal static unsafe std.StringMapIterator* StringMapTreeEnd(std.StringMapTree* d, std.StringMapIterator* e) {
         *(int*)e = *(int*)d;
         return e;
     }
@@ -394,10 +394,10 @@ internal partial class Module1
         delete(_Pnode);
     }
 
-    internal static unsafe std.cl* eud(std.cl* d, std.cp* argument, std.cv* _Al) {
+    internal static unsafe std.StringIntMapBase* ConstructStringIntMapBase(std.StringIntMapBase* d, std.StringKeyCompare* argument, std.StringIntMapAllocator* _Al) {
         *(int*)d = 0;
         *(int*)((nint)d + 4) = 0;
-        *(int*)d = euv((std.cy*)d);
+        *(int*)d = BuyStringIntMapHeadNode((std.StringIntMapNodeAllocator*)d);
         return d;
     }
 
@@ -412,14 +412,14 @@ internal partial class Module1
     /// is set ends the walk and is never freed here. Each node's string at offset 16 is released
     /// before its memory.
     /// </summary>
-    internal static unsafe void eul(std.ch* d, std.ct* _Rootnode) {
-        std.ct* ptr = _Rootnode;
+    internal static unsafe void EraseStringMapSubtree(std.StringMapTree* d, std.StringMapNode* _Rootnode) {
+        std.StringMapNode* ptr = _Rootnode;
         if (!*(bool*)((nint)_Rootnode + 13)) {
             do {
-                eul(d, (std.ct*)(*(int*)((nint)ptr + 8)));
-                ptr = (std.ct*)(*(int*)ptr);
-                std.cz* ptr2 = (std.cz*)((nint)_Rootnode + 16);
-                hfe((ATL.am*)ptr2);
+                EraseStringMapSubtree(d, (std.StringMapNode*)(*(int*)((nint)ptr + 8)));
+                ptr = (std.StringMapNode*)(*(int*)ptr);
+                std.StringMapValue* ptr2 = (std.StringMapValue*)((nint)_Rootnode + 16);
+                DestructString((ATL.CStringA*)ptr2);
                 delete((void*)_Rootnode);
                 _Rootnode = ptr;
             }
@@ -427,12 +427,12 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe std.da* eur(std.da* d, std.ct* _Pnode, std.df* _Plist) {
+    internal static unsafe std.StringMapNodeIterator* ConstructStringMapNodeIterator(std.StringMapNodeIterator* d, std.StringMapNode* _Pnode, std.StringMapContainer* _Plist) {
         *(int*)d = (int)_Pnode;
         return d;
     }
 
-    internal static unsafe std.dc* eus(std.dc* d, std.cx* _Pnode, std.dg* _Plist) {
+    internal static unsafe std.StringIntMapNodeIterator* ConstructStringIntMapNodeIterator(std.StringIntMapNodeIterator* d, std.StringIntMapNode* _Pnode, std.StringIntMapContainer* _Plist) {
         *(int*)d = (int)_Pnode;
         return d;
     }
@@ -442,7 +442,7 @@ internal partial class Module1
         return d;
     }
 
-    internal static unsafe void evo(eb* d) {
+    internal static unsafe void ListRemoveAll(eb* d) {
         eb.CNode* ptr = (eb.CNode*)(*(int*)((nint)d + 4));
         if (ptr != null) {
             do {
@@ -454,23 +454,23 @@ internal partial class Module1
         *(int*)((nint)d + 16) = 0;
         *(int*)((nint)d + 8) = 0;
         *(int*)((nint)d + 4) = 0;
-        hij(*(int*)((nint)d + 20));
+        PlexFreeDataChain(*(int*)((nint)d + 20));
         *(int*)((nint)d + 20) = 0;
     }
 
-    internal static unsafe void evy(eo* d, eo* src) {
+    internal static unsafe void CopyPresettingParaArray(PresettingParaArray* d, PresettingParaArray* src) {
         if ((nint)d != (nint)src) {
             // Source and destination must differ. The destination is first resized to the source
             // count so the element copy stays within its buffer.
-            eyd(d, *(int*)((nint)src + 8), -1);
-            eye((CClampPresetting*)(*(int*)((nint)d + 4)), (CClampPresetting*)(*(int*)((nint)src + 4)), *(int*)((nint)src + 8));
+            SetPresettingParaArraySize(d, *(int*)((nint)src + 8), -1);
+            CopyClampPresettings((CClampPresetting*)(*(int*)((nint)d + 4)), (CClampPresetting*)(*(int*)((nint)src + 4)), *(int*)((nint)src + 8));
         }
     }
 
-    internal static unsafe void ewa(ep* d, ep* src) {
+    internal static unsafe void CopyMachiningSettingArray(MachiningSettingArray* d, MachiningSettingArray* src) {
         if ((nint)d != (nint)src) {
-            eyf(d, *(int*)((nint)src + 8), -1);
-            eyg((CMachiningSetting*)(*(int*)((nint)d + 4)), (CMachiningSetting*)(*(int*)((nint)src + 4)), *(int*)((nint)src + 8));
+            SetMachiningSettingArraySize(d, *(int*)((nint)src + 8), -1);
+            CopyMachiningSettings((CMachiningSetting*)(*(int*)((nint)d + 4)), (CMachiningSetting*)(*(int*)((nint)src + 4)), *(int*)((nint)src + 8));
         }
     }
 
@@ -478,10 +478,10 @@ internal partial class Module1
         void* result = null;
         if (_Count != 0) {
             // The limit keeps _Count * 40 within 32 bits: 107374182 * 40 = 4294967280. Anything
-            // larger, or a failed allocation, goes to hkc. A zero count returns null without
+            // larger, or a failed allocation, goes to _Xbad_alloc. A zero count returns null without
             // allocating.
             if (_Count > 107374182u || (result = @new(_Count * 40)) == null) {
-                hkc();
+                _Xbad_alloc();
                 return null;
             }
         }
@@ -489,33 +489,33 @@ internal partial class Module1
         return (std.de*)result;
     }
 
-    internal static unsafe std.ct* ewo(uint _Count, std.ct* hint) {
+    internal static unsafe std.StringMapNode* AllocateStringMapNodes(uint _Count, std.StringMapNode* hint) {
         void* result = null;
         if (_Count != 0) {
             // The same overflow guard for 28-byte nodes: 153391689 * 28 = 4294967292.
             if (_Count > 153391689u || (result = @new(_Count * 28)) == null) {
-                hkc();
+                _Xbad_alloc();
                 return null;
             }
         }
 
-        return (std.ct*)result;
+        return (std.StringMapNode*)result;
     }
 
-    internal static unsafe std.cx* ewp(uint _Count, std.cx* hint) {
+    internal static unsafe std.StringIntMapNode* AllocateStringIntMapNodes(uint _Count, std.StringIntMapNode* hint) {
         void* result = null;
         if (_Count != 0) {
             // The same overflow guard for 24-byte nodes: 178956970 * 24 = 4294967280.
             if (_Count > 178956970u || (result = @new(_Count * 24)) == null) {
-                hkc();
+                _Xbad_alloc();
                 return null;
             }
         }
 
-        return (std.cx*)result;
+        return (std.StringIntMapNode*)result;
     }
 
-    internal static unsafe void exv(CVektor* pDest, CVektor* pSrc, int nCount) {
+    internal static unsafe void CopyVektoren(CVektor* pDest, CVektor* pSrc, int nCount) {
         // A zero count returns before the null checks, so null pointers are accepted when nothing
         // is copied.
         if (nCount == 0) {
@@ -530,29 +530,29 @@ internal partial class Module1
         int num = (int)((nint)pDest - (nint)pSrc);
         do {
             nCount--;
-            hjc((CVektor*)(num + (nint)pSrc), pSrc);
+            CopyVektor((CVektor*)(num + (nint)pSrc), pSrc);
             pSrc = (CVektor*)((nint)pSrc + 32);
         }
         while (nCount != 0);
     }
 
-    internal static unsafe void eyb(ej* d, int nIndex, CProdTableItem* newElement) {
+    internal static unsafe void SetProdTableItemAtGrow(ProdTableItemArray* d, int nIndex, CProdTableItem* newElement) {
         if (nIndex < 0) {
             AfxThrowInvalidArgException();
         }
         // Writing past the end grows the array to nIndex + 1. For example, size 2 and index 5
         // gives size 6. Negative indices throw.
         if (nIndex >= *(int*)((nint)d + 8)) {
-            eya(d, nIndex + 1, -1);
+            SetProdTableItemArraySize(d, nIndex + 1, -1);
         }
         // Elements are 12 bytes apart. Only the string at offset 4 and the int at offset 8 are
         // copied.
         CProdTableItem* ptr = (CProdTableItem*)(nIndex * 12 + *(int*)((nint)d + 4));
-        hff((ATL.am*)((nint)ptr + 4), (ATL.am*)((nint)newElement + 4));
+        StringAssign((ATL.CStringA*)((nint)ptr + 4), (ATL.CStringA*)((nint)newElement + 4));
         *(int*)((nint)ptr + 8) = *(int*)((nint)newElement + 8);
     }
 
-    internal static unsafe void eye(CClampPresetting* pDest, CClampPresetting* pSrc, int nCount) {
+    internal static unsafe void CopyClampPresettings(CClampPresetting* pDest, CClampPresetting* pSrc, int nCount) {
         if (nCount == 0) {
             return;
         }
@@ -567,7 +567,7 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void eyg(CMachiningSetting* pDest, CMachiningSetting* pSrc, int nCount) {
+    internal static unsafe void CopyMachiningSettings(CMachiningSetting* pDest, CMachiningSetting* pSrc, int nCount) {
         if (nCount == 0) {
             return;
         }
@@ -577,36 +577,36 @@ internal partial class Module1
         int num = (int)((nint)pDest - (nint)pSrc);
         do {
             nCount--;
-            // This is the same forward copy as exv, using hgi per element with an 88-byte stride.
-            hgi((CMachiningSetting*)(num + (nint)pSrc), pSrc);
+            // This is the same forward copy as CopyVektoren, using CopyMachiningSetting per element with an 88-byte stride.
+            CopyMachiningSetting((CMachiningSetting*)(num + (nint)pSrc), pSrc);
             pSrc = (CMachiningSetting*)((nint)pSrc + 88);
         }
         while (nCount != 0);
     }
 
-    internal static unsafe void eyo(std.ch* d, std.ct* _Newnode) {
+    internal static unsafe void DestroyStringMapNode(std.StringMapTree* d, std.StringMapNode* _Newnode) {
         // The node's string at offset 16 is released before the node itself is freed.
-        std.cz* ptr = (std.cz*)((nint)_Newnode + 16);
-        hfe((ATL.am*)ptr);
+        std.StringMapValue* ptr = (std.StringMapValue*)((nint)_Newnode + 16);
+        DestructString((ATL.CStringA*)ptr);
         delete((void*)_Newnode);
     }
 
-    internal static unsafe void ezz(CCalcProfileCylindreMotion_Hs100* d) {
-        hkm((CCalcProfileCylindreMotion*)d);
+    internal static unsafe void DestructCalcProfileCylindreMotionHs100(CCalcProfileCylindreMotion_Hs100* d) {
+        DestructCalcProfileCylindreMotionBase((CCalcProfileCylindreMotion*)d);
         return;
     }
 
-    internal static unsafe void fab(CCalcCircleMotion_Hs100* d) {
-        hkt((CCalcCircleMotion*)d);
+    internal static unsafe void DestructCalcCircleMotionHs100(CCalcCircleMotion_Hs100* d) {
+        DestructCalcCircleMotionBase((CCalcCircleMotion*)d);
         return;
     }
 
-    internal static unsafe void fad(CCalcRectangleMotion_Hs100* d) {
-        hkv((CCalcRectangleMotion*)d);
+    internal static unsafe void DestructCalcRectangleMotionHs100(CCalcRectangleMotion_Hs100* d) {
+        DestructCalcRectangleMotionBase((CCalcRectangleMotion*)d);
         return;
     }
 
-    internal static unsafe _variant_t* fah(_variant_t* d, double dblSrc) {
+    internal static unsafe _variant_t* VariantAssign(_variant_t* d, double dblSrc) {
         ushort num = *(ushort*)d;
         switch (num) {
             case 5: {
@@ -633,26 +633,26 @@ internal partial class Module1
         return d;
     }
 
-    internal static unsafe CMagazinplatz_Hs100* fat(CMagazinplatz_Hs100* d, CMagazinePlaceMainData* MagazinePlaceMainData) {
-        hlj((CMagazinePlaceMainData*)d, MagazinePlaceMainData);
+    internal static unsafe CMagazinplatz_Hs100* CopyMagazinplatzHs100(CMagazinplatz_Hs100* d, CMagazinePlaceMainData* MagazinePlaceMainData) {
+        CopyMagazinePlaceMainData((CMagazinePlaceMainData*)d, MagazinePlaceMainData);
         return d;
     }
 
-    internal static unsafe void fav(CMagazinplatz_Hs100* d) {
-        hlb((CMagazinplatz*)d);
+    internal static unsafe void DestructMagazinplatzHs100(CMagazinplatz_Hs100* d) {
+        DestructMagazinplatzBase((CMagazinplatz*)d);
         return;
     }
 
-    internal static unsafe CRuntimeClass* fax() {
-        return hkx();
+    internal static unsafe CRuntimeClass* GetMagazinplatzBaseClass() {
+        return MagazinplatzGetThisClass();
     }
 
-    internal static unsafe void fbd(CStoerkonturVariableArray* d) {
-        fbh((dt*)d);
+    internal static unsafe void DestructStoerkonturVariableArray(CStoerkonturVariableArray* d) {
+        DestructStoerkonturVariableArrayBase((StoerkonturVariableArray*)d);
         return;
     }
 
-    internal static unsafe CKollQuader* fbf(bk* d, int nIndex) {
+    internal static unsafe CKollQuader* GetKollQuaderAt(KollQuaderArray* d, int nIndex) {
         if (nIndex >= 0 && nIndex < *(int*)((nint)d + 8)) {
             // Collision boxes are 688 bytes apart. For example, index 3 lies 2064 bytes after the
             // data pointer.
@@ -662,19 +662,19 @@ internal partial class Module1
         return null;
     }
 
-    internal static unsafe void fbk(dt* d, int nIndex, CStoerkonturVariable* newElement) {
+    internal static unsafe void SetStoerkonturVariableAtGrow(StoerkonturVariableArray* d, int nIndex, CStoerkonturVariable* newElement) {
         if (nIndex < 0) {
             AfxThrowInvalidArgException();
         }
         if (nIndex >= *(int*)((nint)d + 8)) {
-            fbj(d, nIndex + 1, -1);
+            SetStoerkonturVariableArraySize(d, nIndex + 1, -1);
         }
-        // The array grows to nIndex + 1 when needed. The element is then assigned through ekk at a
+        // The array grows to nIndex + 1 when needed. The element is then assigned through CopyStoerkonturVariable at a
         // 24-byte stride.
-        ekk((CStoerkonturVariable*)(nIndex * 24 + *(int*)((nint)d + 4)), newElement);
+        CopyStoerkonturVariable((CStoerkonturVariable*)(nIndex * 24 + *(int*)((nint)d + 4)), newElement);
     }
 
-    internal static unsafe void fbl(CStoerkonturVariable* pDest, CStoerkonturVariable* pSrc, int nCount) {
+    internal static unsafe void CopyStoerkonturVariablen(CStoerkonturVariable* pDest, CStoerkonturVariable* pSrc, int nCount) {
         if (nCount == 0) {
             return;
         }
@@ -684,28 +684,28 @@ internal partial class Module1
         int num = (int)((nint)pDest - (nint)pSrc);
         do {
             nCount--;
-            // This is a forward element copy through ekk, 24 bytes per element.
-            ekk((CStoerkonturVariable*)(num + (nint)pSrc), pSrc);
+            // This is a forward element copy through CopyStoerkonturVariable, 24 bytes per element.
+            CopyStoerkonturVariable((CStoerkonturVariable*)(num + (nint)pSrc), pSrc);
             pSrc = (CStoerkonturVariable*)((nint)pSrc + 24);
         }
         while (nCount != 0);
     }
 
-    internal static unsafe CRuntimeClass* fbx() {
-        return hlq();
+    internal static unsafe CRuntimeClass* GetContourSpindelBaseClass() {
+        return ContourSpindelGetThisClass();
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool fcc(CContourSpindel_Hs100* d, CMachine* pMachine, CBasisEintrag* pBasisEintrag, [MarshalAs(UnmanagedType.U1)] bool bKeineNeutralenQuader) {
-        return hlt((CContourSpindel*)d, pMachine, pBasisEintrag, bKeineNeutralenQuader);
+    internal static unsafe bool ContourSpindelHs100Check(CContourSpindel_Hs100* d, CMachine* pMachine, CBasisEintrag* pBasisEintrag, [MarshalAs(UnmanagedType.U1)] bool bKeineNeutralenQuader) {
+        return ContourSpindelCheckBase((CContourSpindel*)d, pMachine, pBasisEintrag, bKeineNeutralenQuader);
     }
 
-    internal static unsafe void fce(CToolDataArray* d) {
-        fch((dx*)d);
+    internal static unsafe void DestructToolDataArray(CToolDataArray* d) {
+        DestructToolDataArrayBase((ToolDataArray*)d);
         return;
     }
 
-    internal static unsafe int* fcg(du* d, int nIndex) {
+    internal static unsafe int* GetIntAt(IntArray* d, int nIndex) {
         if (nIndex >= 0 && nIndex < *(int*)((nint)d + 8)) {
             return (int*)(nIndex * 4 + *(int*)((nint)d + 4));
         }
@@ -713,75 +713,75 @@ internal partial class Module1
         return null;
     }
 
-    internal static unsafe void fcj(bk* d, int nIndex, CKollQuader* newElement) {
+    internal static unsafe void SetKollQuaderAtGrow(KollQuaderArray* d, int nIndex, CKollQuader* newElement) {
         if (nIndex < 0) {
             AfxThrowInvalidArgException();
         }
         if (nIndex >= *(int*)((nint)d + 8)) {
-            exy(d, nIndex + 1, -1);
+            SetKollQuaderArraySize(d, nIndex + 1, -1);
         }
-        // The array grows to nIndex + 1 when needed. The element is then assigned through hhh at a
+        // The array grows to nIndex + 1 when needed. The element is then assigned through CopyKollQuader at a
         // 688-byte stride.
-        hhh((CKollQuader*)(nIndex * 688 + *(int*)((nint)d + 4)), newElement);
+        CopyKollQuader((CKollQuader*)(nIndex * 688 + *(int*)((nint)d + 4)), newElement);
     }
 
-    internal static unsafe ATL.am* fck(CStringArray* d, int nIndex) {
+    internal static unsafe ATL.CStringA* StringArrayGetAt(CStringArray* d, int nIndex) {
         if (nIndex >= 0 && nIndex < *(int*)((nint)d + 8)) {
-            return (ATL.am*)(nIndex * 4 + *(int*)((nint)d + 4));
+            return (ATL.CStringA*)(nIndex * 4 + *(int*)((nint)d + 4));
         }
         AfxThrowInvalidArgException();
         return null;
     }
 
-    internal static unsafe void fco(PROFIL_KENNDATEN_MACHINING_CENTER* d) {
+    internal static unsafe void DestructProfilKenndatenMachiningCenter(PROFIL_KENNDATEN_MACHINING_CENTER* d) {
         return;
     }
 
-    internal static unsafe void fcs(PROFIL_KENNDATEN_HS100* d) {
+    internal static unsafe void DestructProfilKenndatenHs100(PROFIL_KENNDATEN_HS100* d) {
         return;
     }
 
-    internal static unsafe void fdj(CTwinCoordinateSystem* d) {
+    internal static unsafe void TwinCoordinateSystemToggleFlags(CTwinCoordinateSystem* d) {
         // The flag at offset 36 is inverted on both coordinate systems, the one at offset 8 and
-        // the one at offset 480. Each is passed to hoc right after its flag changes.
+        // the one at offset 480. Each is passed to CoordinateSystemUpdate right after its flag changes.
         CCoordinateSystem* ptr = (CCoordinateSystem*)((nint)d + 8);
         *(bool*)((nint)ptr + 36) = !*(bool*)((nint)ptr + 36);
-        hoc(ptr);
+        CoordinateSystemUpdate(ptr);
         CCoordinateSystem* ptr2 = (CCoordinateSystem*)((nint)d + 480);
         *(bool*)((nint)ptr2 + 36) = !*(bool*)((nint)ptr2 + 36);
-        hoc(ptr2);
+        CoordinateSystemUpdate(ptr2);
     }
 
-    internal static unsafe CProfilDaten* fdp(CProfilVergleichDlg_Hs100* d) {
+    internal static unsafe CProfilDaten* ProfilVergleichDlgGetFirstProfilDaten(CProfilVergleichDlg_Hs100* d) {
         // Returns an embedded profile object, not a heap copy. It lives as long as the dialog
         // does.
         return (CProfilDaten*)((nint)d + 1336);
     }
 
-    internal static unsafe CProfilDaten* fdq(CProfilVergleichDlg_Hs100* d) {
+    internal static unsafe CProfilDaten* ProfilVergleichDlgGetSecondProfilDaten(CProfilVergleichDlg_Hs100* d) {
         // This is the second embedded profile, at offset 4696, with the same lifetime as the
         // dialog.
         return (CProfilDaten*)((nint)d + 4696);
     }
 
-    internal static unsafe CRuntimeClass* fdu(CGlobalMachineAccess_Hs100* d) {
-        return hno();
+    internal static unsafe CRuntimeClass* GlobalMachineAccessGetFirstViewClass(CGlobalMachineAccess_Hs100* d) {
+        return CamViewGetThisClass();
     }
 
-    internal static unsafe CRuntimeClass* fdv(CGlobalMachineAccess_Hs100* d) {
-        return hno();
+    internal static unsafe CRuntimeClass* GlobalMachineAccessGetSecondViewClass(CGlobalMachineAccess_Hs100* d) {
+        return CamViewGetThisClass();
     }
 
-    internal static unsafe CProfilVergleichDlg* fdw(CGlobalMachineAccess_Hs100* d) {
+    internal static unsafe CProfilVergleichDlg* GlobalMachineAccessCreateProfilVergleichDlg(CGlobalMachineAccess_Hs100* d) {
         // The flag stays false only if the constructor throws. In that case the finally block
-        // frees the raw allocation through ejd so it does not leak. A failed allocation yields
+        // frees the raw allocation through OperatorDelete so it does not leak. A failed allocation yields
         // null.
         CProfilVergleichDlg_Hs100* ptr = (CProfilVergleichDlg_Hs100*)@new(8056);
         bool flag = false;
         CProfilVergleichDlg_Hs100* result;
         try {
             if (ptr != null) {
-                result = fed(ptr);
+                result = ConstructProfilVergleichDlg(ptr);
                 flag = true;
             } else {
                 result = null;
@@ -790,14 +790,14 @@ internal partial class Module1
         }
         finally {
             if (!flag) {
-                ___CxxCallUnwindDelDtor(&ejd, ptr);
+                ___CxxCallUnwindDelDtor(&OperatorDelete, ptr);
             }
         }
         return (CProfilVergleichDlg*)result;
     }
 
-    internal static unsafe CRuntimeClass* fdx(CGlobalMachineAccess_Hs100* d) {
-        return fge();
+    internal static unsafe CRuntimeClass* GlobalMachineAccessGetGLViewDxfClass(CGlobalMachineAccess_Hs100* d) {
+        return GLViewDxfHs100GetThisClass();
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -824,20 +824,20 @@ internal partial class Module1
         return 3.0;
     }
 
-    internal static unsafe CRuntimeClass* fei() {
-        return hna();
+    internal static unsafe CRuntimeClass* GetGlobalMachineAccessBaseClass() {
+        return GlobalMachineAccessGetThisClass();
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool fem(CGlobalMachineAccess_Hs100* d, CProfilDaten** pProfilDaten) {
-        // This uses the same construct-or-free pattern as fdw. The method returns true even when
+    internal static unsafe bool GlobalMachineAccessCreateProfilDaten(CGlobalMachineAccess_Hs100* d, CProfilDaten** pProfilDaten) {
+        // This uses the same construct-or-free pattern as GlobalMachineAccessCreateProfilVergleichDlg. The method returns true even when
         // the stored pointer is null, so callers must check the pointer.
         CProfileDataHs100* ptr = (CProfileDataHs100*)@new(3360);
         bool flag = false;
         CProfileDataHs100* result;
         try {
             if (ptr != null) {
-                result = fcq(ptr);
+                result = ConstructProfileDataHs100(ptr);
                 flag = true;
             } else {
                 result = null;
@@ -846,7 +846,7 @@ internal partial class Module1
         }
         finally {
             if (!flag) {
-                ___CxxCallUnwindDelDtor(&ejd, ptr);
+                ___CxxCallUnwindDelDtor(&OperatorDelete, ptr);
             }
         }
         *(int*)pProfilDaten = (int)result;
@@ -854,13 +854,13 @@ internal partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool fen(CGlobalMachineAccess_Hs100* d, int* nMachineTyp) {
+    internal static unsafe bool GlobalMachineAccessGetMachineTyp(CGlobalMachineAccess_Hs100* d, int* nMachineTyp) {
         *nMachineTyp = 4;
         return true;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool fep(CGlobalMachineAccess_Hs100* d, CNcProgram** pNcProgram) {
+    internal static unsafe bool GlobalMachineAccessCreateNcProgram(CGlobalMachineAccess_Hs100* d, CNcProgram** pNcProgram) {
         // Same construct-or-free pattern. The result can be null while the return value is still
         // true.
         CNcProgram_Hs100* ptr = (CNcProgram_Hs100*)@new(356);
@@ -868,7 +868,7 @@ internal partial class Module1
         CNcProgram_Hs100* result;
         try {
             if (ptr != null) {
-                result = fmo(ptr);
+                result = ConstructNcProgramHs100(ptr);
                 flag = true;
             } else {
                 result = null;
@@ -877,7 +877,7 @@ internal partial class Module1
         }
         finally {
             if (!flag) {
-                ___CxxCallUnwindDelDtor(&ejd, ptr);
+                ___CxxCallUnwindDelDtor(&OperatorDelete, ptr);
             }
         }
         *(int*)pNcProgram = (int)result;
@@ -885,14 +885,14 @@ internal partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool feq(CGlobalMachineAccess_Hs100* d, CWorkflow** pWorkflow) {
+    internal static unsafe bool GlobalMachineAccessCreateWorkflow(CGlobalMachineAccess_Hs100* d, CWorkflow** pWorkflow) {
         // Same construct-or-free pattern. The workflow is a 12-byte object.
         CWorkflow_Hs100* ptr = (CWorkflow_Hs100*)@new(12);
         bool flag = false;
         CWorkflow_Hs100* result;
         try {
             if (ptr != null) {
-                result = gak(ptr);
+                result = ConstructWorkflow(ptr);
                 flag = true;
             } else {
                 result = null;
@@ -901,7 +901,7 @@ internal partial class Module1
         }
         finally {
             if (!flag) {
-                ___CxxCallUnwindDelDtor(&ejd, ptr);
+                ___CxxCallUnwindDelDtor(&OperatorDelete, ptr);
             }
         }
         *(int*)pWorkflow = (int)result;
@@ -909,14 +909,14 @@ internal partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool fer(CGlobalMachineAccess_Hs100* d, CToolDataDlg** a_pdlgToolData) {
+    internal static unsafe bool GlobalMachineAccessCreateToolDataDlg(CGlobalMachineAccess_Hs100* d, CToolDataDlg** a_pdlgToolData) {
         // Same construct-or-free pattern. The dialog is constructed with argument 0.
         CToolDataDlg_Hs100* ptr = (CToolDataDlg_Hs100*)@new(1240);
         bool flag = false;
         CToolDataDlg_Hs100* result;
         try {
             if (ptr != null) {
-                result = fta(ptr, 0);
+                result = ConstructToolDataDlg(ptr, 0);
                 flag = true;
             } else {
                 result = null;
@@ -925,41 +925,41 @@ internal partial class Module1
         }
         finally {
             if (!flag) {
-                ___CxxCallUnwindDelDtor(&ejd, ptr);
+                ___CxxCallUnwindDelDtor(&OperatorDelete, ptr);
             }
         }
         *(int*)a_pdlgToolData = (int)result;
         return true;
     }
 
-    internal static unsafe CRuntimeClass* fes(CGlobalMachineAccess_Hs100* d) {
-        return fqm();
+    internal static unsafe CRuntimeClass* GlobalMachineAccessGetPageCalcWorkTimeClass(CGlobalMachineAccess_Hs100* d) {
+        return PageCalcWorkTimeHs100GetThisClass();
     }
 
-    internal static unsafe void feu(uint wParam, int lParam, CFrameWnd* pFrame) {
-        CSaveMachine* ptr = hgm(pGlobalMachineManager, 7);
+    internal static unsafe void ToggleSaveMachineSetting(uint wParam, int lParam, CFrameWnd* pFrame) {
+        CSaveMachine* ptr = GlobalMachineManagerGetSaveMachine(pGlobalMachineManager, 7);
         // The saved setting is inverted and written back. Message 1084 is then posted to the
         // frame's window handle (offset 32) so the frame reacts after this handler returns.
-        bool data = !hms(ptr);
-        hmt(ptr, data);
+        bool data = !SaveMachineGetFlag(ptr);
+        SaveMachineSetFlag(ptr, data);
         PostMessageA(*(int*)((nint)pFrame + 32), 1084u, 0u, 0);
     }
 
-    internal static unsafe void fev(uint wParam, int lParam, CFrameWnd* pFrame) {
+    internal static unsafe void ToggleMachineManagerFlag(uint wParam, int lParam, CFrameWnd* pFrame) {
         // This toggles the manager-level flag and then posts the same message 1084 to the frame.
-        bool data = !hmn(pGlobalMachineManager);
-        hmo(pGlobalMachineManager, data);
+        bool data = !GlobalMachineManagerGetFlag(pGlobalMachineManager);
+        GlobalMachineManagerSetFlag(pGlobalMachineManager, data);
         PostMessageA(*(int*)((nint)pFrame + 32), 1084u, 0u, 0);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool fex(CGlobalMachineAccess_Hs100* d, NOTCH_POLYGON_TYPE nPolygonType, CNewMacro* pNewMacro, CCoordinateSystem_pArray* pProgrammingPlanes_pArray, int nMirrowAxis, int nIndexWorkSide, CNotchCurve* NotchCurve, CBarElement* pParentBarElement) {
+    internal static unsafe bool GlobalMachineAccessHandleNotch(CGlobalMachineAccess_Hs100* d, NOTCH_POLYGON_TYPE nPolygonType, CNewMacro* pNewMacro, CCoordinateSystem_pArray* pProgrammingPlanes_pArray, int nMirrowAxis, int nIndexWorkSide, CNotchCurve* NotchCurve, CBarElement* pParentBarElement) {
         // The machine-specific handler runs first. The base implementation is used only when it
         // returns false.
-        if (fez(d, nPolygonType, pNewMacro, pProgrammingPlanes_pArray, nMirrowAxis, nIndexWorkSide, NotchCurve, pParentBarElement)) {
+        if (HandleHs100NotchPolygon(d, nPolygonType, pNewMacro, pProgrammingPlanes_pArray, nMirrowAxis, nIndexWorkSide, NotchCurve, pParentBarElement)) {
             return true;
         }
-        return hnd((CGlobalMachineAccess*)d, nPolygonType, pNewMacro, pProgrammingPlanes_pArray, nMirrowAxis, nIndexWorkSide, NotchCurve, pParentBarElement);
+        return GlobalMachineAccessHandleNotchBase((CGlobalMachineAccess*)d, nPolygonType, pNewMacro, pProgrammingPlanes_pArray, nMirrowAxis, nIndexWorkSide, NotchCurve, pParentBarElement);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -968,33 +968,33 @@ internal partial class Module1
         return true;
     }
 
-    internal static unsafe int ffk(ey* d, CNewMenuItem* newElement) {
+    internal static unsafe int AddNewMenuItem(NewMenuItemArray* d, CNewMenuItem* newElement) {
         // Appends one item. The array grows to size + 1 and the new item is copied into the last
         // 28-byte slot. The returned value is the new item's index.
         int num = *(int*)((nint)d + 8);
         if (num < 0) {
             AfxThrowInvalidArgException();
         }
-        ffp(d, num + 1, -1);
-        hmw((CNewMenuItem*)(num * 28 + *(int*)((nint)d + 4)), newElement);
+        SetNewMenuItemArraySize(d, num + 1, -1);
+        CopyNewMenuItem((CNewMenuItem*)(num * 28 + *(int*)((nint)d + 4)), newElement);
         return num;
     }
 
-    internal static unsafe void ffn(jl* d, CArchive* archive) {
+    internal static unsafe void SerializeBoolArray(BoolArray* d, CArchive* archive) {
         // Bit 0 of the archive flags at offset 24 selects direction. When clear, the element count
         // is written. When set, the count is read and the array is resized before the element data
         // is transferred, so the buffer is large enough.
         if ((*(int*)((nint)archive + 24) & 1u) == 0) {
-            hfr(archive, (uint)(*(int*)((nint)d + 8)));
+            ArchiveWriteCount(archive, (uint)(*(int*)((nint)d + 8)));
         }
         else {
-            uint num = hfq(archive);
-            ffl(d, (int)num, -1);
+            uint num = ArchiveReadCount(archive);
+            SetBoolArraySize(d, (int)num, -1);
         }
         SerializeBoolElements(archive, (bool*)*(int*)((nint)d + 4), *(int*)((nint)d + 8));
     }
 
-    internal static unsafe bool* ffq(jl* d, int nIndex) {
+    internal static unsafe bool* GetBoolAt(BoolArray* d, int nIndex) {
         if (nIndex >= 0 && nIndex < *(int*)((nint)d + 8)) {
             // Elements are single bytes, so the index is added directly to the data pointer.
             return (bool*)(*(int*)((nint)d + 4) + nIndex);
