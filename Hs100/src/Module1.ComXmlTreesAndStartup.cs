@@ -101,7 +101,7 @@ internal partial class Module1
 			// block so it does not leak.
 			if (!flag)
 			{
-				delete((void*)ptr);
+				delete(ptr);
 			}
 		}
 		*(int*)d = (int)obj;
@@ -109,7 +109,7 @@ internal partial class Module1
 		// stored in d.
 		if (obj == null)
 		{
-			_com_issue_error(-2147024882);
+			_com_issue_error(E_OUTOFMEMORY);
 		}
 		return d;
 	}
@@ -241,7 +241,7 @@ internal partial class Module1
 				// The offset 0 link is read before the node is deleted, because the node's memory
 				// cannot be read afterwards.
 				num = (nint)(*(int*)num);
-				delete((void*)_Rootnode);
+				delete(_Rootnode);
 				_Rootnode = (CurveTreeNode*)num;
 			}
 			while (*(sbyte*)((nint)num + 13) == 0);
@@ -278,12 +278,12 @@ internal partial class Module1
 
 	internal unsafe static void CurveNodeAllocatorDeallocate(CurveNodeAllocator* d, CurveTreeNode* _Pnode)
 	{
-		delete((void*)_Pnode);
+		delete(_Pnode);
 	}
 
 	internal unsafe static void StringNodeAllocatorDeallocate(StringNodeAllocator* d, StringTreeNode* _Pnode)
 	{
-		delete((void*)_Pnode);
+		delete(_Pnode);
 	}
 
 	internal unsafe static StringNodeIterator* ConstructStringNodeIterator(StringNodeIterator* d, StringTreeNode* _Pnode, StringTreeContainer* _Plist)
@@ -313,7 +313,7 @@ internal partial class Module1
 				num = (nint)(*(int*)num);
 				StringTreeValue* ptr = (StringTreeValue*)((nint)_Rootnode + 16);
 				DestructString((AtlString*)ptr);
-				delete((void*)_Rootnode);
+				delete(_Rootnode);
 				_Rootnode = (StringTreeNode*)num;
 			}
 			while (*(sbyte*)((nint)num + 13) == 0);
@@ -359,14 +359,14 @@ internal partial class Module1
 
 	internal unsafe static void CurveTreeDestroyNode(CurveTree* d, CurveTreeNode* _Newnode)
 	{
-		delete((void*)_Newnode);
+		delete(_Newnode);
 	}
 
 	internal unsafe static void StringTreeDestroyNode(StringTree* d, StringTreeNode* _Newnode)
 	{
 		StringTreeValue* ptr = (StringTreeValue*)((nint)_Newnode + 16);
 		DestructString((AtlString*)ptr);
-		delete((void*)_Newnode);
+		delete(_Newnode);
 	}
 
 	internal unsafe static void giv(CXmlProfildaten_Auflagen* d)
@@ -494,7 +494,7 @@ internal partial class Module1
 
 	internal unsafe static void DeallocateToolNode(ToolNodeAllocator* d, ToolTreeNode* _Pnode)
 	{
-		delete((void*)_Pnode);
+		delete(_Pnode);
 	}
 
 	/// <summary>
@@ -511,7 +511,7 @@ internal partial class Module1
 				num = (nint)(*(int*)num);
 				ToolTreeValue* ptr = (ToolTreeValue*)((nint)_Rootnode + 16);
 				DestructString((AtlString*)ptr);
-				delete((void*)_Rootnode);
+				delete(_Rootnode);
 				_Rootnode = (ToolTreeNode*)num;
 			}
 			while (*(sbyte*)((nint)num + 13) == 0);
@@ -569,7 +569,7 @@ internal partial class Module1
 			*(int*)d = (int)(nint)ptr;
 			if ((nint)ptr == 0)
 			{
-				_com_issue_error(-2147024882);
+				_com_issue_error(E_OUTOFMEMORY);
 			}
 		}
 		else

@@ -315,7 +315,7 @@ internal partial class Module1 {
             // The string inside the stored value (node + 16, then + 4) is released before the node
             // memory is freed. Deleting the node alone would leak it.
             DestructString((ATL.CStringA*)((nint)value + 4));
-            delete((void*)_Rootnode);
+            delete(_Rootnode);
             _Rootnode = node;
         }
     }
@@ -464,7 +464,7 @@ internal partial class Module1 {
     internal static unsafe void DestroyNode(std.IntStringMap* map, std.IntStringMapNode* _Newnode) {
         std.IntStringMapValue* value = (std.IntStringMapValue*)((nint)_Newnode + 16);
         DestructString((ATL.CStringA*)((nint)value + 4));
-        delete((void*)_Newnode);
+        delete(_Newnode);
     }
     internal static unsafe void DestructCommonConfigPage(CCommonConfigPage* page) {
     }

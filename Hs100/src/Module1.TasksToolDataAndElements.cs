@@ -925,9 +925,9 @@ internal partial class Module1
               ushort* text = SysAllocString(source);
               *(ushort**)data = text;
               // SysAllocString returns null for a null source, so only a null result from a
-              // non-null source counts as out of memory. 0x8007000E is E_OUTOFMEMORY.
+              // non-null source counts as out of memory.
               if (text == null && source != null) {
-                _com_issue_error(unchecked((int)0x8007000E));
+                _com_issue_error(E_OUTOFMEMORY);
               }
               result = data;
             }
@@ -943,7 +943,7 @@ internal partial class Module1
         // A failed allocation of the Data_t leaves result null. That null is stored into bstr
         // before the error is raised.
         if (result == null) {
-          _com_issue_error(unchecked((int)0x8007000E));
+          _com_issue_error(E_OUTOFMEMORY);
         }
         return bstr;
     }

@@ -9,7 +9,7 @@ internal partial class Module1
     internal static void AtlThrowImpl(int hr) {
         // This one HRESULT is raised as an MFC memory exception. Every other code, success values
         // included, goes to AfxThrowOleException.
-        if (hr == -2147024882) {
+        if (hr == E_OUTOFMEMORY) {
             AfxThrowMemoryException();
         }
 
@@ -74,7 +74,7 @@ internal partial class Module1
         if (num == 0u) {
             if (d != null) {
                 DestructBstrData(d);
-                delete((void*)d);
+                delete(d);
             }
         }
         return num;
@@ -420,7 +420,7 @@ internal partial class Module1
                 ptr = (std.StringMapNode*)(*(int*)ptr);
                 std.StringMapValue* ptr2 = (std.StringMapValue*)((nint)_Rootnode + 16);
                 DestructString((ATL.CStringA*)ptr2);
-                delete((void*)_Rootnode);
+                delete(_Rootnode);
                 _Rootnode = ptr;
             }
             while (!*(bool*)((nint)ptr + 13));
@@ -588,7 +588,7 @@ internal partial class Module1
         // The node's string at offset 16 is released before the node itself is freed.
         std.StringMapValue* ptr = (std.StringMapValue*)((nint)_Newnode + 16);
         DestructString((ATL.CStringA*)ptr);
-        delete((void*)_Newnode);
+        delete(_Newnode);
     }
 
     internal static unsafe void DestructCalcProfileCylindreMotionHs100(CCalcProfileCylindreMotion_Hs100* d) {
