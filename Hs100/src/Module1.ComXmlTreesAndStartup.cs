@@ -237,14 +237,14 @@ internal partial class Module1
 		{
 			do
 			{
-				CurveTreeEraseSubtree(d, (CurveTreeNode*)(*(int*)((nint)num + 8)));
+				CurveTreeEraseSubtree(d, (CurveTreeNode*)(*(int*)(num + 8)));
 				// The offset 0 link is read before the node is deleted, because the node's memory
 				// cannot be read afterwards.
-				num = (nint)(*(int*)num);
+				num = *(int*)num;
 				delete(_Rootnode);
 				_Rootnode = (CurveTreeNode*)num;
 			}
-			while (*(sbyte*)((nint)num + 13) == 0);
+			while (*(sbyte*)(num + 13) == 0);
 		}
 	}
 
@@ -309,14 +309,14 @@ internal partial class Module1
 		{
 			do
 			{
-				StringTreeEraseSubtree(d, (StringTreeNode*)(*(int*)((nint)num + 8)));
-				num = (nint)(*(int*)num);
+				StringTreeEraseSubtree(d, (StringTreeNode*)(*(int*)(num + 8)));
+				num = *(int*)num;
 				StringTreeValue* ptr = (StringTreeValue*)((nint)_Rootnode + 16);
 				DestructString((AtlString*)ptr);
 				delete(_Rootnode);
 				_Rootnode = (StringTreeNode*)num;
 			}
-			while (*(sbyte*)((nint)num + 13) == 0);
+			while (*(sbyte*)(num + 13) == 0);
 		}
 	}
 
@@ -507,14 +507,14 @@ internal partial class Module1
 		{
 			do
 			{
-				EraseToolSubtree(d, (ToolTreeNode*)(*(int*)((nint)num + 8)));
-				num = (nint)(*(int*)num);
+				EraseToolSubtree(d, (ToolTreeNode*)(*(int*)(num + 8)));
+				num = *(int*)num;
 				ToolTreeValue* ptr = (ToolTreeValue*)((nint)_Rootnode + 16);
 				DestructString((AtlString*)ptr);
 				delete(_Rootnode);
 				_Rootnode = (ToolTreeNode*)num;
 			}
-			while (*(sbyte*)((nint)num + 13) == 0);
+			while (*(sbyte*)(num + 13) == 0);
 		}
 	}
 
@@ -565,7 +565,7 @@ internal partial class Module1
 		*(int*)((nint)d + 8) = 1;
 		if (fCopy && bstr != null)
 		{
-			ushort* ptr = (ushort*)SysAllocStringByteLen((sbyte*)bstr, SysStringByteLen(bstr));
+			ushort* ptr = SysAllocStringByteLen((sbyte*)bstr, SysStringByteLen(bstr));
 			*(int*)d = (int)(nint)ptr;
 			if ((nint)ptr == 0)
 			{
@@ -609,7 +609,7 @@ internal partial class Module1
 		}
 		else
 		{
-			memcpy_s((void*)d, 16u, (void*)varSrc, 16u);
+			memcpy_s(d, 16u, varSrc, 16u);
 			*(short*)varSrc = 0;
 		}
 		return d;

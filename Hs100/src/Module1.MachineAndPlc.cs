@@ -12,7 +12,7 @@ internal partial class Module1 {
                 // Each archive call moves at most int.MaxValue bytes, so large counts are sent in
                 // chunks of that size.
                 uint chunk = remaining >= 2147483647u ? 2147483647u : remaining;
-                ArchiveWrite(ar, (void*)current, chunk);
+                ArchiveWrite(ar, current, chunk);
                 remaining = remaining - chunk;
                 current = (bool*)((int)chunk + (nint)current);
             }
@@ -21,7 +21,7 @@ internal partial class Module1 {
                 uint chunk = remaining >= 2147483647u ? 2147483647u : remaining;
                 // A short read raises MFC's end-of-file archive exception (code 3), so a truncated
                 // archive never leaves part of the buffer silently unfilled.
-                if (ArchiveRead(ar, (void*)current, chunk) != chunk) {
+                if (ArchiveRead(ar, current, chunk) != chunk) {
                     AfxThrowArchiveException(3, 0);
                     return;
                 }
@@ -44,7 +44,7 @@ internal partial class Module1 {
             constructed = true;
         } finally {
             if (!constructed) {
-                ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&OperatorDelete), (void*)memory);
+                ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&OperatorDelete), memory);
             }
         }
         return (CObject*)view;
@@ -117,7 +117,7 @@ internal partial class Module1 {
             constructed = true;
         } finally {
             if (!constructed) {
-                ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&OperatorDelete), (void*)memory);
+                ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&OperatorDelete), memory);
             }
         }
         return (CObject*)machine;
@@ -262,7 +262,7 @@ internal partial class Module1 {
             constructed = true;
         } finally {
             if (!constructed) {
-                ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&OperatorDelete), (void*)memory);
+                ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&OperatorDelete), memory);
             }
         }
         return (CObject*)program;
@@ -298,7 +298,7 @@ internal partial class Module1 {
     internal static unsafe std.IntStringMap* ConstructMap(std.IntStringMap* map, std.CurveKeyCompare* _Parg, std.IntStringMapAllocator* _Al) {
         *(int*)map = 0;
         *(int*)((nint)map + 4) = 0;
-        *(int*)map = (int)BuyIntStringMapHeadNode((std.IntStringMapNodeAllocator*)map);
+        *(int*)map = BuyIntStringMapHeadNode((std.IntStringMapNodeAllocator*)map);
         return map;
     }
     internal static unsafe void EraseSubtree(std.IntStringMap* map, std.IntStringMapNode* _Rootnode) {
@@ -444,7 +444,7 @@ internal partial class Module1 {
                 // 536870911 entries of 4 bytes make 2147483644 bytes, the largest whole number of
                 // pointers that stays within int.MaxValue bytes per archive call.
                 uint chunk = remaining >= 536870911u ? 536870911u : remaining;
-                ArchiveWrite(ar, (void*)current, chunk * 4u);
+                ArchiveWrite(ar, current, chunk * 4u);
                 remaining = remaining - chunk;
                 current = (CElementBasisEintrag**)((int)(chunk * 4u) + (nint)current);
             }
@@ -452,7 +452,7 @@ internal partial class Module1 {
             while (remaining > 0u) {
                 uint chunk = remaining >= 536870911u ? 536870911u : remaining;
                 uint byteCount = chunk * 4u;
-                if (ArchiveRead(ar, (void*)current, byteCount) != byteCount) {
+                if (ArchiveRead(ar, current, byteCount) != byteCount) {
                     AfxThrowArchiveException(3, 0);
                     return;
                 }
@@ -482,7 +482,7 @@ internal partial class Module1 {
             constructed = true;
         } finally {
             if (!constructed) {
-                ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&OperatorDelete), (void*)memory);
+                ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&OperatorDelete), memory);
             }
         }
         return (CObject*)page;
@@ -576,7 +576,7 @@ internal partial class Module1 {
             constructed = true;
         } finally {
             if (!constructed) {
-                ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&OperatorDelete), (void*)memory);
+                ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&OperatorDelete), memory);
             }
         }
         return (CObject*)plcData;

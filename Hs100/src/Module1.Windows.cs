@@ -152,7 +152,7 @@ internal partial class Module1
         // Every edit and check that UpdateModifiedPageCalcWorkTime reads marks the page on a change.
         if (pageCalcWorkTimeMessageMap == null)
         {
-            void* onOk = (void*)(delegate*<CPageCalcWorkTime_Hs100*, void>)&OnOkPageCalcWorkTime;
+            void* onOk = (delegate*<CPageCalcWorkTime_Hs100*, void>)&OnOkPageCalcWorkTime;
             pageCalcWorkTimeMessageMap = MakeMessageMap(
                 CommandEntry(0x300,2587,2591,onOk),
                 CommandEntry(0x300,2593,2593,onOk),
@@ -166,12 +166,12 @@ internal partial class Module1
         if (discMillingCutterPageMessageMap == null)
         {
             discMillingCutterPageMessageMap = MakeMessageMap(
-                ShowWindowEntry((void*)(delegate*<CToolDataPageDiscMillingCutter_Hs100*, int, uint, void>)&DiscMillingCutterPageOnShowWindow),
-                CommandEntry(0x300,0x419,0x419,(void*)(delegate*<CToolDataPageDiscMillingCutter_Hs100*, void>)&DiscMillingCutterPageOnChangeFirstDimension),
-                CommandEntry(0x300,0x8ff,0x8ff,(void*)(delegate*<CToolDataPageDiscMillingCutter_Hs100*, void>)&DiscMillingCutterPageOnChangeSecondDimension),
-                CommandEntry(0x300,0x900,0x900,(void*)(delegate*<CToolDataPageDiscMillingCutter_Hs100*, void>)&DiscMillingCutterPageOnChangeThirdDimension),
-                CommandEntry(0,0x549,0x549,(void*)(delegate*<CToolDataPageDiscMillingCutter_Hs100*, void>)&DiscMillingCutterPageOnClickOption),
-                CommandEntry(0x300,0x50d,0x50d,(void*)(delegate*<CToolDataPageDiscMillingCutter_Hs100*, void>)&DiscMillingCutterPageOnChangeCount));
+                ShowWindowEntry((delegate*<CToolDataPageDiscMillingCutter_Hs100*, int, uint, void>)&DiscMillingCutterPageOnShowWindow),
+                CommandEntry(0x300,0x419,0x419, (delegate*<CToolDataPageDiscMillingCutter_Hs100*, void>)&DiscMillingCutterPageOnChangeFirstDimension),
+                CommandEntry(0x300,0x8ff,0x8ff, (delegate*<CToolDataPageDiscMillingCutter_Hs100*, void>)&DiscMillingCutterPageOnChangeSecondDimension),
+                CommandEntry(0x300,0x900,0x900, (delegate*<CToolDataPageDiscMillingCutter_Hs100*, void>)&DiscMillingCutterPageOnChangeThirdDimension),
+                CommandEntry(0,0x549,0x549, (delegate*<CToolDataPageDiscMillingCutter_Hs100*, void>)&DiscMillingCutterPageOnClickOption),
+                CommandEntry(0x300,0x50d,0x50d, (delegate*<CToolDataPageDiscMillingCutter_Hs100*, void>)&DiscMillingCutterPageOnChangeCount));
         }
         return discMillingCutterPageMessageMap;
     }
@@ -182,9 +182,9 @@ internal partial class Module1
         if (doubleCrossHeadPageMessageMap == null)
         {
             doubleCrossHeadPageMessageMap = MakeMessageMap(
-                ShowWindowEntry((void*)(delegate*<CToolDataPageDoubleCrossHead_Hs100*, int, uint, void>)&DoubleCrossHeadPageOnShowWindow),
-                CommandEntry(0x300,0x901,0x90c,(void*)(delegate*<CToolDataPageDoubleCrossHead_Hs100*, void>)&DoubleCrossHeadPageOnUpdateStock),
-                CommandEntry(0,0x7a6,0x7a6,(void*)(delegate*<CToolDataPageDoubleCrossHead_Hs100*, void>)&DoubleCrossHeadPageOnClickPlace));
+                ShowWindowEntry((delegate*<CToolDataPageDoubleCrossHead_Hs100*, int, uint, void>)&DoubleCrossHeadPageOnShowWindow),
+                CommandEntry(0x300,0x901,0x90c, (delegate*<CToolDataPageDoubleCrossHead_Hs100*, void>)&DoubleCrossHeadPageOnUpdateStock),
+                CommandEntry(0,0x7a6,0x7a6, (delegate*<CToolDataPageDoubleCrossHead_Hs100*, void>)&DoubleCrossHeadPageOnClickPlace));
         }
         return doubleCrossHeadPageMessageMap;
     }
@@ -195,13 +195,13 @@ internal partial class Module1
         if (millingCutterPageMessageMap == null)
         {
             millingCutterPageMessageMap = MakeMessageMap(
-                ShowWindowEntry((void*)(delegate*<CToolDataPageMillingCutter_Hs100*, int, uint, void>)&MillingCutterPageOnShowWindow),
-                CommandEntry(0x300,0x910,0x910,(void*)(delegate*<CToolDataPageMillingCutter_Hs100*, void>)&MillingCutterPageOnChangeFirstLength),
-                CommandEntry(0x300,0x911,0x911,(void*)(delegate*<CToolDataPageMillingCutter_Hs100*, void>)&MillingCutterPageOnChangeSecondLength),
-                CommandEntry(0x300,0x912,0x912,(void*)(delegate*<CToolDataPageMillingCutter_Hs100*, void>)&MillingCutterPageOnChangeDiameter),
-                CommandEntry(0x200,0x910,0x912,(void*)(delegate*<CToolDataPageMillingCutter_Hs100*, void>)&MillingCutterPageOnChange),
-                CommandEntry(0,0x549,0x549,(void*)(delegate*<CToolDataPageMillingCutter_Hs100*, void>)&MillingCutterPageOnClickOption),
-                CommandEntry(0x300,0x50d,0x50d,(void*)(delegate*<CToolDataPageMillingCutter_Hs100*, void>)&MillingCutterPageOnChangeCount));
+                ShowWindowEntry((delegate*<CToolDataPageMillingCutter_Hs100*, int, uint, void>)&MillingCutterPageOnShowWindow),
+                CommandEntry(0x300,0x910,0x910, (delegate*<CToolDataPageMillingCutter_Hs100*, void>)&MillingCutterPageOnChangeFirstLength),
+                CommandEntry(0x300,0x911,0x911, (delegate*<CToolDataPageMillingCutter_Hs100*, void>)&MillingCutterPageOnChangeSecondLength),
+                CommandEntry(0x300,0x912,0x912, (delegate*<CToolDataPageMillingCutter_Hs100*, void>)&MillingCutterPageOnChangeDiameter),
+                CommandEntry(0x200,0x910,0x912, (delegate*<CToolDataPageMillingCutter_Hs100*, void>)&MillingCutterPageOnChange),
+                CommandEntry(0,0x549,0x549, (delegate*<CToolDataPageMillingCutter_Hs100*, void>)&MillingCutterPageOnClickOption),
+                CommandEntry(0x300,0x50d,0x50d, (delegate*<CToolDataPageMillingCutter_Hs100*, void>)&MillingCutterPageOnChangeCount));
         }
         return millingCutterPageMessageMap;
     }
