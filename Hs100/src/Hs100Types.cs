@@ -1,4 +1,4 @@
-// The module's own types: the Hs100 classes, the short-named template instances and the std
+// The module's own types: the Hs100 classes, the template instances and the std
 // containers. The module only points at them; their layouts are the offsets its code uses.
 internal struct CAdsOcxDialog_Hs100 { }
 internal struct CBasicElementCalcMotionTime_Hs100 { }
