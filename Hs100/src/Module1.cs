@@ -303,7 +303,7 @@ internal partial class Module1
         return;
     }
 
-    internal static unsafe void DestructArraySpannbockliste(ARRAY_SPANNBOCKLISTE* d) {
+    internal static unsafe void DestructSpannbockListeArray(ARRAY_SPANNBOCKLISTE* d) {
         DestructSpannbockListeArrayBase((SpannbockListeArray*)d);
         return;
     }
