@@ -3,7 +3,6 @@ using System.Runtime.InteropServices;
 internal partial class Module1
 {
     internal static unsafe void delete(void* pointer, void* place) {
-        return;
     }
 
     internal static void AtlThrowImpl(int hr) {
@@ -30,12 +29,10 @@ internal partial class Module1
     }
 
     internal static unsafe void ejc(CObject* d) {
-        return;
     }
 
     internal static unsafe void OperatorDelete(void* p) {
         delete(p);
-        return;
     }
 
     internal static unsafe void* OperatorNew(uint nSize) {
@@ -44,7 +41,6 @@ internal partial class Module1
 
     internal static unsafe void DynamicInitializer() {
         _atexit_m(&eji);
-        return;
     }
 
     internal static unsafe void DestructBstr(_bstr_t* d) {
@@ -55,7 +51,6 @@ internal partial class Module1
             BstrDataRelease((_bstr_t.Data_t*)num);
             *(int*)d = 0;
         }
-        return;
     }
 
     internal static unsafe void BstrFree(_bstr_t* d) {
@@ -64,7 +59,6 @@ internal partial class Module1
             BstrDataRelease((_bstr_t.Data_t*)num);
             *(int*)d = 0;
         }
-        return;
     }
 
     internal static unsafe uint BstrDataRelease(_bstr_t.Data_t* d) {
@@ -101,12 +95,10 @@ internal partial class Module1
 
     internal static unsafe void DestructVektorArray(CVektorArray* d) {
         DestructVektorArrayBase((VektorArray*)d);
-        return;
     }
 
     internal static unsafe void ekh(bl* d) {
         DestructObArray((CObArray*)d);
-        return;
     }
 
     internal static unsafe CStoerkonturVariable* CopyStoerkonturVariable(CStoerkonturVariable* d, CStoerkonturVariable* StoerkonturVariable) {
@@ -122,51 +114,41 @@ internal partial class Module1
 
     internal static unsafe void DestructToolPlaceArray(CToolPlaceArray* d) {
         DestructToolPlaceArrayBase((ToolPlaceArray*)d);
-        return;
     }
 
     internal static unsafe void ekr(CToolPlace* d) {
-        return;
     }
 
     internal static unsafe void DestructTringleArray(CTringleArray* d) {
         DestructTringleArrayBase((TringleArray*)d);
-        return;
     }
 
     internal static unsafe void DestructVectorArrayWithType(CVectorArrayWithType* d) {
         DestructVektorArrayBase((VektorArray*)d);
-        return;
     }
 
     internal static unsafe void DestructMagazinePlaceMainDataArray(CMagazinePlaceMainDataArray* d) {
         DestructMagazinePlaceMainDataArrayBase((MagazinePlaceMainDataArray*)d);
-        return;
     }
 
     internal static unsafe void elo(br* d) {
         DestructObArray((CObArray*)d);
-        return;
     }
 
     internal static unsafe void elr(bs* d) {
         DestructObArray((CObArray*)d);
-        return;
     }
 
     internal static unsafe void DestructProfileDataPbx(CProfileDataPbx* d) {
         DestructProfilDaten((CProfilDaten*)d);
-        return;
     }
 
     internal static unsafe void DestructProfileDataPbs(CProfileDataPbs* d) {
         DestructProfilDaten((CProfilDaten*)d);
-        return;
     }
 
     internal static unsafe void DestructProfileDataPbz(CProfileDataPbz* d) {
         DestructProfilDaten((CProfilDaten*)d);
-        return;
     }
 
     internal static unsafe CCamArticle* CopyCamArticle(CCamArticle* d, CCamArticle* CamArticle) {
@@ -180,17 +162,14 @@ internal partial class Module1
     }
 
     internal static unsafe void end(CCamElementPointer* d) {
-        return;
     }
 
     internal static unsafe void DestructCoordinateSystemIdentifer(CCoordinateSystemIdentifer* d) {
         DestructString((ATL.CStringA*)((nint)d + 8));
-        return;
     }
 
     internal static unsafe void enj(bt* d) {
         DestructObArray((CObArray*)d);
-        return;
     }
 
     internal static unsafe CPresetting* CopyPresetting(CPresetting* d, CPresetting* Presetting) {
@@ -214,17 +193,14 @@ internal partial class Module1
 
     internal static unsafe void DestructClampPresettingArray(CClampPresetting_Array* d) {
         DestructPresettingParaArrayBase((PresettingParaArray*)d);
-        return;
     }
 
     internal static unsafe void DestructMachiningArray(CMachining_Array* d) {
         DestructMachiningSettingArrayBase((MachiningSettingArray*)d);
-        return;
     }
 
     internal static unsafe void DestructCurve(CCurve* d) {
         DestructCurveArrayBase((CurveArrayBase*)d);
-        return;
     }
 
     internal static unsafe CGeoArcElement* CopyGeoArcElement(CGeoArcElement* d, CGeoArcElement* GeoArcElement) {
@@ -263,22 +239,18 @@ internal partial class Module1
 
     internal static unsafe void DestructGeoCurve(CGeoCurve* d) {
         DestructGeoCurveElementArrayBase((GeoCurveElementArray*)d);
-        return;
     }
 
     internal static unsafe void epm(bu* d) {
         DestructObArray((CObArray*)d);
-        return;
     }
 
     internal static unsafe void DestructCamParameterArray(CCamParameterArray* d) {
         DestructCamParameterArrayBase((CamParameterArray*)d);
-        return;
     }
 
     internal static unsafe void eqb(bv* d) {
         DestructObArray((CObArray*)d);
-        return;
     }
 
     internal static unsafe COldMacroData* CopyOldMacroData(COldMacroData* d, COldMacroData* OldMacroData) {
@@ -290,27 +262,22 @@ internal partial class Module1
     }
 
     internal static unsafe void eqh(CShiftCut* d) {
-        return;
     }
 
     internal static unsafe void DestructPresettingArray(CPresetting_Array* d) {
         DestructPresettingArrayBase((PresettingArray*)d);
-        return;
     }
 
     internal static unsafe void DestructStabPtrArray(CStabPtrArray* d) {
         DestructObArray((CObArray*)d);
-        return;
     }
 
     internal static unsafe void DestructSpannbockListeArray(ARRAY_SPANNBOCKLISTE* d) {
         DestructSpannbockListeArrayBase((SpannbockListeArray*)d);
-        return;
     }
 
     internal static unsafe void DestructProfilePresettingArray(CProfilePresetting_Array* d) {
         DestructProfilePresettingArrayBase((ProfilePresettingArray*)d);
-        return;
     }
 
     internal static unsafe CXml_Exception* CopyXmlException(CXml_Exception* d, CXml_Exception* Xml_Exception) {
@@ -321,7 +288,6 @@ internal partial class Module1
     }
 
     internal static unsafe void ery(CXmlVector* d) {
-        return;
     }
 
     internal static unsafe void AdsOcxDialogRemoveNotification(CAdsOcxDialog_Hs100* d) {
@@ -345,17 +311,14 @@ internal partial class Module1
 
     internal static unsafe void DestructStringMapBase(std.StringMapBase* d) {
         delete((void*)(*(int*)d));
-        return;
     }
 
     internal static unsafe void eti(std.ck* d) {
         delete((void*)(*(int*)d));
-        return;
     }
 
     internal static unsafe void DestructStringIntMapBase(std.StringIntMapBase* d) {
         delete((void*)(*(int*)d));
-        return;
     }
 
     internal static unsafe std.StringMapTree* ConstructStringMapTree(std.StringMapTree* d, std.StringKeyCompare* _Parg, std.StringMapAllocator* _Al) {
@@ -593,17 +556,14 @@ internal partial class Module1
 
     internal static unsafe void DestructCalcProfileCylindreMotionHs100(CCalcProfileCylindreMotion_Hs100* d) {
         DestructCalcProfileCylindreMotionBase((CCalcProfileCylindreMotion*)d);
-        return;
     }
 
     internal static unsafe void DestructCalcCircleMotionHs100(CCalcCircleMotion_Hs100* d) {
         DestructCalcCircleMotionBase((CCalcCircleMotion*)d);
-        return;
     }
 
     internal static unsafe void DestructCalcRectangleMotionHs100(CCalcRectangleMotion_Hs100* d) {
         DestructCalcRectangleMotionBase((CCalcRectangleMotion*)d);
-        return;
     }
 
     internal static unsafe _variant_t* VariantAssign(_variant_t* d, double dblSrc) {
@@ -640,7 +600,6 @@ internal partial class Module1
 
     internal static unsafe void DestructMagazinplatzHs100(CMagazinplatz_Hs100* d) {
         DestructMagazinplatzBase((CMagazinplatz*)d);
-        return;
     }
 
     internal static unsafe CRuntimeClass* GetMagazinplatzBaseClass() {
@@ -649,7 +608,6 @@ internal partial class Module1
 
     internal static unsafe void DestructStoerkonturVariableArray(CStoerkonturVariableArray* d) {
         DestructStoerkonturVariableArrayBase((StoerkonturVariableArray*)d);
-        return;
     }
 
     internal static unsafe CKollQuader* GetKollQuaderAt(KollQuaderArray* d, int nIndex) {
@@ -702,7 +660,6 @@ internal partial class Module1
 
     internal static unsafe void DestructToolDataArray(CToolDataArray* d) {
         DestructToolDataArrayBase((ToolDataArray*)d);
-        return;
     }
 
     internal static unsafe int* GetIntAt(IntArray* d, int nIndex) {
@@ -734,11 +691,9 @@ internal partial class Module1
     }
 
     internal static unsafe void DestructProfilKenndatenMachiningCenter(PROFIL_KENNDATEN_MACHINING_CENTER* d) {
-        return;
     }
 
     internal static unsafe void DestructProfilKenndatenHs100(PROFIL_KENNDATEN_HS100* d) {
-        return;
     }
 
     internal static unsafe void TwinCoordinateSystemToggleFlags(CTwinCoordinateSystem* d) {
